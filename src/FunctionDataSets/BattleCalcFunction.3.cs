@@ -4,9 +4,7 @@ using System.Linq;
 using UnityEngine;
 using DataSetDefine;
 using DataSet;
-using FunctionGeneral;
 using SkillConfig;
-using Config;
 
 namespace FunctionDataSets {
     //-------------------------------------------------------------------------------

@@ -1,4 +1,3 @@
-using GlobalStorage;
 using System;
 using System.Collections.Generic;
 using System.Linq;

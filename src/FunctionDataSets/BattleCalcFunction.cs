@@ -3,11 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using DataSet;
-using MyConstants;
-using UniRx;
 using SkillConfig.Effect;
-using DataSet.BattleSkillWork;
-using WorkStateData;
 using SkillConfig;
 
 namespace FunctionDataSets

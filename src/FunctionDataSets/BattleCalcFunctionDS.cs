@@ -1,4 +1,4 @@
-using DataSetDef;
+using DataSetDefine;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using CoreSystem.SoundManager;
-using CoreSystem.BattleObject;
 using DataSet;
 using DG.Tweening;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using CoreSystem;
-using static CoreSystem.BattleObject.ActionData;
 
 namespace BattleSystem.Selnevex
 {

@@ -1,12 +1,10 @@
 using CoreSystem;
-using CoreSystem.BattleObject;
 using DataSet;
 using DG.Tweening;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using VerticalScroll = Config.VerticalScroll;
 
 namespace BattleSystem.Selnevex
 {

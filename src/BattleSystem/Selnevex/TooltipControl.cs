@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using DataSet;
-using UserDataSet;
 
 namespace BattleSystem.Selnevex
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CoreSystem;
-using CoreSystem.CodeGenerated;
-using CoreSystem.Expander;
 using CoreSystem.SoundManager;
 using DataSet;
 using TMPro;
@@ -11,8 +9,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UserDataSet;
-using UniRx;
 using EventTriggerExtension;
 
 using FLOAT = System.Single;

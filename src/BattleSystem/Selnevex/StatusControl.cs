@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BattleSystem.Selnevex
+{
+    public class StatusControl : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CoreSystem.AdvSystem
+{
+    public class InformationCutinControl
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CoreSystem
+{
+    public abstract class ComponentsBase : MonoBehaviour
+    {
+        public abstract void ResetControlComponents();
+
+        public abstract void SetControlComponents();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CoreSystem.SoundManager
+{
+    public class SoundManager5 : MonoBehaviour
+    {
+    }
+}

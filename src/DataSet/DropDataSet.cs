@@ -1,0 +1,10 @@
+namespace DataSet
+{
+    public class DropDataSet
+    {
+    }
+
+    public class LDDropDataSet
+    {
+    }
+}

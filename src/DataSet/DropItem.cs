@@ -1,0 +1,6 @@
+namespace DataSet
+{
+    public class DropItem
+    {
+    }
+}

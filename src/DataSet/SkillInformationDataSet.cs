@@ -1,0 +1,10 @@
+namespace DataSet
+{
+    public class SkillInformationDataSet
+    {
+    }
+
+    public class LDSkillInformationDataSet
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace DataSet
+{
+    public class UnitDataSet
+    {
+    }
+
+    public class LDUnitDataSet
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace DataSet
+{
+    public class UnitScriptDataSet
+    {
+    }
+
+    public class LDUnitScriptDataSet
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DataSetDefine
+{
+    public struct DOUBLE
+    {
+    }
+}

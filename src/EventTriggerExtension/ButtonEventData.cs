@@ -1,0 +1,6 @@
+namespace EventTriggerExtension
+{
+    public class ButtonEventData
+    {
+    }
+}

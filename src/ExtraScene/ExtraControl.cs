@@ -1,0 +1,6 @@
+namespace ExtraScene
+{
+    public static class ExtraControl
+    {
+    }
+}

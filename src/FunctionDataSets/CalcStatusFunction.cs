@@ -1,0 +1,6 @@
+namespace FunctionDataSets
+{
+    public class CalcStatusFunction : FunctionDataSetBase
+    {
+    }
+}

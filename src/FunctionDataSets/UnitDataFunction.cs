@@ -1,0 +1,6 @@
+namespace FunctionDataSets
+{
+    public class UnitDataFunction : FunctionDataSetBase
+    {
+    }
+}

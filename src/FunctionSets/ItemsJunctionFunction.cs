@@ -1,0 +1,6 @@
+namespace FunctionSets
+{
+    public class ItemsJunctionFunction
+    {
+    }
+}

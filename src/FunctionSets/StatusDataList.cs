@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace FunctionSets
+{
+    public class StatusDataList : List<StatusData>
+    {
+    }
+}

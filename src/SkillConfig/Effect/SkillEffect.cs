@@ -1,0 +1,6 @@
+namespace SkillConfig.Effect
+{
+    public class SkillEffect
+    {
+    }
+}

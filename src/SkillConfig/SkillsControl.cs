@@ -1,0 +1,6 @@
+namespace SkillConfig
+{
+    public class SkillsControl
+    {
+    }
+}

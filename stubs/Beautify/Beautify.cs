@@ -1,5 +1,7 @@
-// Stand-in for the Beautify camera effect (BeautifyEffect), declarations only so far.
+// Stand-in for the Beautify camera effect (BeautifyEffect): a behaviour on the camera that can be disabled.
 namespace BeautifyEffect
 {
-	public class Beautify : UnityEngine.Behaviour { }
+    public class Beautify : UnityEngine.MonoBehaviour
+    {
+    }
 }

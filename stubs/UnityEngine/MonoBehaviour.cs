@@ -124,7 +124,7 @@ namespace UnityEngine
         {
             while (!done)
             {
-                steppedFrame = FrameDriver.frame;
+                steppedFrame = FrameDriver.inFrame ? FrameDriver.frame : FrameDriver.frame - 1;
                 bool more;
                 try
                 {

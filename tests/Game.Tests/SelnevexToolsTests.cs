@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Reflection;
+using BattleSystem.Selnevex;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SelnevexToolsTests
+    {
+        [Fact]
+        public void TransformExtensionFlipsChosenAxesAndSetsPositionAndScale()
+        {
+            FrameDriver.Reset();
+            var parent = new GameObject("parent");
+            parent.transform.position = new Vector3(10f, 0f, 0f);
+            Transform t = new GameObject("child").transform;
+            t.parent = parent.transform;
+
+            t.SetPositioning(1f, 2f, 3f);
+            t.PositionFlip(x: true, z: true);
+            Assert.Equal((-1f, 2f, -3f), (t.position.x, t.position.y, t.position.z));
+
+            t.SetLocalPositioning(1f, 2f, 3f);
+            Assert.Equal(11f, t.position.x);
+
+            t.SetScaling(2f, 3f, 4f);
+            t.ScaleFlip(y: true);
+            Assert.Equal((2f, -3f, 4f), (t.localScale.x, t.localScale.y, t.localScale.z));
+        }
+
+        [Fact]
+        public void UVScrollMovesTowardNegativeXUntilStopped()
+        {
+            FrameDriver.Reset();
+            var go = new GameObject("backLine");
+            RawImage image = go.AddComponent<RawImage>();
+            UVScroll scroll = go.AddComponent<UVScroll>();
+
+            scroll.Play(0);
+            // Updates run at times 0 to 0.1; at 0.1 the offset is Repeat(0.1 * -3, 1) = 0.7.
+            FrameDriver.RunFrames(4);
+            Assert.Equal(0.7f, image.uvRect.x, 3);
+
+            scroll.Stop();
+            FrameDriver.RunFrames(3);
+            Assert.Equal(0.7f, image.uvRect.x, 3);
+        }
+
+        [Fact]
+        public void TestPanelControlMovesPanelsAndHidesLoadScreen()
+        {
+            FrameDriver.Reset();
+            var loadScreen = new GameObject("LoadScreen2");
+            var panel = new GameObject("panel");
+            RectTransform rect = panel.AddComponent<RectTransform>();
+            rect.anchoredPosition = new Vector2(10f, -5f);
+            TestPanelControl control = new GameObject("control").AddComponent<TestPanelControl>();
+            typeof(TestPanelControl).GetField("panel", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(control, new List<GameObject> { panel });
+
+            control.PanelHideAll();
+            Assert.Equal((10f, 395f), (rect.anchoredPosition.x, rect.anchoredPosition.y));
+            Assert.False(loadScreen.activeSelf);
+
+            control.PanelShowAll();
+            Assert.Equal((10f, -5f), (rect.anchoredPosition.x, rect.anchoredPosition.y));
+            Assert.True(loadScreen.activeSelf);
+        }
+    }
+}

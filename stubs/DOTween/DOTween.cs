@@ -31,7 +31,6 @@ namespace DG.Tweening
         internal bool started;
         internal bool completed;
         internal bool killed;
-        internal Ease ease = Ease.OutQuad;
         internal TweenCallback onStart;
         internal TweenCallback onComplete;
         internal int createdFrame = FrameDriver.inFrame ? FrameDriver.frame : FrameDriver.frame - 1;
@@ -188,9 +187,9 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
+        // Every tween here moves linearly, whatever its ease.
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease;
             return t;
         }
 

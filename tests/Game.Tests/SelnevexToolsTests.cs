@@ -5,6 +5,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+// The stand-ins keep one scene (objects, coroutines, tweens, time) for the whole process, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     public class SelnevexToolsTests

@@ -1,0 +1,9 @@
+namespace ExtraScene
+{
+    public enum ExtraMode
+    {
+        ALL,
+        H,
+        ETC,
+    }
+}

@@ -4,5 +4,12 @@ namespace FunctionSets
 {
     public class StatusDataList : List<StatusData>
     {
+        public StatusDataList()
+        {
+        }
+
+        public StatusDataList(IEnumerable<StatusData> list) : base(list)
+        {
+        }
     }
 }

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace FunctionSets
+{
+    public static class TextResource
+    {
+        private static Dictionary<string, Dictionary<string, string>> scenes = new Dictionary<string, Dictionary<string, string>>();
+
+        /// <summary>
+        /// Text key of a scene, read once from Assets/text/&lt;scene&gt;.csv (rows key,text).
+        /// </summary>
+        public static string Get(string scene, string key, bool flag)
+        {
+            Dictionary<string, string> texts;
+            if (!scenes.TryGetValue(scene, out texts))
+            {
+                texts = new Dictionary<string, string>();
+                BinaryLoad.LoadCsv("text/" + scene, d => { texts.Add(d[0], d[1]); });
+                scenes.Add(scene, texts);
+            }
+            return texts[key];
+        }
+    }
+}

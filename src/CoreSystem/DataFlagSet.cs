@@ -1,6 +1,11 @@
+using System.Collections.Generic;
+
 namespace CoreSystem
 {
-    public class DataFlagSet
+    /// <summary>
+    /// String-keyed flags and values (bool, string, ...).
+    /// </summary>
+    public class DataFlagSet : Dictionary<string, object>
     {
     }
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Console.WriteLine(message);
+            Console.WriteLine(message ?? "Null");
         }
 
         public static void LogFormat(string format, params object[] args)
@@ -32,7 +32,7 @@ namespace UnityEngine
 
         public static void LogError(object message)
         {
-            Console.WriteLine(message);
+            Console.WriteLine(message ?? "Null");
         }
     }
 

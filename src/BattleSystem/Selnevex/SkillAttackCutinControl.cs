@@ -128,7 +128,7 @@ namespace BattleSystem.Selnevex
 
         public void MoveSkillPane()
         {
-            cutinBackLine.GetComponent<UVScroll>().Play();
+            cutinBackLine.GetComponent<UVScroll>().Play(0);
 
             // Zero duration makes the pane jump after the 0.15 s delay. The voice starts at that
             // jump, not when InitStart is called.

@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using DataSet;
+using static UserDataSet;
 
 namespace BattleSystem.Selnevex
 {

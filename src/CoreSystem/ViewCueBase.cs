@@ -55,7 +55,7 @@ namespace CoreSystem
         protected void UpdateCall()
         {
             if (_userData == null) { _userData = UserDataSet.Save; }
-            if (_optoinData == null) { _optoinData = OptionDataSet.Instance; }
+            if (_optoinData == null) { _optoinData = OptionDataSet.Save; }
 
             if (isWaitUnlock && running == 0 && Input.anyKeyDown)
             {

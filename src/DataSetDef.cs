@@ -269,8 +269,14 @@ public static class DataSetDef
         return index;
     }
 
+    /// <summary>
+    /// The shown amount of a skill: power (value when power is 0), divided by the skill
+    /// information's divide (per-mille values with 10 show as percent).
+    /// </summary>
     public static int GetDispVal(string id, int power, int value)
     {
-        throw new System.NotImplementedException();
+        int val = power != 0 ? power : value;
+        DataSet.SkillInformationDataSet info = DataSet.LDSkillInformationDataSet.Instance.Find(a => a.id == id);
+        return (info != null && info.divide > 1) ? val / info.divide : val;
     }
 }

@@ -14,6 +14,9 @@ namespace CoreSystem
         // Bundles mounted by name.
         private static HashSet<string> mounted = new HashSet<string>();
 
+        // Placeholders handed out, by type and path.
+        private static Dictionary<string, UnityEngine.Object> loaded = new Dictionary<string, UnityEngine.Object>();
+
         // Replace lists that constructors already filled instead of appending to them.
         public static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
@@ -37,9 +40,27 @@ namespace CoreSystem
             return JsonConvert.DeserializeObject<T>(text, settings);
         }
 
-        public static T Load<T>(string path)
+        /// <summary>
+        /// A blank placeholder named after path, the same object for the same path and type.
+        /// </summary>
+        public static T Load<T>(string path) where T : UnityEngine.Object
         {
-            throw new System.NotImplementedException();
+            string key = typeof(T).FullName + ":" + path;
+            UnityEngine.Object asset;
+            if (!loaded.TryGetValue(key, out asset) || asset == null)
+            {
+                if (typeof(T) == typeof(UnityEngine.GameObject))
+                {
+                    asset = new UnityEngine.GameObject(path);
+                }
+                else
+                {
+                    asset = (UnityEngine.Object)System.Activator.CreateInstance(typeof(T));
+                    asset.name = path;
+                }
+                loaded[key] = asset;
+            }
+            return (T)asset;
         }
 
         public static IEnumerator AssetBundleMount(string name)

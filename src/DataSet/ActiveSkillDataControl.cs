@@ -18,6 +18,20 @@ namespace DataSet
         }
 
         /// <summary>
+        /// Adds an owned skill of master id at level and returns its index.
+        /// </summary>
+        internal int Add(string id, int level)
+        {
+            ActiveSkillData asd = new ActiveSkillData();
+            asd.index = skills.Count;
+            asd.id = id;
+            asd.level = level;
+            asd.datas = LDActiveSkillDataSet.Instance.Find(a => a.id == id);
+            skills.Add(asd);
+            return asd.index;
+        }
+
+        /// <summary>
         /// Lowers recast by subRecast and charge by subCharge, not below limit (an index of
         /// NONINDEX or outside the list does nothing).
         /// </summary>

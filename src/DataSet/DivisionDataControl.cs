@@ -25,7 +25,12 @@ namespace DataSet
 
         public void SetDivs(int dominion, int page, int divIndex, int pos, int udIndex)
         {
-            throw new System.NotImplementedException();
+            DivisionData dd = GetDivision(dominion, divIndex);
+            dd.divs[page][pos] = udIndex;
+            if (page == GetCurrent(dominion))
+            {
+                SetUnits(dd, pos);
+            }
         }
 
         /// <summary>
@@ -49,7 +54,7 @@ namespace DataSet
         /// </summary>
         public List<int> GetDivs(int dominion, int divIndex)
         {
-            throw new System.NotImplementedException();
+            return DataSetDef.ListCopy(GetDivision(dominion, divIndex).divs[GetCurrent(dominion)]);
         }
 
         /// <summary>
@@ -58,7 +63,13 @@ namespace DataSet
         /// </summary>
         public List<UnitData> GetDivsUnitData(int dominion, int page, int legion)
         {
-            throw new System.NotImplementedException();
+            DivisionData dd = (dominion == DOMINION.PLAYER ? player : enemy).Find(a => a.legion == legion);
+            List<UnitData> ret = new List<UnitData>();
+            for (int pos = 0; pos < DataSetDef.DIVISIONDATASET_UNITS; pos++)
+            {
+                ret.Add(GetUnit(dominion, pos, dd.divs[page][pos]) ?? new UnitData());
+            }
+            return ret;
         }
 
         /// <summary>
@@ -66,7 +77,7 @@ namespace DataSet
         /// </summary>
         public List<int> CheckSetUnitSoushin(int dominion, int page, int udIndex)
         {
-            throw new System.NotImplementedException();
+            return FindSet(dominion, page, udIndex, DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN, DataSetDef.MAX_DIVISIONDATACONTROL_SOUSHIN);
         }
 
         /// <summary>
@@ -74,7 +85,72 @@ namespace DataSet
         /// </summary>
         public List<int> CheckSetUnitEquip(int dominion, int page, int udIndex)
         {
-            throw new System.NotImplementedException();
+            return FindSet(dominion, page, udIndex, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, DataSetDef.MAX_DIVISIONDATACONTROL_EQUIP);
+        }
+
+        /// <summary>
+        /// Refreshes the live units of every division from the current pages.
+        /// </summary>
+        public void SetUnitsAll()
+        {
+            foreach (DivisionData dd in player)
+            {
+                for (int pos = 0; pos < DataSetDef.DIVISIONDATASET_UNITS; pos++)
+                {
+                    SetUnits(dd, pos);
+                }
+            }
+        }
+
+        private DivisionData GetDivision(int dominion, int divIndex)
+        {
+            return (dominion == DOMINION.PLAYER ? player : enemy)[divIndex];
+        }
+
+        // The unit a slot value stands for: a character, crest or equipment of the player, or an
+        // enemy lead; null for NONINDEX or an index outside the list.
+        private UnitData GetUnit(int dominion, int pos, int udIndex)
+        {
+            List<UnitData> list;
+            if (dominion == DOMINION.PLAYER)
+            {
+                list = UserDataSet.Save.unitData.udcList[pos];
+            }
+            else
+            {
+                list = pos == DataSetDef.MIN_DIVISIONDATACONTROL_DIVISION ? UserDataSet.Save.unitData.enemy : null;
+            }
+            return (list != null && udIndex > DataSetDef.NONINDEX && udIndex < list.Count) ? list[udIndex] : null;
+        }
+
+        private void SetUnits(DivisionData dd, int pos)
+        {
+            UnitData ud = GetUnit(dd.dominion, pos, dd.divs[GetCurrent(dd.dominion)][pos]);
+            dd.units[pos] = ud;
+            if (ud != null)
+            {
+                ud.DIVISION = dd;
+            }
+        }
+
+        private List<int> FindSet(int dominion, int page, int udIndex, int minPos, int maxPos)
+        {
+            if (udIndex <= DataSetDef.NONINDEX)
+            {
+                return null;
+            }
+            List<DivisionData> list = dominion == DOMINION.PLAYER ? player : enemy;
+            foreach (DivisionData dd in list)
+            {
+                for (int pos = minPos; pos <= maxPos; pos++)
+                {
+                    if (dd.divs[page][pos] == udIndex)
+                    {
+                        return new List<int> { dd.index, pos };
+                    }
+                }
+            }
+            return null;
         }
     }
 }

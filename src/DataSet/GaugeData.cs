@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace DataSet
 {
@@ -19,6 +20,7 @@ namespace DataSet
         /// <summary>
         /// Percent of max (0-100).
         /// </summary>
+        [JsonIgnore]
         public float PER
         {
             get { return max <= 0 ? 0f : now * 100f / max; }
@@ -27,6 +29,7 @@ namespace DataSet
         /// <summary>
         /// Fraction of max (0-1).
         /// </summary>
+        [JsonIgnore]
         public double Per
         {
             get { return max <= 0 ? 0d : (double)now / max; }

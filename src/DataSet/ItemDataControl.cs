@@ -33,7 +33,28 @@ namespace DataSet
         /// </summary>
         public void SetIteValue(params string[] ids)
         {
-            throw new System.NotImplementedException();
+            UnitDataControl udc = UserDataSet.Save.unitData;
+            foreach (ItemData item in items)
+            {
+                if (ids != null && ids.Length > 0 && System.Array.IndexOf(ids, item.id) < 0)
+                {
+                    continue;
+                }
+                if (item.number > 0 || item.COUNTDE > 0)
+                {
+                    item.open = true;
+                }
+                if (!item.open)
+                {
+                    continue;
+                }
+                // A crest or equipment unit is usable once its item was obtained.
+                UnitData ud = udc.GetSoushinDic(item.id) ?? udc.GetEquipDic(item.id);
+                if (ud != null && ud.release == -1)
+                {
+                    ud.release = 0;
+                }
+            }
         }
     }
 }

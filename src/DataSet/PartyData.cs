@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
 namespace DataSet
@@ -53,6 +54,15 @@ namespace DataSet
             }
         }
 
+        [OnSerializing]
+        private void OnSerializing(StreamingContext context)
+        {
+            for (int i = 0; i < divisionIndex.Count && i < division.Count; i++)
+            {
+                divisionIndex[i] = division[i] == null ? DataSetDef.NONINDEX : division[i].index;
+            }
+        }
+
         public void SetGauge(int gauge, int stock)
         {
             this.gauge = gauge;
@@ -65,7 +75,25 @@ namespace DataSet
         /// </summary>
         public List<float> CalcGauge(int add, int addStock = 0)
         {
-            throw new System.NotImplementedException();
+            int before = stock * DataSetDef.RATE1000 + gauge;
+            int after = before + addStock * DataSetDef.RATE1000 + add;
+            if (after < 0)
+            {
+                after = 0;
+            }
+            List<float> ret = new List<float> { gauge / (float)DataSetDef.RATE1000 };
+            for (int i = before / DataSetDef.RATE1000; i < after / DataSetDef.RATE1000; i++)
+            {
+                ret.Add(1f);
+            }
+            for (int i = after / DataSetDef.RATE1000; i < before / DataSetDef.RATE1000; i++)
+            {
+                ret.Add(0f);
+            }
+            stock = after / DataSetDef.RATE1000;
+            gauge = after % DataSetDef.RATE1000;
+            ret.Add(gauge / (float)DataSetDef.RATE1000);
+            return ret;
         }
 
         /// <summary>

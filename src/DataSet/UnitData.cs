@@ -77,7 +77,27 @@ namespace DataSet
         /// </summary>
         public void GetStatusRefresh(int dominion)
         {
-            throw new System.NotImplementedException();
+            SetStatusList();
+
+            if (DIVISION != null && DIVISION.dominion == dominion && DIVISION.units[0] == this)
+            {
+                FunctionDataSet.Instance.calcStatusF.CalcStatusBase(DIVISION, UserDataSet.Save.mapData.mapstate < MapData.MapState.StWait);
+            }
+        }
+
+        /// <summary>
+        /// statusList[0]: the master's basic stats plus growth for each level above 1.
+        /// </summary>
+        internal void SetStatusList()
+        {
+            AbilityBase st = statusList[0];
+            int up = LEVEL - 1;
+            st.hp = unitDatas.basic.hp + unitDatas.statusGrowth.hp * up;
+            st.mp = unitDatas.basic.mp + unitDatas.statusGrowth.mp * up;
+            st.pow = unitDatas.basic.pow + unitDatas.statusGrowth.pow * up;
+            st.def = unitDatas.basic.def + unitDatas.statusGrowth.def * up;
+            st.tec = unitDatas.basic.tec + unitDatas.statusGrowth.tec * up;
+            st.mnd = unitDatas.basic.mnd + unitDatas.statusGrowth.mnd * up;
         }
 
         /// <summary>
@@ -85,7 +105,15 @@ namespace DataSet
         /// </summary>
         public void RemoveEquipAll()
         {
-            throw new System.NotImplementedException();
+            if (DIVISION == null || DIVISION.units[0] != this)
+            {
+                return;
+            }
+            int page = UserDataSet.Save.divisions.GetCurrent(DIVISION.dominion);
+            for (int pos = 1; pos < DataSetDef.DIVISIONDATASET_UNITS; pos++)
+            {
+                FunctionDataSet.Instance.divisionDataF.RemoveUnit(DIVISION, page, pos);
+            }
         }
     }
 }

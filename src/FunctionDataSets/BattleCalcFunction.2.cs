@@ -424,16 +424,16 @@ namespace FunctionDataSets
 
 				// 率
 				int d = 1000
-					+ Common.Constant.ExtraConstants.VAL_CRITICAL_RATE_COEFF_ATK
-					+ Common.Constant.ExtraConstants.VAL_CRITICAL_RATE_COEFF_DEF
-					+ Common.Constant.ExtraConstants.VAL_CRITICAL_RATE_COEFF_SPECIAL;	//100を1000倍と考える
+					+ ExtraConstants.VAL_CRITICAL_RATE_COEFF_ATK
+					+ ExtraConstants.VAL_CRITICAL_RATE_COEFF_DEF
+					+ ExtraConstants.VAL_CRITICAL_RATE_COEFF_SPECIAL;	//100を1000倍と考える
 
 				// 補正取得（テクニック比較） boolはその能力が高いか }
 				bool b = atk.status.tec > def.status.tec;
 				// The square-root bonus applies only when the attacker's tec is strictly higher.
 				// The root is truncated before the multiply, so tec 50 gives 7.07, then 7, then
 				// +35.
-				int a = !b ? Common.Constant.ExtraConstants.VAL_CRITICAL_BASE : Common.Constant.ExtraConstants.VAL_CRITICAL_BASE + ((int)((float)atk.status.tec).Sqrt() * 5);
+				int a = !b ? ExtraConstants.VAL_CRITICAL_BASE : ExtraConstants.VAL_CRITICAL_BASE + ((int)((float)atk.status.tec).Sqrt() * 5);
 				// Each slot is attacker minus defender. Slot 2 enters with the opposite sign,
 				// matching the subtraction of tai[2] in the finishing-blow total.
 				ret +=  a				// 基礎値
@@ -446,12 +446,12 @@ namespace FunctionDataSets
 				ret/= 1000;												// 補正計算
 				// The total is clamped before the finishing-blow bonus is added, so the result can
 				// reach MAX_CRITICAL_TOTAL plus MAX_CRITICAL_DEADLY.
-				ret = System.Math.Min(Common.Constant.ExtraConstants.MAX_CRITICAL_TOTAL,
-					System.Math.Max(Common.Constant.ExtraConstants.MIN_CRITICAL_TOTAL,ret));
+				ret = System.Math.Min(ExtraConstants.MAX_CRITICAL_TOTAL,
+					System.Math.Max(ExtraConstants.MIN_CRITICAL_TOTAL,ret));
 				// valDeadly stays 0 when CheckDeadly fails, but it is still clamped, so
 				// MIN_CRITICAL_DEADLY is added even then.
-				ret+= System.Math.Min(Common.Constant.ExtraConstants.MAX_CRITICAL_DEADLY,
-					System.Math.Max(Common.Constant.ExtraConstants.MIN_CRITICAL_DEADLY,atk.units[0].work.valDeadly));	// 必殺
+				ret+= System.Math.Min(ExtraConstants.MAX_CRITICAL_DEADLY,
+					System.Math.Max(ExtraConstants.MIN_CRITICAL_DEADLY,atk.units[0].work.valDeadly));	// 必殺
 			}
 			return ret;
 		}

@@ -377,6 +377,7 @@ namespace FunctionDataSets
                 _funcDS.skillsControlF.SubUseCount(nslst[(int)ENUM_NEGATETYPE_INDEX.IDX2_NEGATE_MUTEKI].skill, dd, 1);
             }
         }
+        private Dictionary<string, int> asf;
         public int CalcAntiRegistry(BTLInitiative ini, int effIndex, int defIndex)
         {
             int ret = 0;

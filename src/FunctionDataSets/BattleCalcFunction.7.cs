@@ -216,7 +216,7 @@ namespace FunctionDataSets
 				{
 					for (int j = 0; j < DataSetDef.UNITDATASET_ACTIVE; j++)
 					{
-						this.UserDataSet.Save.activeSkill.SubRecastCharge(dd.units[i].activeIndex[j], sub, 0, limit);
+						UserDataSet.Save.activeSkill.SubRecastCharge(dd.units[i].activeIndex[j], sub, 0, limit);
 					}
 				}
 			}
@@ -564,6 +564,8 @@ namespace FunctionDataSets
 			return list;
 		}
 
+		private Dictionary<string, int> ate;
+
 		private void ExecCalcBattlePostProc(DataSet.PartyData pd, DataSet.DivisionData dd, List<string> idlst)
 		{
 			int val;
@@ -756,7 +758,7 @@ namespace FunctionDataSets
 			Debug.Log("追討打スキルpower = " + sb.power);
 			// sid must exist in the saved active skills. A miss leaves the value null and the next
 			// line throws.
-			DataSet.ActiveSkillData activeSkillData = this.UserDataSet.Save.activeSkill.skills.Find((DataSet.ActiveSkillData a) => a.datas.id == sid);
+			DataSet.ActiveSkillData activeSkillData = UserDataSet.Save.activeSkill.skills.Find((DataSet.ActiveSkillData a) => a.datas.id == sid);
 			DataSet.SkillData skillData = activeSkillData.datas.effect.Find((DataSet.SkillData a) => a.id == "SA001");
 			unitData.work.com = new DataSet.BattleSkillWork.BTLCommand(dd2, null, dd, activeSkillData, 1);
 			unitData.work.com.SetDefData(0, new List<DataSet.DivisionData>
@@ -790,7 +792,7 @@ namespace FunctionDataSets
 		{
 			Debug.Log("SkillProcPreDamage()");
 			DataSet.UnitData unitData = (atkdd == null) ? sb.CheckFrom() : atkdd.units[0];
-			DataSet.ActiveSkillData activeSkillData = this.UserDataSet.Save.activeSkill.skills.Find((DataSet.ActiveSkillData a) => a.datas.id == sid);
+			DataSet.ActiveSkillData activeSkillData = UserDataSet.Save.activeSkill.skills.Find((DataSet.ActiveSkillData a) => a.datas.id == sid);
 			// With an unknown sid nothing happens. dd must be non-empty because dd[0] is the main
 			// target.
 			if (activeSkillData != null)

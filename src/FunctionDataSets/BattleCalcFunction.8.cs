@@ -199,7 +199,7 @@ namespace FunctionDataSets
                                         {
                                             if (atkdd.PLAYER == true)
                                             {
-                                                targetNo = GetMainTargetDivisionEnemy("", atkdd.legion, _user.partys.player);
+                                                targetNo = GetMainTargetDivisionEnemy("", atkdd.legion, _user.partys.player, 0);
                                                 if (targetNo > DataSetDef.NONINDEX)
                                                     wktarget = _user.partys.player.division[targetNo];
                                                 else
@@ -207,7 +207,7 @@ namespace FunctionDataSets
                                             }
                                             else
                                             {
-                                                targetNo = GetMainTargetDivision(atkdd.legion, _user.partys.enemy[atkdd.partyIndex]);
+                                                targetNo = GetMainTargetDivision(atkdd.legion, _user.partys.enemy[atkdd.partyIndex], 1, 0);
                                                 if (targetNo > DataSetDef.NONINDEX)
                                                     wktarget = _user.partys.enemy[atkdd.partyIndex].division[targetNo];
                                                 else
@@ -223,7 +223,7 @@ namespace FunctionDataSets
                                             {
                                                 if (atkdd.PLAYER == true)
                                                 {
-                                                    targetNo = GetMainTargetDivision(oppoDiv.legion, _user.partys.enemy[oppoDiv.partyIndex]);
+                                                    targetNo = GetMainTargetDivision(oppoDiv.legion, _user.partys.enemy[oppoDiv.partyIndex], 1, 0);
                                                     if (targetNo > DataSetDef.NONINDEX)
                                                         wktarget = _user.partys.enemy[atkdd.partyIndex].division[targetNo];
                                                     else
@@ -231,7 +231,7 @@ namespace FunctionDataSets
                                                 }
                                                 else
                                                 {
-                                                    targetNo = GetMainTargetDivisionEnemy("", oppoDiv.legion, _user.partys.player);
+                                                    targetNo = GetMainTargetDivisionEnemy("", oppoDiv.legion, _user.partys.player, 0);
                                                     if (targetNo > DataSetDef.NONINDEX)
                                                         wktarget = _user.partys.player.division[targetNo];
                                                     else

@@ -1,0 +1,8 @@
+namespace DataSetDefine
+{
+    /// <summary>Value of BTLDefData.RUNNegateSkill when an invincibility skill took the hit.</summary>
+    public enum NegateSkill
+    {
+        RunNegate = 1,
+    }
+}

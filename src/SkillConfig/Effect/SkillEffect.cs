@@ -1,6 +1,0 @@
-namespace SkillConfig.Effect
-{
-    public class SkillEffect
-    {
-    }
-}

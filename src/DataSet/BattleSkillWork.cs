@@ -551,14 +551,15 @@ namespace DataSet
             public List<int> damageSuicide = DataSetDef.SetInitialize<int>(1, -1);
             public List<NegateSkill> negateSkill = Enumerable.Range(0, DataSetDef.STR_BATTLECALCF_NEGATE.Count).Select(a => new NegateSkill()).ToList();
 
-            /// <summary>The negation that ran on this target: 1 invincibility, 2 guard, 3 guard broken, 0 none.</summary>
+            /// <summary>The negation that ran on this target (its negateSkill index): 1 guard, 2 invincibility, 3 guard broken, 0 none.</summary>
             public int RUNNegateSkill
             {
                 get
                 {
-                    if (Ran(ENUM_NEGATETYPE_INDEX.IDX2_NEGATE_MUTEKI)) { return 1; }
-                    if (Ran(ENUM_NEGATETYPE_INDEX.IDX1_NEGATE_BOUGO)) { return 2; }
-                    if (Ran(ENUM_NEGATETYPE_INDEX.IDX3_NEGATE_HAZI)) { return 3; }
+                    for (int i = 1; i < negateSkill.Count; i++)
+                    {
+                        if (negateSkill[i].flgEnable && negateSkill[i].CheckRun) { return i; }
+                    }
                     return 0;
                 }
             }
@@ -567,11 +568,6 @@ namespace DataSet
             public bool CHECKDELNegateSkill
             {
                 get { return RUNNegateSkill == 1 || RUNNegateSkill == 2; }
-            }
-
-            private bool Ran(ENUM_NEGATETYPE_INDEX idx)
-            {
-                return (int)idx < negateSkill.Count && negateSkill[(int)idx].flgEnable && negateSkill[(int)idx].CheckRun;
             }
         }
 

@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-
 namespace DataSet
 {
-    public class LDHeroineDataSet : List<HeroineDataSet>
+    public class LDHeroineDataSet : LDDataSetBase<LDHeroineDataSet, HeroineDataSet>
     {
-        public static LDHeroineDataSet Instance;
     }
 }

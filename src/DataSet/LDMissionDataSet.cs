@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-
 namespace DataSet
 {
-    public class LDMissionDataSet : List<MissionDataSet>
+    public class LDMissionDataSet : LDDataSetBase<LDMissionDataSet, MissionDataSet>
     {
-        public static LDMissionDataSet Instance;
     }
 }

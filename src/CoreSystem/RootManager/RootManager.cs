@@ -28,7 +28,7 @@ namespace CoreSystem.RootManager
 
         public RootManager(RootManagerEvent nodeEvent)
         {
-            JsonConvert.PopulateObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "story", "graph.json")), this);
+            JsonConvert.PopulateObject(File.ReadAllText(Path.Combine(AssetLoad.AssetsPath, "story", "graph.json")), this);
             this.nodeEvent = nodeEvent;
             nodeEvent._savenode = savenode;
             Instance = this;

@@ -44,7 +44,7 @@ namespace UnityEngine
                 if (b.awoken && !b.started && b.isActiveAndEnabled && !b.destroyed)
                 {
                     b.started = true;
-                    if (Call(b, "Start") is IEnumerator routine) b.Start(routine, null);
+                    if (Call(b, "Start") is IEnumerator routine) b.Run(routine, null);
                 }
             }
             foreach (MonoBehaviour b in list)

@@ -16,13 +16,13 @@ namespace UnityEngine
         /// <summary>Runs the first step at once, then one step whenever the yielded wait is over.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Start(routine, null);
+            return Run(routine, null);
         }
 
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = FrameDriver.FindMethod(GetType(), methodName);
-            return Start((IEnumerator)m.Invoke(this, null), methodName);
+            return Run((IEnumerator)m.Invoke(this, null), methodName);
         }
 
         /// <summary>Stops the coroutines of this behaviour that were started by this method name.</summary>
@@ -34,7 +34,7 @@ namespace UnityEngine
             }
         }
 
-        internal Coroutine Start(IEnumerator routine, string methodName)
+        internal Coroutine Run(IEnumerator routine, string methodName)
         {
             if (!gameObject.activeInHierarchy)
             {

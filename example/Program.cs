@@ -1,10 +1,43 @@
 using System;
+using System.Collections.Generic;
 
 internal static class Program
 {
 	private static int Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] == "battle")
+		{
+			return Battle(args.Length > 1 ? args[1] : null);
+		}
 		Console.WriteLine("usage: example battle [save.json] | story [node] [save.json] | select [save.json]");
 		return 1;
+	}
+
+	/// <summary>
+	/// Loads the data and the save, builds the battle scene and runs it; words typed on standard
+	/// input are the player's clicks.
+	/// </summary>
+	private static int Battle(string save)
+	{
+		throw new NotImplementedException();
+	}
+
+	/// <summary>
+	/// The next typed word, or null once standard input has run out.
+	/// </summary>
+	private static Func<string> Words()
+	{
+		Queue<string> words = new Queue<string>();
+		return () =>
+		{
+			while (words.Count == 0)
+			{
+				Console.Write("> ");
+				string line = Console.ReadLine();
+				if (line == null) { return null; }
+				foreach (string w in line.Split(' ', StringSplitOptions.RemoveEmptyEntries)) { words.Enqueue(w); }
+			}
+			return words.Dequeue();
+		};
 	}
 }

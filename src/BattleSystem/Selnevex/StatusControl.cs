@@ -11,6 +11,7 @@ namespace BattleSystem.Selnevex
     /// </summary>
     public class StatusControl : MonoBehaviour
     {
+        [SerializeField] private BattleControl ctrl;
         [SerializeField] private GameObject tipParent;
         [SerializeField] private TextMeshProUGUI nameText;
         [SerializeField] private TextMeshProUGUI hpText;
@@ -23,11 +24,15 @@ namespace BattleSystem.Selnevex
         public int barrier;
         public string life;
         public int hitEffect;
+        private int side;
+        private int num;
 
         public Transform GetTipParent { get { return tipParent.transform; } }
 
         public IEnumerator MakeStatus(StatusCode code, DataSet.DivisionData division)
         {
+            side = code.side;
+            num = code.num;
             nameText.text = division.unique;
             Set(code);
             Debug.Log("ステータス表示[" + code.side + "." + code.num + "]：" + division.unique + " HP " + hpText.text + " MP " + mpText.text);
@@ -44,6 +49,14 @@ namespace BattleSystem.Selnevex
         public void PlayerStatusHitEffect(ActionCode ac)
         {
             hitEffect++;
+        }
+
+        /// <summary>
+        /// The panel's click: this unit as the target of the chosen card.
+        /// </summary>
+        public void OnClick()
+        {
+            ctrl.SelectTarget(side, num);
         }
 
         public void SetButton(bool sw)

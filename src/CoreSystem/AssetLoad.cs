@@ -7,7 +7,8 @@ namespace CoreSystem
 {
     /// <summary>
     /// Asset access. Master data is read as JSON from Assets/ beside the game assembly. Art, sound
-    /// and prefabs are not shipped: loading one gives a blank object named after its path.
+    /// and prefabs are not shipped: loading one gives a blank object named after its path, or what
+    /// the scene registered for that path.
     /// </summary>
     public static class AssetLoad
     {
@@ -61,6 +62,14 @@ namespace CoreSystem
                 loaded[key] = asset;
             }
             return (T)asset;
+        }
+
+        /// <summary>
+        /// Makes Load give asset for path (a prefab the scene builds, for example).
+        /// </summary>
+        public static void Register<T>(string path, T asset) where T : UnityEngine.Object
+        {
+            loaded[typeof(T).FullName + ":" + path] = asset;
         }
 
         public static IEnumerator AssetBundleMount(string name)

@@ -19,7 +19,9 @@ internal static class Program
 	/// </summary>
 	private static int Battle(string save)
 	{
-		throw new NotImplementedException();
+		CoreSystem.GameDatas.Boot(save);
+		BattleScene scene = BattleScene.Build();
+		return scene.Run(Words()) ? 0 : 1;
 	}
 
 	/// <summary>

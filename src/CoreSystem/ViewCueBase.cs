@@ -32,9 +32,14 @@ namespace CoreSystem
         [HideInInspector] public bool isWaitUnlock;
 
         /// <summary>
+        /// Cues queued or still running.
+        /// </summary>
+        public int cueCount { get { return cues.Count + running; } }
+
+        /// <summary>
         /// True when every queued cue has been handed over and has finished.
         /// </summary>
-        public bool isCueEnd { get { return cues.Count == 0 && running == 0 && !isBarrier && !isWaitUnlock; } }
+        public bool isCueEnd { get { return cueCount == 0 && !isBarrier && !isWaitUnlock; } }
 
         public abstract void OnExecCue(string[] tag);
 

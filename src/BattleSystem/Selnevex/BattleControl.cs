@@ -90,6 +90,7 @@ namespace BattleSystem.Selnevex
 
         private void SetupParty()
         {
+            UserDataSet.Save.SetEnemyParty(gamedata.battleData.enemyData);
             calc.SetBattleParty(0);
             calc.BattleStart();
             // A boss cannot be fled from: its banner plays and the escape button goes.
@@ -408,23 +409,27 @@ namespace BattleSystem.Selnevex
         }
 
         /// <summary>
-        /// Plays one exchange between "modal" and "restore". The restore waits for the go-ahead:
-        /// a click in click mode (or auto held), at once otherwise.
+        /// Plays one exchange between "modal" and "restore". The restore waits for the go-ahead,
+        /// given once the exchange has played: at once, or after a click in click mode unless
+        /// auto is held. Attacks and guards wait for the skill cut-in, which the restore closes.
         /// </summary>
         private IEnumerator Play(List<string> head, List<string> tags)
         {
+            int actions = tags.FindAll(a => a.StartsWith("action ")).Count;
             view.isTagExe = true;
             view.SetCue("modal");
             view.SetCue(head);
             view.SetCue(tags);
-            yield return Cue();
+            view.SetCue("restore");
+            yield return null;
+            yield return new WaitForSecondsSkipFunc(-1, () => view.isAction > 0 || view.cueCount > 1 + (view.SkillCutinPlayCheck ? actions : 0));
             isWaitClick = view.isClick && !autoSkip;
             while (isWaitClick && !Input.anyKeyDown && !autoSkip) { yield return null; }
             isWaitClick = false;
             view.isClickSkip = true;
-            view.SetCue("restore");
             yield return new WaitForSecondsSkipFunc(-1, () => view.isTagExe);
             view.isClickSkip = false;
+            yield return Cue();
         }
 
         // ---- end ----

@@ -21,7 +21,6 @@ namespace BattleSystem.Selnevex
         // Attack geometry set by SetAttack: the attacker and its targets.
         private Transform attacker;
         private List<Transform> targets = new List<Transform>();
-        private bool simple;
 
         private List<GameObject> spawned = new List<GameObject>();
 
@@ -39,6 +38,7 @@ namespace BattleSystem.Selnevex
         public IEnumerator Hit(ActionCode ac, GameObject prefab)
         {
             GameObject g = Instantiate(prefab, transform);
+            g.SetActive(true);
             spawned.Add(g);
             g.transform.position = Unit(ac.side, ac.local).position;
             Debug.Log("ヒットパーティクル[" + ac.side + "." + ac.local + "]：" + prefab.name);
@@ -52,7 +52,6 @@ namespace BattleSystem.Selnevex
         /// </summary>
         public void SetAttack(int side, int relative, int local, List<int> target, bool overall)
         {
-            simple = false;
             attacker = Unit(side, local);
             targets = new List<Transform>();
             foreach (int t in target)
@@ -68,7 +67,6 @@ namespace BattleSystem.Selnevex
         public void SetSimpleAttack()
         {
             view.ActionInit();
-            simple = true;
             attacker = null;
             targets = new List<Transform>();
         }
@@ -97,6 +95,7 @@ namespace BattleSystem.Selnevex
             for (int i = 0; i < targets.Count; i++)
             {
                 GameObject g = Instantiate(prefab, transform);
+                g.SetActive(true);
                 g.transform.position = travel ? attacker.position : targets[i].position;
                 g.GetComponent<ParticleSetter>().isHit = false;
                 spawned.Add(g);

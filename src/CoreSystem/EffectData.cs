@@ -24,11 +24,12 @@ namespace CoreSystem
         }
 
         /// <summary>
-        /// The active skill id whose icon stands for a passive skill id, or "" when there is none.
+        /// The icon suffix that stands for a passive skill id, or "" when there is none.
         /// </summary>
         public static string ConvertPassive2ActiveID(string id)
         {
-            throw new System.NotImplementedException();
+            DataSet.PassiveDataSet p = DataSet.LDPassiveDataSet.Instance.Find(a => a.id == id);
+            return p == null || p.active == null ? string.Empty : p.active;
         }
     }
 }

@@ -9,6 +9,10 @@ internal static class Program
 		{
 			return Battle(args.Length > 1 ? args[1] : null);
 		}
+		if (args.Length > 0 && args[0] == "story")
+		{
+			return StoryStart.Run(args.Length > 1 ? args[1] : null, args.Length > 2 ? args[2] : null);
+		}
 		Console.WriteLine("usage: example battle [save.json] | story [node] [save.json] | select [save.json]");
 		return 1;
 	}

@@ -100,7 +100,7 @@ public static class ExtraConstants
     public const int MIN_RECOVERY_TOTAL = 0;
 
     public const int VAL_RELEASE_RATE_SC = 250;
-    /// <summary>Turns a buff, debuff or ailment from an active skill lasts.</summary>
+    /// <summary>Turns an ailment from an active skill lasts.</summary>
     public const int VAL_SKILL_TURN = 3;
     public const int RATE_ASSAULTCHAIN_ADD = 50;
 

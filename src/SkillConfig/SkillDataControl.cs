@@ -9,6 +9,36 @@ namespace SkillConfig
     {
         public SkillsControl skills = new SkillsControl();
 
+        /// <summary>
+        /// Gives the unit its abilities from its master row, replacing every skill it held. AG
+        /// (rewards) run in the passive calculation, the others at battle start and again after a
+        /// death. They never run down.
+        /// </summary>
+        public void SetAbility(UnitData ud)
+        {
+            skills.skill.Clear();
+            foreach (AbilityData ab in ud.unitDatas.ability)
+            {
+                if (string.IsNullOrEmpty(ab.id)) { continue; }
+                SkillBase sb = ab.id == "AB013" ? new Effect.BarrierEffect() : new SkillBase();
+                PassiveDataSet pds = LDPassiveDataSet.Instance.Find(a => a.id == ab.id);
+                sb.id = ab.id;
+                sb.name = pds == null ? ab.id : pds.name;
+                sb.power = ab.GetDispVal(ud.LEVEL);
+                sb.timing = ab.id.StartsWith("AG") ? SkillBase.SkillTiming.計算 : SkillBase.SkillTiming.戦闘開始直後;
+                sb.mode = SkillBase.SkillMode.Enhance;
+                sb.hierarchy = SkillBase.SkillHierarchy.Passive0;
+                sb.turn = SkillBase.MAXCOUNT + 1;
+                sb.count = sb.turn;
+                // Cover, shield, guard and invincibility abilities take as many hits as their power.
+                sb.useCount = USE_COUNT_ABILITY.Contains(ab.id) ? sb.power : 1;
+                sb.SetTarget(ud, new List<UnitData>() { ud }, null, null);
+                skills.skill.Add(sb);
+            }
+        }
+
+        private static readonly string[] USE_COUNT_ABILITY = new string[] { "AB009", "AB010", "AB011", "AB012" };
+
         public void Del(int index)
         {
             skills.Del(index);

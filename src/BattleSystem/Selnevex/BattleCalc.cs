@@ -34,11 +34,27 @@ namespace BattleSystem.Selnevex
             battleParty = new List<PartyData>() { UserDataSet.Save.partys.player, UserDataSet.Save.partys.enemy[enemyIndex] };
         }
 
-        /// <summary>Battle start: work cleared, gauges counted, recast rates set, passive skills run.</summary>
+        /// <summary>
+        /// Battle start: every unit of both parties starts with empty work and its abilities,
+        /// then the special gauges are counted, the recast rates set and the passive skills run.
+        /// </summary>
         public void BattleStart()
         {
-            calcF.ClearBattleSkillWorkS(BTL_Player);
-            calcF.ClearBattleSkillWorkS(BTL_Enemy);
+            foreach (PartyData pd in battleParty)
+            {
+                pd.work = new BattleSkillWork();
+                pd.skills = new SkillConfig.SkillDataControl();
+                foreach (DivisionData dd in pd.division)
+                {
+                    if (dd == null || dd.index <= DataSetDef.NONINDEX) { continue; }
+                    foreach (UnitData ud in dd.units)
+                    {
+                        if (ud == null || ud.index <= DataSetDef.NONINDEX) { continue; }
+                        ud.work = new BattleSkillWork();
+                        ud.skills.SetAbility(ud);
+                    }
+                }
+            }
             calcF.InitGaugeCount(BTL_Player, BTL_Enemy);
             calcF.ProcRecastBattleStart(BTL_Player, BTL_Enemy);
             calcF.ExecCalcPassiveSkillCalcAll(BTL_Player);

@@ -37,7 +37,7 @@ public class UserDataSet
 
     /// <summary>
     /// After reading a save: adds what the master data has and the save lacks (units, one
-    /// division per character, items, heroines), then joins the save to the master rows and the divisions
+    /// division per character, items), then joins the save to the master rows and the divisions
     /// and parties to their units. Must run while this is Save.
     /// </summary>
     public void Link()
@@ -91,14 +91,6 @@ public class UserDataSet
         foreach (ItemData item in itemData.items)
         {
             item.datas = LDItemDataSet.Instance.Find(a => a.id == item.id);
-        }
-
-        foreach (HeroineDataSet hds in LDHeroineDataSet.Instance)
-        {
-            if (heroineData.Find(a => a != null && a.advId == hds.advId) == null)
-            {
-                heroineData.Add(new HeroineData { advId = hds.advId });
-            }
         }
 
         for (int n = divisions.player.Count; n < unitData.player.Count; n++)

@@ -250,7 +250,7 @@ namespace BattleSystem.Selnevex
         void RestartPosition(Vector2 pos, GameObject obj)
         {
             obj.GetComponent<RectTransform>().anchoredPosition = pos;
-            obj.GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+            obj.GetComponent<Graphic>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
         }
 
         void RestartFade()

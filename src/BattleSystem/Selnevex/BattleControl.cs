@@ -92,6 +92,10 @@ namespace BattleSystem.Selnevex
         {
             UserDataSet.Save.SetEnemyParty(gamedata.battleData.enemyData);
             calc.SetBattleParty(0);
+            // The gauges the parties bring into the battle are its starting gauges.
+            calc.specialGauge[0] = player.stock;
+            calc.specialGauge[1] = player.gauge;
+            calc.specialGauge[2] = enemy.gauge;
             calc.BattleStart();
             // A boss cannot be fled from: its banner plays and the escape button goes.
             if (enemy.EnemyPartyData.attribute == (int)ENUM_ENEMY_ATT.Boss)

@@ -43,13 +43,26 @@ namespace DG.Tweening
         internal void Begin()
         {
             started = true;
-            onStart?.Invoke();
+            Call(onStart);
         }
 
         internal void End()
         {
             completed = true;
-            onComplete?.Invoke();
+            Call(onComplete);
+        }
+
+        // As DOTween's safe mode: an error inside a callback is logged and the tween goes on.
+        static void Call(TweenCallback callback)
+        {
+            try
+            {
+                callback?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e);
+            }
         }
     }
 

@@ -92,7 +92,15 @@ namespace UnityEngine.EventSystems
             {
                 if (c is T handler && (!(c is Behaviour b) || b.isActiveAndEnabled))
                 {
-                    functor(handler, eventData);
+                    // As in Unity, a handler's error is logged and the event goes on.
+                    try
+                    {
+                        functor(handler, eventData);
+                    }
+                    catch (System.Exception e)
+                    {
+                        System.Console.WriteLine(e);
+                    }
                     handled = true;
                 }
             }

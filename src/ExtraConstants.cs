@@ -117,11 +117,12 @@ public static class ExtraConstants
     /// <summary>Key items a dropped companion depends on: id of the item, val its mother key.</summary>
     public static List<IdValue> dropKeyItem = new List<IdValue>();
 
-    // Active skills the rules use for damage outside an action.
-    public const string SKILL_COUNTER_DAMAGE = "a9001";
-    public const string SKILL_SUICIDE_DAMAGE = "a9002";
-    public const string SKILL_PRE_DAMAGE = "a9003";
-    public const string SKILL_POST_DAMAGE = "a9004";
+    // Active skills the rules use for damage outside an action (their power is overridden): the
+    // normal attack every unit owns.
+    public const string SKILL_COUNTER_DAMAGE = "A0001";
+    public const string SKILL_SUICIDE_DAMAGE = "A0001";
+    public const string SKILL_PRE_DAMAGE = "A0001";
+    public const string SKILL_POST_DAMAGE = "A0001";
 
     /// <summary>Fills the {i:P}/{i:A} placeholders of an active skill's comment with its values.</summary>
     public static string ConvertSkillInformation(ActiveSkillData data)

@@ -30,7 +30,7 @@ namespace DataSet
         };
 
         // Abilities applied again at battle start and after a death (timing 戦闘開始直後).
-        private static readonly string[] BATTLE_INIT_PREFIX = new string[] { "AB", "AC" };
+        private const string BATTLE_INIT_PREFIX = "AC";
 
         // Lists that the turn-end skills fill again every turn.
         private static readonly string[] TURN_END_ID = new string[] { "SC003", "SC004", "SE001", "SE003", "SE027", "AC050" };
@@ -273,7 +273,7 @@ namespace DataSet
             if (l != null) { ZeroList(l); }
         }
 
-        public void ClearBattleInit() { foreach (string p in BATTLE_INIT_PREFIX) { ClearPrefix(p); } }
+        public void ClearBattleInit() { ClearPrefix(BATTLE_INIT_PREFIX); }
         public void ClearSA() { ClearPrefix("SA"); }
         public void ClearSB() { ClearPrefix("SB"); }
         public void ClearSC() { ClearPrefix("SC"); CalcSC023PowerTotal = 0; CalcSC024PowerTotal = 0; }
@@ -299,15 +299,15 @@ namespace DataSet
         }
 
         /// <summary>
-        /// Wipes what the battle gave a unit (everything but its AG reward abilities, which run
-        /// only once), keeping the command and the death switch that BattleExec still reads after
-        /// a death.
+        /// Wipes what the battle gave a unit (everything but its AB/AG abilities, which the
+        /// passive calculation applies only once), keeping the command and the death switch that
+        /// BattleExec still reads after a death.
         /// </summary>
         public void ClearWorkAll()
         {
             foreach (KeyValuePair<string, List<int>> kv in calc)
             {
-                if (!kv.Key.StartsWith("AG")) { ZeroList(kv.Value); }
+                if (!kv.Key.StartsWith("AB") && !kv.Key.StartsWith("AG")) { ZeroList(kv.Value); }
             }
             CalcSC023PowerTotal = 0;
             CalcSC024PowerTotal = 0;

@@ -10,9 +10,9 @@ namespace SkillConfig
         public SkillsControl skills = new SkillsControl();
 
         /// <summary>
-        /// Gives the unit its abilities from its master row, replacing every skill it held. AG
-        /// (rewards) run in the passive calculation, the others at battle start and again after a
-        /// death. They never run down.
+        /// Gives the unit its abilities from its master row, replacing every skill it held. AC
+        /// (character abilities) run at battle start and again after a death, the others (AB, AG)
+        /// once in the passive calculation. They never run down.
         /// </summary>
         public void SetAbility(UnitData ud)
         {
@@ -25,7 +25,7 @@ namespace SkillConfig
                 sb.id = ab.id;
                 sb.name = pds == null ? ab.id : pds.name;
                 sb.power = ab.GetDispVal(ud.LEVEL);
-                sb.timing = ab.id.StartsWith("AG") ? SkillBase.SkillTiming.計算 : SkillBase.SkillTiming.戦闘開始直後;
+                sb.timing = ab.id.StartsWith("AC") ? SkillBase.SkillTiming.戦闘開始直後 : SkillBase.SkillTiming.計算;
                 sb.mode = SkillBase.SkillMode.Enhance;
                 sb.hierarchy = SkillBase.SkillHierarchy.Passive0;
                 sb.turn = SkillBase.MAXCOUNT + 1;

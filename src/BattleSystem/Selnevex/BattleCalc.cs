@@ -36,7 +36,8 @@ namespace BattleSystem.Selnevex
 
         /// <summary>
         /// Battle start: every unit of both parties starts with empty work and its abilities,
-        /// then the special gauges are counted, the recast rates set and the passive skills run.
+        /// then the special gauges are counted, the recast rates set and the passive skills of
+        /// every unit run.
         /// </summary>
         public void BattleStart()
         {
@@ -59,6 +60,17 @@ namespace BattleSystem.Selnevex
             calcF.ProcRecastBattleStart(BTL_Player, BTL_Enemy);
             calcF.ExecCalcPassiveSkillCalcAll(BTL_Player);
             calcF.ExecCalcPassiveSkillCalcAll(BTL_Enemy);
+            // The rules run the passives of the leads; the crests and equipment have theirs too.
+            foreach (PartyData pd in battleParty)
+            {
+                foreach (DivisionData dd in calcF.GetBattleMember(pd))
+                {
+                    for (int i = 1; i < DataSetDef.DIVISIONDATASET_UNITS; i++)
+                    {
+                        if (dd.CheckUnits(i)) { FunctionDataSet.Instance.skillsControlF.ExecCalcPassiveSkillCalc(dd.units[i].skills.skills, dd.units[i]); }
+                    }
+                }
+            }
         }
 
         /// <summary>The battle-start skills of every unit of both parties.</summary>

@@ -11,8 +11,9 @@ namespace BattleSystem.Selnevex
     /// The text form of a cue tag: the command word, then one "field=value" token per field that
     /// is not null. The cue runner splits a tag on white space, so every value is written without
     /// white space: the characters % , ; and any white space or control character become %XXXX
-    /// (four hex digits). A list is "count:" followed by its escaped items joined by ','; a nested
-    /// object is its own "field=value" pairs joined by ';'.
+    /// (four hex digits). A list is "count:" followed by its items joined by ','; a nested object
+    /// is its own "field=value" pairs joined by ';'. A list or object inside another is escaped
+    /// once more.
     /// </summary>
     public static class TagText
     {
@@ -61,7 +62,7 @@ namespace BattleSystem.Selnevex
                 case float x: return x.ToString("R", CultureInfo.InvariantCulture);
                 case IList list:
                     List<string> items = new List<string>();
-                    foreach (object o in list) { items.Add(o == null ? string.Empty : Escape(Value(o))); }
+                    foreach (object o in list) { items.Add(o == null ? string.Empty : Wrap(o)); }
                     return list.Count + ":" + string.Join(",", items);
                 default:
                     List<string> pairs = new List<string>();
@@ -69,7 +70,7 @@ namespace BattleSystem.Selnevex
                     {
                         object fv = f.GetValue(v);
                         if (fv == null) { continue; }
-                        pairs.Add(f.Name + "=" + Escape(Value(fv)));
+                        pairs.Add(f.Name + "=" + Wrap(fv));
                     }
                     return string.Join(";", pairs);
             }
@@ -90,7 +91,7 @@ namespace BattleSystem.Selnevex
                 if (count == 0) { return list; }
                 foreach (string item in s.Substring(colon + 1).Split(','))
                 {
-                    list.Add(Parse(Unescape(item), it));
+                    list.Add(Unwrap(item, it));
                 }
                 return list;
             }
@@ -101,9 +102,21 @@ namespace BattleSystem.Selnevex
                 int eq = pair.IndexOf('=');
                 FieldInfo f = t.GetField(pair.Substring(0, eq), BindingFlags.Public | BindingFlags.Instance);
                 if (f == null) { continue; }
-                f.SetValue(o, Parse(Unescape(pair.Substring(eq + 1)), f.FieldType));
+                f.SetValue(o, Unwrap(pair.Substring(eq + 1), f.FieldType));
             }
             return o;
+        }
+
+        // A list item or a nested field: strings and numbers are already free of separators; a
+        // list or an object is escaped once more.
+        private static string Wrap(object v)
+        {
+            return v is string || v.GetType().IsPrimitive ? Value(v) : Escape(Value(v));
+        }
+
+        private static object Unwrap(string s, Type t)
+        {
+            return t == typeof(string) || t.IsPrimitive ? Parse(s, t) : Parse(Unescape(s), t);
         }
 
         private static string Escape(string s)

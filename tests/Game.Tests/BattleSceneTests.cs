@@ -41,6 +41,37 @@ namespace Game.Tests
             }, 5000));
         }
 
+        /// <summary>
+        /// Runs until the battle closes, clicking through whatever waits for a click.
+        /// </summary>
+        private static void UntilEnd(BattleScene s)
+        {
+            Assert.True(FrameDriver.RunUntil(() =>
+            {
+                if (s.ctrl.isWaitInput && (s.ui.commandMode == 1 || s.ui.commandMode == 2)) { s.Word("auto"); }
+                else if (s.ctrl.isWaitInput) { Input.anyKeyDown = true; }
+                return s.ctrl.isEnd;
+            }, 20000));
+        }
+
+        /// <summary>
+        /// The lines the scene logs while run runs.
+        /// </summary>
+        private static List<string> Log(Action run)
+        {
+            TextWriter out0 = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try { run(); }
+            finally { Console.SetOut(out0); }
+            return new List<string>(log.ToString().Split('\n'));
+        }
+
+        private static void Weaken(BattleScene s)
+        {
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division) { if (dd != null) { dd.hp.now = 1; } }
+        }
+
         private static void Word(BattleScene s, string word)
         {
             Assert.True(s.Word(word), word);
@@ -117,6 +148,185 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 0, 0 }, new[] { target[0], target[1], target[2] });
             Assert.Equal(DataSetDef.NONINDEX, cmd[3]);
             Assert.True(cmd[4] > DataSetDef.NONINDEX);
+        }
+        [Fact]
+        public void ARoundPlaysEveryActionInInitiativeOrderWithItsDamageHealingAndDeaths()
+        {
+            BattleScene s = Open("battle");
+            UntilInput(s);
+            DivisionData lead = s.calc.BTL_Player.division[0];
+            DivisionData slime = s.calc.BTL_Enemy.division[0];
+            lead.hp.now = lead.hp.max / 2;
+            slime.hp.now = 1;
+            // The goblin and the other slime stand the round out.
+            foreach (int i in new[] { 1, 2 }) { s.calc.BTL_Enemy.division[i].hp.now = s.calc.BTL_Enemy.division[i].hp.max = 5000; }
+
+            List<string> log = Log(() =>
+            {
+                // Member 0 strikes the slime, member 1 heals member 0, the others strike the goblin.
+                Word(s, "0");
+                Word(s, "0");
+                UntilInput(s);
+                Word(s, "2");
+                Assert.True(s.ctrl.isAllySelect);
+                Word(s, "0");
+                for (int member = 2; member < 5; member++)
+                {
+                    UntilInput(s);
+                    Word(s, "0");
+                    Word(s, "1");
+                }
+                UntilInput(s);
+            });
+
+            // The attackers come on in the order of the initiative list.
+            string order = log.Find(a => a.StartsWith("行動順："));
+            List<string> acted = log.FindAll(a => a.StartsWith("コメント[")).ConvertAll(a =>
+            {
+                int n = a[a.IndexOf(']') - 1] - '0';
+                return (a.StartsWith("コメント[Player") ? s.calc.BTL_Player : s.calc.BTL_Enemy).division[n].unique + "(";
+            });
+            // Five members and the two enemies left, each with the skill it chose.
+            Assert.Equal(7, acted.Count);
+            for (int i = 1; i < acted.Count; i++) { Assert.True(order.IndexOf(acted[i - 1]) < order.IndexOf(acted[i]), order); }
+
+            Assert.True(slime.DEATH);
+            Assert.Equal("Dead", s.unitEnemy[0].motion);
+            Assert.False(s.unitEnemy[0].gameObject.activeSelf);
+            Assert.Contains(log, a => a.StartsWith("回復表示[Player0]"));
+            for (int i = 0; i < 5; i++)
+            {
+                DivisionData dd = s.calc.BTL_Player.division[i];
+                Assert.Equal(new List<int> { dd.hp.max, dd.hp.now }, s.statusPlayer[i].hp);
+            }
+            Assert.Equal(new List<int> { s.calc.BTL_Enemy.division[1].hp.max, s.calc.BTL_Enemy.division[1].hp.now }, s.statusEnemy[1].hp);
+            Assert.True(s.gauges[0].value > 0f);
+        }
+
+        [Fact]
+        public void AnActionShortOfMpPlaysAsSuchAndDoesNothingElse()
+        {
+            BattleScene s = Open();
+            UntilInput(s);
+            DivisionData lead = s.calc.BTL_Player.division[0];
+            lead.mp.now = 5;
+            ActiveSkillData slash = UserDataSet.Save.activeSkill.skills[lead.units[5].activeIndex[1]];
+            List<int> enemyHp = s.calc.BTL_Enemy.division.GetRange(0, 3).ConvertAll(a => a.hp.now);
+
+            // 斬撃 costs 10.
+            List<string> log = Log(() =>
+            {
+                Word(s, "1");
+                Word(s, "0");
+                UntilInput(s);
+            });
+
+            Assert.Contains(log, a => a.Contains("行動不能"));
+            Assert.Equal("LackOfMP", s.unitPlayer[0].motion);
+            Assert.Equal(5, lead.mp.now);
+            Assert.Equal(0, slash.recast);
+            Assert.Equal(enemyHp, s.calc.BTL_Enemy.division.GetRange(0, 3).ConvertAll(a => a.hp.now));
+        }
+
+        [Fact]
+        public void AnAssaultChainShowsItsCutinAndAddsTheChainBonus()
+        {
+            BattleScene s = Open("battle", option: o => o.waitTime = 0.5f);
+            UntilInput(s);
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division.GetRange(0, 3)) { dd.hp.now = dd.hp.max = 5000; }
+
+            // 奥義 starts the chain; every other member attacks.
+            Word(s, "3");
+            Word(s, "0");
+            for (int member = 1; member < 5; member++)
+            {
+                UntilInput(s);
+                Word(s, "0");
+                Word(s, "0");
+            }
+            UntilInput(s);
+
+            FunctionDataSets.BattleCalcFunction rules = FunctionDataSet.Instance.battleCalcF;
+            Assert.True(rules.flgAssaultchain);
+            Assert.Equal(5, rules.assaultChainList.Count);
+            Assert.Equal(5, s.assaultChain.images.Count);
+            Assert.All(s.assaultChain.images, a => Assert.StartsWith("bu_", a));
+            Assert.False(s.assaultChain.isShow);
+            // Five members add 5% each.
+            Assert.Equal(250, rules.RATE_ASSAULTCHAIN);
+            Assert.All(s.unitPlayer, u => Assert.Contains("Bonus+25%", u.panels));
+        }
+
+        [Fact]
+        public void AWonBattleShowsThePlateAndWritesTheRewardsIntoTheSave()
+        {
+            BattleScene s = Open();
+            UntilInput(s);
+            Weaken(s);
+            UserDataSet save = UserDataSet.Save;
+            Dictionary<string, int> stock = new Dictionary<string, int>();
+            save.itemData.items.ForEach(a => stock[a.id] = a.number);
+            UnitData lead = s.calc.BTL_Player.division[0].units[0];
+            int gold = save.gameData.resource[0];
+            int ether = save.gameData.resource[1];
+            int exp = lead.levelData.exp;
+            int level = lead.LEVEL;
+            int proficiency = lead.proficiency;
+
+            List<string> log = Log(() =>
+            {
+                Word(s, "0");
+                Word(s, "0");
+                UntilEnd(s);
+            });
+
+            Assert.Equal(-1, save.gameData.battleData.result);
+            Assert.Contains(log, a => a.Contains("戦果プレート表示"));
+            Assert.Equal("-完 勝-", s.warfareText.text);
+            Assert.True(save.gameData.resource[0] > gold);
+            Assert.True(save.gameData.resource[1] > ether);
+            Assert.True(lead.levelData.exp > exp);
+            Assert.True(lead.proficiency > proficiency);
+            Assert.Contains("ゴールド +" + (save.gameData.resource[0] - gold), s.result.lines);
+            Assert.Contains("エーテル +" + (save.gameData.resource[1] - ether), s.result.lines);
+            Assert.Contains(s.result.lines, a => a.StartsWith("[0] Lv" + level) && a.Contains("EXP +" + (lead.levelData.exp - exp)));
+            foreach (DropItem d in s.calc.BTL_Player.work.com.drop)
+            {
+                Assert.Contains(s.result.lines, a => a.StartsWith("入手 " + d.name + " x" + d.number));
+                Assert.True(save.itemData.GetItem(d.id).number > (stock.TryGetValue(d.id, out int n) ? n : 0));
+            }
+            Assert.False(s.result.isShow);
+        }
+
+        [Fact]
+        public void PreAndPostBattleLinesFollowTheScriptOption()
+        {
+            // Skip the lines already seen: the first battle shows both, and the win marks them.
+            BattleScene s = Open(option: o => o.script = 1);
+            List<string> log = Log(() =>
+            {
+                UntilInput(s);
+                Weaken(s);
+                Word(s, "0");
+                Word(s, "0");
+                UntilEnd(s);
+            });
+            Assert.Contains(log, a => a == "会話[シン]：魔物の群れだ。行くぞ！");
+            Assert.Contains(log, a => a == "会話[シン]：なんとか片付いたな。");
+            Assert.True(UserDataSet.Save.gameData.scripts[0]);
+
+            // The same battle again on the same save shows neither.
+            UserDataSet.Save.gameData.battleData.result = 0;
+            s = BattleScene.Build();
+            log = Log(() =>
+            {
+                UntilInput(s);
+                Weaken(s);
+                Word(s, "0");
+                Word(s, "0");
+                UntilEnd(s);
+            });
+            Assert.DoesNotContain(log, a => a.StartsWith("会話["));
         }
     }
 }

@@ -353,6 +353,7 @@ namespace BattleSystem.Selnevex
             calc.SelectEnemyCommands();
 
             List<FunctionDataSets.BattleCalcFunction.BTLInitiative> list = calc.GetInitiative();
+            Debug.Log("行動順：" + string.Join("/", list.ConvertAll(a => a.atk.unique + "(" + a.val + ")")));
             for (int n = 0; n < list.Count; n++)
             {
                 if (player.DEATH || enemy.DEATH) { break; }

@@ -328,5 +328,37 @@ namespace Game.Tests
             });
             Assert.DoesNotContain(log, a => a.StartsWith("会話["));
         }
+        [Fact]
+        public void RoundEndPlaysPreemptivePursuitAndContinuedDamageThenTheNextRound()
+        {
+            // アルバート strikes first (AB005), ソニア pursues (AB006), セレス's 火炎 burns (SE001).
+            BattleScene s = Open("battle");
+            UntilInput(s);
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division.GetRange(0, 3)) { dd.hp.now = dd.hp.max = 5000; }
+
+            List<string> log = Log(() =>
+            {
+                foreach (string card in new[] { "0", "0", "1", "0", "0" })
+                {
+                    UntilInput(s);
+                    Word(s, card);
+                    Word(s, "0");
+                }
+                UntilInput(s);
+            });
+
+            foreach (string mode in new[] { "Preemptive", "Pursuit", "Continued" })
+            {
+                int at = log.IndexOf("[0]継続処理アクション[" + mode + "]：スライムA");
+                Assert.True(int.Parse(log[at + 1].Substring(5, log[at + 1].IndexOf(' ') - 5)) > 0, mode);
+            }
+            Assert.Equal(3, log.FindAll(a => a == "roundEndAttack.タグ処理：tag[roundEndAttack]").Count);
+            DivisionData slime = s.calc.BTL_Enemy.division[0];
+            Assert.Equal(new List<int> { slime.hp.max, slime.hp.now }, s.statusEnemy[0].hp);
+
+            Assert.Contains("nextRound.タグ処理：tag[nextRound]", log);
+            Assert.Equal(2, UserDataSet.Save.gameData.battleData.round);
+            Assert.Equal(4, s.ui.CardCtrls.Count);
+        }
     }
 }

@@ -7,7 +7,8 @@ namespace FunctionSets
         private static Dictionary<string, Dictionary<string, string>> scenes = new Dictionary<string, Dictionary<string, string>>();
 
         /// <summary>
-        /// Text key of a scene, read once from Assets/text/&lt;scene&gt;.csv (rows key,text).
+        /// Text of a key in a scene, read once from Assets/csv/text/&lt;scene&gt;.csv (rows key,text).
+        /// The flag is false at every call and unused.
         /// </summary>
         public static string Get(string scene, string key, bool flag)
         {

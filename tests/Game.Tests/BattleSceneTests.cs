@@ -48,8 +48,8 @@ namespace Game.Tests
         {
             Assert.True(FrameDriver.RunUntil(() =>
             {
-                if (s.ctrl.isWaitInput && (s.ui.commandMode == 1 || s.ui.commandMode == 2)) { s.Word("auto"); }
-                else if (s.ctrl.isWaitInput) { Input.anyKeyDown = true; }
+                if (s.view.isWaitUnlock || s.result.isShow || s.ctrl.isWaitClick) { Input.anyKeyDown = true; }
+                else if (s.ctrl.isWaitInput) { s.Word("auto"); }
                 return s.ctrl.isEnd;
             }, 20000));
         }
@@ -359,6 +359,89 @@ namespace Game.Tests
             Assert.Contains("nextRound.タグ処理：tag[nextRound]", log);
             Assert.Equal(2, UserDataSet.Save.gameData.battleData.round);
             Assert.Equal(4, s.ui.CardCtrls.Count);
+        }
+        [Fact]
+        public void SkipPassesThePartysRoundAndAutoChoosesForEveryMember()
+        {
+            BattleScene s = Open("battle");
+            UntilInput(s);
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division.GetRange(0, 3)) { dd.hp.now = dd.hp.max = 5000; }
+
+            List<string> log = Log(() =>
+            {
+                Word(s, "skip");
+                UntilInput(s);
+            });
+            Assert.DoesNotContain(log, a => a.StartsWith("コメント[Player"));
+            Assert.Contains(log, a => a.StartsWith("コメント[Enemy"));
+            Assert.Equal(2, UserDataSet.Save.gameData.battleData.round);
+
+            Word(s, "auto");
+            Assert.True(s.ctrl.isStartAuto);
+            Assert.True(FrameDriver.RunUntil(() => UserDataSet.Save.gameData.battleData.round == 3, 5000));
+            Assert.All(s.exec.InputCommandList.player, a => Assert.True(a > DataSetDef.NONINDEX));
+        }
+
+        [Fact]
+        public void EscapeEndsTheBattleWithItsPlateAndNoRewards()
+        {
+            BattleScene s = Open();
+            int gold = UserDataSet.Save.gameData.resource[0];
+            List<string> log = Log(() =>
+            {
+                // An escape can fail; the party then loses its round and tries again.
+                while (!s.ctrl.isEnd)
+                {
+                    Assert.True(FrameDriver.RunUntil(() => s.ctrl.isWaitInput || s.ctrl.isEnd, 5000));
+                    if (s.ctrl.isEnd) { break; }
+                    Word(s, s.view.isWaitUnlock || s.result.isShow || s.ctrl.isWaitClick ? "click" : "escape");
+                }
+            });
+
+            Assert.Equal(3, UserDataSet.Save.gameData.battleData.result);
+            Assert.Equal("-撤 退-", s.warfareText.text);
+            Assert.Equal(gold, UserDataSet.Save.gameData.resource[0]);
+            Assert.DoesNotContain(log, a => a.StartsWith("戦闘結果："));
+            Assert.Contains("会話[シン]：くっ……退くぞ！", log);
+        }
+
+        [Fact]
+        public void ALostBattleShowsNoResultAndLeavesItsScriptUnseen()
+        {
+            BattleScene s = Open(option: o => o.script = 1);
+            UntilInput(s);
+            s.calc.BTL_Player.division[0].hp.now = 1;
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division.GetRange(0, 3)) { dd.hp.now = dd.hp.max = 5000; }
+            int gold = UserDataSet.Save.gameData.resource[0];
+
+            List<string> log = Log(() => UntilEnd(s));
+
+            Assert.Equal(1, UserDataSet.Save.gameData.battleData.result);
+            Assert.Equal("-全 滅-", s.warfareText.text);
+            Assert.Equal(gold, UserDataSet.Save.gameData.resource[0]);
+            Assert.DoesNotContain(log, a => a.StartsWith("戦闘結果："));
+            Assert.Contains("会話[シン]：くっ……退くぞ！", log);
+            Assert.False(UserDataSet.Save.gameData.scripts[0]);
+        }
+
+        [Fact]
+        public void ScriptOptionTwoHidesEveryLineAndZeroShowsSeenOnes()
+        {
+            BattleScene s = Open(option: o => o.script = 2);
+            List<string> log = Log(() =>
+            {
+                UntilInput(s);
+                Weaken(s);
+                UntilEnd(s);
+            });
+            Assert.DoesNotContain(log, a => a.StartsWith("会話["));
+
+            UserDataSet.Save.gameData.battleData.result = 0;
+            UserDataSet.Save.gameData.scripts[0] = true;
+            OptionDataSet.Save.battleOption.script = 0;
+            s = BattleScene.Build();
+            log = Log(() => UntilInput(s));
+            Assert.Contains("会話[シン]：魔物の群れだ。行くぞ！", log);
         }
     }
 }

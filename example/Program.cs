@@ -23,6 +23,7 @@ internal static class Program
 	/// </summary>
 	private static int Battle(string save)
 	{
+		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information, click");
 		CoreSystem.GameDatas.Boot(save);
 		BattleScene scene = BattleScene.Build();
 		return scene.Run(Words()) ? 0 : 1;

@@ -573,7 +573,7 @@ namespace FunctionDataSets {
             // party. [2] stays at its cleared value.
             atk.units[0].work.valAtkDamCut[0] = atk.units.Where(a => { return a != null; }).Sum(a => { return a.work.CalcAC003[0]; });
             atk.units[0].work.valAtkDamCut[1] = atk.units[0].work.CalcSA004[0] + atk.units[0].work.CalcSC007[0];
-            atk.units[0].work.valAtkDamCut[3] = pdatk.work.CalcAC003[0] + pdatk.work.CalcSA004[0] + atk.units[0].work.CalcSC007[0];  
+            atk.units[0].work.valAtkDamCut[3] = pdatk.work.CalcAC003[0] + pdatk.work.CalcSA004[0] + pdatk.work.CalcSC007[0];  
         }
     }
 

@@ -89,8 +89,10 @@ namespace Game.Tests
             // A starter (classification 1) and two type-0 attackers make a chain of every player.
             Assert.True(bcf.flgAssaultchain);
             Assert.Equal(5, bcf.assaultChainList.Count);
-            int first = list.FindIndex(a => a.atk.PLAYER);
-            for (int k = 0; k < bcf.assaultChainList.Count; k++) { Assert.Equal(bcf.assaultChainList[k], list[first + k].index); }
+            // Chain members act back to back (the double action's copy aside).
+            List<BattleCalcFunction.BTLInitiative> once = list.FindAll(a => a.sw < 2);
+            int first = once.FindIndex(a => a.atk.PLAYER);
+            for (int k = 0; k < bcf.assaultChainList.Count; k++) { Assert.Equal(bcf.assaultChainList[k], once[first + k].index); }
             // SC032 lets シン act twice in a row; the copy costs no MP.
             int s = list.FindIndex(a => a.atk == shin);
             Assert.Same(shin, list[s + 1].atk);
@@ -195,7 +197,8 @@ namespace Game.Tests
 
         private int DamageWith(string atkSkill, string defSkill, int atkPower = 300)
         {
-            Start(0, 11);
+            // Against the dragon, whose guard keeps the stat ratio below its cap.
+            Start(1, 11);
             if (atkSkill != null) { Give(player.division[0].units[0], atkSkill, atkPower); }
             if (defSkill != null) { Give(enemy.division[1].units[0], defSkill, 300); }
             BattleSkillWork.BTLDefData bd = Hit(Act(player.division[0], "A0002", enemy.division[1]));

@@ -475,7 +475,7 @@ namespace FunctionDataSets
         /// <param name="flgOverride">If set to <c>true</c> flg override.</param>
         public List<int> CopyUnit(DivisionData dd, int sPage, int dPage, bool flgOverride, out List<UnitData> sUnits)
         {
-            // Two entries per slot. Slot cnt uses indices cnt*2 and cnt*2+1, and slots with no
+            // Two entries per slot. Slot cnt uses indices cnt*2-2 and cnt*2-1, and slots with no
             // result keep NONINDEX.
             List<int> overrideUnits = DataSetDef.SetInitialize<int>(((DataSetDef.DIVISIONDATASET_UNITS - 1) * 2), DataSetDef.NONINDEX);
             int legion = dd.legion;
@@ -502,8 +502,8 @@ namespace FunctionDataSets
 
                 if (result != null)
                 {
-                    overrideUnits[cnt * 2] = result[0];
-                    overrideUnits[cnt * 2 + 1] = result[1];
+                    overrideUnits[cnt * 2 - 2] = result[0];
+                    overrideUnits[cnt * 2 - 1] = result[1];
                 }
             }
 

@@ -680,7 +680,7 @@ namespace FunctionDataSets
 		public bool CheckSE002(PartyData pd, DivisionData dd)
 		{
 			string[]	chkstr0	= new string[]{"SE002"};
-			string[]	chkstr1	= new string[]{"SC031"};
+			string[]	chkstr1	= new string[]{"SE002"};
 			return CheckSkillPartyDivision(pd, dd, chkstr0, chkstr1, null, true, true);
 		}
 

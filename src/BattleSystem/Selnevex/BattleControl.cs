@@ -72,11 +72,15 @@ namespace BattleSystem.Selnevex
             while (battleResult == 0)
             {
                 yield return InputPhase();
-                if (ui.commandMode == -1 && calc.Escape())
+                if (ui.commandMode == -1)
                 {
-                    Debug.Log("逃走成功");
-                    gamedata.battleData.result = battleResult = 3;
-                    break;
+                    if (calc.Escape())
+                    {
+                        Debug.Log("逃走成功");
+                        gamedata.battleData.result = battleResult = 3;
+                        break;
+                    }
+                    Debug.Log("逃走失敗");
                 }
                 yield return Round(ui.commandMode == -1 || ui.commandMode == -2);
                 if (exec.VersusResult() != 0) { break; }

@@ -33,13 +33,10 @@ namespace BattleSystem.Selnevex
         /// </summary>
         public int total;
 
-        private Vector3 home;
-
         public void StandbyInit(SpriteCode code, Sprite image, Sprite shadow)
         {
             this.image = image;
             this.shadow = shadow;
-            home = transform.localPosition;
             motion = "Standby";
         }
 
@@ -52,8 +49,9 @@ namespace BattleSystem.Selnevex
 
         public void ActionInit(ActionCode ac)
         {
-            waiting = true;
-            StartCoroutine(Step(ac.side == 0 ? -0.5f : 0.5f));
+            // A fallen unit (one about to be revived) has no step to make.
+            waiting = gameObject.activeInHierarchy;
+            if (waiting) { StartCoroutine(Step(ac.side == 0 ? -0.5f : 0.5f)); }
         }
 
         /// <summary>
@@ -61,7 +59,7 @@ namespace BattleSystem.Selnevex
         /// </summary>
         private IEnumerator Step(float x)
         {
-            home = transform.localPosition;
+            Vector3 home = transform.localPosition;
             transform.localPosition = new Vector3(home.x + x, home.y, home.z);
             yield return new WaitForSeconds(0.1f);
             transform.localPosition = home;

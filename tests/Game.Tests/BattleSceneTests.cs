@@ -443,5 +443,28 @@ namespace Game.Tests
             log = Log(() => UntilInput(s));
             Assert.Contains("会話[シン]：魔物の群れだ。行くぞ！", log);
         }
+        [Fact]
+        public void ClickModeHoldsEachExchangeAndTheRoundEndUntilAClick()
+        {
+            BattleScene s = Open(option: o => o.click = true);
+            UntilInput(s);
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division.GetRange(0, 3)) { dd.hp.now = dd.hp.max = 5000; }
+            Word(s, "0");
+            Word(s, "0");
+
+            int clicks = 0;
+            while (UserDataSet.Save.gameData.battleData.round == 1)
+            {
+                Assert.True(FrameDriver.RunUntil(() => s.ctrl.isWaitClick || UserDataSet.Save.gameData.battleData.round > 1, 2000));
+                if (!s.ctrl.isWaitClick) { break; }
+                // Nothing goes on without the click.
+                FrameDriver.RunFrames(60);
+                Assert.True(s.ctrl.isWaitClick);
+                Word(s, "click");
+                clicks++;
+            }
+            // シン's and the three enemies' exchanges, then the round's end.
+            Assert.Equal(5, clicks);
+        }
     }
 }

@@ -65,6 +65,7 @@ namespace BattleSystem.Selnevex
 
             view.SetCue(exec.InitBattleUnit());
             yield return Cue();
+            view.SetCue("blackin");
             view.SetCue("open");
             view.SetCue(exec.PreScriptEvent(gamedata.battleData.enemyData));
             yield return Cue();

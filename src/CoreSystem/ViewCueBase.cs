@@ -25,6 +25,7 @@ namespace CoreSystem
         private Queue<string> cues = new Queue<string>();
         private int running;
         private bool isBarrier;
+        private bool isUnlock;
 
         /// <summary>
         /// True while a "waitunlock" cue holds the runner until a click.
@@ -39,7 +40,7 @@ namespace CoreSystem
         /// <summary>
         /// True when every queued cue has been handed over and has finished.
         /// </summary>
-        public bool isCueEnd { get { return cueCount == 0 && !isBarrier && !isWaitUnlock; } }
+        public bool isCueEnd { get { return cueCount == 0 && !isBarrier && !isUnlock && !isWaitUnlock; } }
 
         public abstract void OnExecCue(string[] tag);
 
@@ -62,11 +63,17 @@ namespace CoreSystem
             if (_userData == null) { _userData = UserDataSet.Save; }
             if (_optoinData == null) { _optoinData = OptionDataSet.Save; }
 
-            if (isWaitUnlock && running == 0 && Input.anyKeyDown)
+            if (isWaitUnlock && Input.anyKeyDown)
             {
                 isWaitUnlock = false;
             }
-            while (isStandBy && !isWaitUnlock && cues.Count > 0)
+            // The click is waited for once the cues before it have finished.
+            if (isUnlock && running == 0)
+            {
+                isUnlock = false;
+                isWaitUnlock = true;
+            }
+            while (isStandBy && !isUnlock && !isWaitUnlock && cues.Count > 0)
             {
                 if (isBarrier)
                 {
@@ -83,7 +90,7 @@ namespace CoreSystem
                         break;
                     case "waitunlock":
                         Debug.Log("waitunlock " + (tag.Length > 1 ? tag[1] : string.Empty));
-                        isWaitUnlock = true;
+                        isUnlock = true;
                         break;
                     default:
                         OnExecCue(tag);

@@ -97,6 +97,8 @@ namespace Game.Tests
             int s = list.FindIndex(a => a.atk == shin);
             Assert.Same(shin, list[s + 1].atk);
             Assert.Equal(2, list[s + 1].sw);
+            // The unit acting twice pays three times the MP for it.
+            Assert.Equal(3 * list[s].asd.datas.mp, bcf.CalcCostMp(list[s].asd, player, shin));
             Assert.Equal(3 + 6, list.Count);
         }
 

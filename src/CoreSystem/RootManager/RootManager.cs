@@ -54,6 +54,8 @@ namespace CoreSystem.RootManager
         /// </summary>
         public bool Run(string guid)
         {
+            choices = null;
+            offered = null;
             while (guid != null)
             {
                 current = nodes.Find(a => a.guid == guid);
@@ -100,12 +102,15 @@ namespace CoreSystem.RootManager
                 offered = null;
                 choices = null;
                 guid = EndNode();
+                if (guid == null)
+                {
+                    return choices != null;
+                }
             }
             else
             {
                 UnityEngine.Debug.Log("branch " + choices[index]);
                 guid = current.branches[choices[index]]["next"];
-                choices = null;
             }
             return Run(guid);
         }

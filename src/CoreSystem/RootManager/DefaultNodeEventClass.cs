@@ -941,7 +941,7 @@ namespace CoreSystem.RootManager
                     break;
                 // The ending nodes reset overflag slot 0 to a route name and record the same BGM
                 // in the system log. s1257e takes the chaos route, and the other three take law.
-                case "s1309e":
+                case "s1306e":
                     RootManager.SetOverflag(0, "law");
                     SystemDataSet.Save.advDataControl.SetBgmLog("tn06_song02");
                     break;
@@ -1471,7 +1471,7 @@ namespace CoreSystem.RootManager
             if (FunctionDataSet.Instance.unitDataF.CheckNotSet("c1004") == true)
             {
                 FunctionDataSet.Instance.partyDataF.SetPartyData(UserDataSet.Save.partys.player, 6, UserDataSet.Save.divisions.player[4], -1);
-                Lvset("c1005");
+                Lvset("c1004");
                 UserDataSet.Save.unitData.player[4].GetStatusRefresh(UserDataSet.Save.unitData.player[4].dominion);
                 FunctionDataSet.Instance.partyDataF.InitHPMP();
             }

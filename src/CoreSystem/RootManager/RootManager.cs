@@ -143,6 +143,8 @@ namespace CoreSystem.RootManager
             }
             nodeEvent.OnNodePostEvent();
 
+            // The way on: the jump, the selected branch, the branch named by over or overflag[0],
+            // next; with none of these the node's branches wait as a choice.
             string guid;
             if (jump != null)
             {

@@ -4,8 +4,7 @@ using Newtonsoft.Json;
 namespace CoreSystem
 {
     /// <summary>
-    /// The scenes and BGM already seen; RecollectionMode is set while a scene is replayed. Log
-    /// entries are kept as ';'-terminated tags, so "x" and "x;" are the same entry.
+    /// The scenes and BGM already seen; RecollectionMode is set while a scene is replayed.
     /// </summary>
     public class AdvDataControl
     {
@@ -17,7 +16,6 @@ namespace CoreSystem
 
         public void SetSceneLog(string key)
         {
-            key = Tag(key);
             if (!sceneLog.Contains(key))
             {
                 sceneLog.Add(key);
@@ -26,7 +24,7 @@ namespace CoreSystem
 
         public bool CheckSceneLog(string key)
         {
-            return sceneLog.Contains(Tag(key));
+            return sceneLog.Contains(key);
         }
 
         public void SetBgmLog(string key)
@@ -35,11 +33,6 @@ namespace CoreSystem
             {
                 bgmLog.Add(key);
             }
-        }
-
-        private static string Tag(string key)
-        {
-            return key.EndsWith(";") ? key : key + ";";
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Game.Tests
                 save.partys.player.division[3] = save.divisions.player[2];
                 save.divisions.SetDivs(0, 0, 0, 1, save.unitData.GetSoushinDic("g2002").index);
                 GameDataSaveSet.Instance.userControlDataSet.Flg["lastMainScenario"] = "s0101";
-                GameDataSaveSet.Instance.advDataControlUser.SetSceneLog("S_s0001;saveTagControl");
+                GameDataSaveSet.Instance.advDataControlUser.SetSceneLog("S_s0001;saveTagControl;");
 
                 GameDatas.Instance.SaveUserDatasCall(103, "thumsave/autosaveimage_103.jpg");
 
@@ -67,7 +67,6 @@ namespace Game.Tests
                 Assert.Equal(3, save.divisions.player[2].legion);
                 Assert.Equal("g2002", save.divisions.player[0].units[1].id);
                 Assert.Equal("s0101", (string)GameDataSaveSet.Instance.userControlDataSet.Flg["lastMainScenario"]);
-                // A log key is one entry with or without its closing ';'.
                 Assert.True(GameDataSaveSet.Instance.advDataControlUser.CheckSceneLog("S_s0001;saveTagControl;"));
             }
             finally

@@ -1878,13 +1878,13 @@ namespace CoreSystem.RootManager
             // Marks the prologue scenes as read and repeats the rewards that the s0003, s0004 and
             // s0005 ends give. Skipping the prologue this way still gives unit 3, its equipment
             // and both crests.
-            ad.SetSceneLog("S_s0001;saveTagControl");
-            ad.SetSceneLog("S_s0002;saveTagControl");
-            ad.SetSceneLog("S_s0003;saveTagControl");
-            ad.SetSceneLog("S_s0004;saveTagControl");
-            ad.SetSceneLog("S_s0004_2;saveTagControl");
-            ad.SetSceneLog("S_s0005;saveTagControl");
-            ad.SetSceneLog("S_s0006;saveTagControl");
+            ad.SetSceneLog("S_s0001;saveTagControl;");
+            ad.SetSceneLog("S_s0002;saveTagControl;");
+            ad.SetSceneLog("S_s0003;saveTagControl;");
+            ad.SetSceneLog("S_s0004;saveTagControl;");
+            ad.SetSceneLog("S_s0004_2;saveTagControl;");
+            ad.SetSceneLog("S_s0005;saveTagControl;");
+            ad.SetSceneLog("S_s0006;saveTagControl;");
             // Set directly because scenes marked read here never pass through EndAdv and
             // SetLastScenario.
             _Flg["lastMainScenario"] = "s0006";

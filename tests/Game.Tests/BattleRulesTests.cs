@@ -418,13 +418,23 @@ namespace Game.Tests
 
         // ---- rewards and escape ----
 
+        // The reward calls of BattleExec.CreateResultTag, in its order.
+        void Rewards()
+        {
+            bcf.CheckDropItem(player, enemy);
+            bcf.CalcBTLExp(player, enemy);
+            bcf.CalcBTLProficiency(player);
+            bcf.CalcBTLGold(player, enemy);
+            bcf.CalcBTLResource(player, enemy);
+        }
+
         [Fact]
         public void AWonBattleGivesDropsExperienceProficiencyGoldAndEther()
         {
             Start();
             int prof = player.division[0].units[0].proficiency;
             foreach (DivisionData dd in bcf.GetBattleMember(enemy)) { dd.hp.now = 0; }
-            calc.Rewards();
+            Rewards();
             // Two slimes and a goblin: gold 10 + 20 + 10, resource 10 + 20 + 10.
             Assert.Equal(40, player.work.addGold);
             Assert.Equal(40, player.work.addResource[0]);
@@ -439,7 +449,7 @@ namespace Game.Tests
         {
             Start();
             player.division[0].units[0].levelData.exp = 0;
-            calc.Rewards();
+            Rewards();
             int low = player.work.addExp[0];
             Assert.True(low > player.work.addExp[1]);
             Assert.Equal(0, player.work.addExp[5]);

@@ -164,16 +164,6 @@ namespace BattleSystem.Selnevex
             calcF.BattleSkillTurnEnd(BTL_Enemy);
         }
 
-        /// <summary>The player's rewards: drops, experience, proficiency, gold and ether.</summary>
-        public void Rewards()
-        {
-            calcF.CheckDropItem(BTL_Player, BTL_Enemy);
-            calcF.CalcBTLExp(BTL_Player, BTL_Enemy);
-            calcF.CalcBTLProficiency(BTL_Player);
-            calcF.CalcBTLGold(BTL_Player, BTL_Enemy);
-            calcF.CalcBTLResource(BTL_Player, BTL_Enemy);
-        }
-
         public bool Escape()
         {
             return calcF.CheckEscape(BTL_Player, BTL_Enemy);

@@ -9,6 +9,10 @@ internal static class Program
 		{
 			return Battle(args.Length > 1 ? args[1] : null);
 		}
+		if (args.Length > 0 && args[0] == "select")
+		{
+			return Select(args.Length > 1 ? args[1] : null);
+		}
 		if (args.Length > 0 && args[0] == "story")
 		{
 			return StoryStart.Run(args.Length > 1 ? args[1] : null, args.Length > 2 ? args[2] : null);
@@ -27,6 +31,21 @@ internal static class Program
 		CoreSystem.GameDatas.Boot(save);
 		BattleScene scene = BattleScene.Build();
 		return scene.Run(Words()) ? 0 : 1;
+	}
+
+	/// <summary>
+	/// The test-battle selector: typed slots and options choose the party's units, then the
+	/// battle runs with that party as Battle runs it.
+	/// </summary>
+	private static int Select(string save)
+	{
+		Console.WriteLine("words: a party slot (0-4) and an option number choose that slot's unit; battle starts the battle");
+		CoreSystem.GameDatas.Boot(save);
+		Func<string> words = Words();
+		SelectorScene.Build().Run(words);
+		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information, click");
+		BattleScene scene = BattleScene.Build();
+		return scene.Run(words) ? 0 : 1;
 	}
 
 	/// <summary>

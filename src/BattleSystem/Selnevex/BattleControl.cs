@@ -102,6 +102,8 @@ namespace BattleSystem.Selnevex
             calc.specialGauge[1] = player.gauge;
             calc.specialGauge[2] = enemy.gauge;
             calc.BattleStart();
+            // The status rates the information panel shows are in force from the start.
+            FunctionDataSet.Instance.calcStatusF.CalcPartyStatus(calc.battleParty, true, false, false, true);
             // A boss cannot be fled from: its banner plays and the escape button goes.
             if (enemy.EnemyPartyData.attribute == (int)ENUM_ENEMY_ATT.Boss)
             {

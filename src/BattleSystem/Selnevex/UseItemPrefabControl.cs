@@ -1,3 +1,5 @@
+using DataSet;
+using TMPro;
 using UnityEngine;
 
 namespace BattleSystem.Selnevex
@@ -7,9 +9,24 @@ namespace BattleSystem.Selnevex
     /// </summary>
     public class UseItemPrefabControl : MonoBehaviour
     {
+        [SerializeField] private TextMeshProUGUI nameText;
+        [SerializeField] private TextMeshProUGUI numberText;
+
+        private BattleControl ctrl;
+
+        public void SetItem(ItemData item, BattleControl ctrl)
+        {
+            this.ctrl = ctrl;
+            nameText.text = item.name;
+            numberText.text = item.number.ToString();
+        }
+
+        /// <summary>
+        /// The ally choice for this item is dropped, as for a card.
+        /// </summary>
         public void CancelSelsectAlly()
         {
-            throw new System.NotImplementedException();
+            ctrl.CancelCard();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Game.Tests
         /// Boots the data with a save of src/Assets/save (the new-game save when null), lets the
         /// test change the save and the options, and builds the scene.
         /// </summary>
-        private static BattleScene Open(string save = null, Action<UserDataSet> prepare = null, Action<BattleOption> option = null, int seed = 7)
+        internal static BattleScene Open(string save = null, Action<UserDataSet> prepare = null, Action<BattleOption> option = null, int seed = 7)
         {
             Environment.SetEnvironmentVariable(GameDatas.SAVE_DIR_VARIABLE, Path.Combine(Path.GetTempPath(), "scene-test-" + Guid.NewGuid().ToString("N")));
             GameDatas.Boot(save == null ? null : Path.Combine(AssetLoad.AssetsPath, "save", save + ".json"));
@@ -32,7 +32,7 @@ namespace Game.Tests
         /// <summary>
         /// Runs until the battle waits for the player (dialogue lines are clicked through).
         /// </summary>
-        private static void UntilInput(BattleScene s)
+        internal static void UntilInput(BattleScene s)
         {
             Assert.True(FrameDriver.RunUntil(() =>
             {
@@ -57,7 +57,7 @@ namespace Game.Tests
         /// <summary>
         /// The lines the scene logs while run runs.
         /// </summary>
-        private static List<string> Log(Action run)
+        internal static List<string> Log(Action run)
         {
             TextWriter out0 = Console.Out;
             StringWriter log = new StringWriter();

@@ -148,5 +148,137 @@ namespace Game.Tests
             Assert.StartsWith("battlecutin/bc_500", Field<GameObject>(cutin, "face").GetComponent<Image>().sprite.name);
             Assert.StartsWith("voiceaudio/sk_tackle0", SoundManager5.Instance.voice);
         }
+
+        [Fact]
+        public void ABossShowsItsBannerAndTheRoundCounterCountsTheRounds()
+        {
+            BattleScene s = Open("battle", save => save.gameData.battleData.enemyData = 1);
+            RectTransform plate = s.ui.bossBattlePlate.GetComponent<RectTransform>();
+            RectTransform text = s.ui.bossText.GetComponent<RectTransform>();
+
+            // The plate opens, the party's name slides in and holds for a second, then both go.
+            Assert.True(FrameDriver.RunUntil(() => s.ui.bossBattlePlate.activeSelf && plate.localScale.y == 1f && text.anchoredPosition.x == 0f, 100));
+            Assert.Equal("竜の巣", s.ui.bossText.GetComponent<TextMeshProUGUI>().text);
+            Assert.True(s.view.isAction > 0);
+            float uv = s.ui.bossBattlePlate.GetComponent<RawImage>().uvRect.x;
+            float shown = Time.time;
+            Assert.True(FrameDriver.RunUntil(() => text.anchoredPosition.x == -1280f, 100));
+            Assert.True(Time.time - shown >= 1f);
+            Assert.NotEqual(uv, s.ui.bossBattlePlate.GetComponent<RawImage>().uvRect.x);
+            Assert.True(FrameDriver.RunUntil(() => !s.ui.bossBattlePlate.activeSelf, 100));
+            Assert.Equal(0f, plate.localScale.y);
+
+            UntilInput(s);
+            Assert.Equal(0, s.view.isAction);
+            TextMeshProUGUI round = GameObject.Find("RoundCount").GetComponent<TextMeshProUGUI>();
+            Assert.Equal("R:1", round.text);
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division) { if (dd != null) { dd.hp.now = dd.hp.max = 9000; } }
+            Assert.True(s.Word("skip"));
+            FrameDriver.RunFrame();
+            UntilInput(s);
+            Assert.Equal("R:2", round.text);
+        }
+
+        [Fact]
+        public void TheTooltipStaysOnTheScreen()
+        {
+            BattleScene s = Open();
+            TooltipControl tip = s.tooltip;
+            // 240 x 80, placed by its top right corner.
+            foreach ((float x, float y, float ex, float ey) in new[] { (640f, 360f, 640f, 360f), (1270f, 700f, 1060f, 700f), (100f, 10f, 260f, 80f) })
+            {
+                tip.SetPostion(new Vector3(x, y, 0f));
+                Vector3 p = tip.GetComponent<RectTransform>().position;
+                Assert.Equal((ex, ey), (p.x, p.y));
+                Assert.True(p.x - 240f >= 0f && p.x <= 1280f && p.y - 80f >= 0f);
+            }
+        }
+
+        [Fact]
+        public void TheItemButtonListsTheHeldConsumablesAndAnItemsAllyChoiceCancels()
+        {
+            BattleScene s = Open("battle", save => save.itemData.GetItem("i0002").number = 4);
+            UntilInput(s);
+
+            // 回復薬 (an item with a skill) is listed; 魔石 and the crests are not.
+            s.ui.UseItem(null);
+            GameObject window = Field<GameObject>(s.itemUse, "window");
+            Assert.True(window.activeSelf);
+            Assert.Single(s.itemUse.prefabList);
+            Assert.Equal(("回復薬", "3"), (Text(s.itemUse.prefabList[0].GetComponent<UseItemPrefabControl>(), "nameText"), Text(s.itemUse.prefabList[0].GetComponent<UseItemPrefabControl>(), "numberText")));
+
+            // Used up, it has no row.
+            UserDataSet.Save.itemData.GetItem("i0001").number = 0;
+            s.ui.UseItem(null);
+            FrameDriver.RunFrame();
+            Assert.Empty(s.itemUse.prefabList);
+            UserDataSet.Save.itemData.GetItem("i0001").number = 1;
+            s.ui.UseItem(null);
+
+            // A command waiting for its ally is dropped: the member chooses again.
+            Assert.True(s.Word("0"));
+            Assert.Equal(2, s.ui.commandMode);
+            Assert.True(s.exec.InputCommandList.player[0] > DataSetDef.NONINDEX);
+            s.ctrl.isAllySelect = true;
+            s.ui.CancelAllySelectItems();
+            Assert.False(s.ctrl.isAllySelect);
+            Assert.Equal(1, s.ui.commandMode);
+            Assert.Equal(DataSetDef.NONINDEX, s.exec.InputCommandList.player[0]);
+        }
+
+        [Fact]
+        public void DebugActionTagsPlayAnExchangeOnTheChosenEnemy()
+        {
+            BattleScene s = Open("battle");
+            UntilInput(s);
+
+            List<string> tags = s.exec.CreateActionTagList(1, 0);
+            Assert.Equal(new[] { "action", "action", "status" }, tags.ConvertAll(a => a.Split(' ')[0]));
+            StatusCode sc = new StatusCode();
+            sc.Decode(tags[2].Split(' '));
+            Assert.Equal((1, 1, "Update"), (sc.side, sc.num, sc.pattern));
+            Assert.InRange(sc.hp[0], 49, 198);
+            Assert.InRange(sc.hp[1], 1, sc.hp[0] - 1);
+
+            List<string> log = Log(() =>
+            {
+                s.view.SetCue(tags);
+                Assert.True(FrameDriver.RunUntil(() => System.Linq.Enumerable.SequenceEqual(s.statusEnemy[1].hp, sc.hp) && s.view.isAction == 0, 500));
+            });
+            Assert.Contains("コメント[Player0]：通常攻撃", log);
+            Assert.Contains(log, a => a.StartsWith("攻撃パーティクル[ATT[test]"));
+            Assert.Contains(log, a => a.StartsWith("ヒットパーティクル[1.1]"));
+            Assert.Equal("通常攻撃", Field<TextMeshProUGUI>(s.cutin, "text").text);
+        }
+
+        [Fact]
+        public void TheSelectorPutsTheChosenUnitsIntoThePartyAndTheBattleRunsWithIt()
+        {
+            // The party: シン, アリア, セレス, ソニア, アルバート.
+            Open("battle");
+            SelectorScene sel = SelectorScene.Build();
+            Assert.True(FrameDriver.RunUntil(() => sel.selecter.initializeEnd && sel.Dropdown(4).options.Count > 0, 100));
+            Assert.Equal(20, sel.Dropdown(2).options.Count);
+            Assert.Equal(("選択してください", "[005]ソニア"), (sel.Dropdown(2).options[0].text, sel.Dropdown(2).options[6].text));
+            Assert.Equal("02", sel.selectors[2].number.text);
+            PartyData pd = UserDataSet.Save.partys.player;
+            List<string> Party() => pd.division.GetRange(0, 5).ConvertAll(a => a == null ? null : a.unique);
+
+            // ナムタル replaces アリア; ソニア, already in slot 3, changes places with シン.
+            Assert.True(sel.Choose(1, 7));
+            Assert.True(sel.Choose(0, 6));
+            Assert.Equal(new List<string> { "ソニア", "ナムタル", "セレス", "シン", "アルバート" }, Party());
+            // The placeholder assigns nothing; a unit chosen again moves to its new slot.
+            sel.selectors[2].OnValueChanged(0);
+            Assert.True(sel.Choose(4, 7));
+            Assert.Equal(new List<string> { "ソニア", "アルバート", "セレス", "シン", "ナムタル" }, Party());
+
+            BattleScene s = BattleScene.Build();
+            UntilInput(s);
+            Assert.Equal(Party(), s.calc.BTL_Player.division.GetRange(0, 5).ConvertAll(a => a.unique));
+            DivisionData namtar = s.calc.BTL_Player.division[4];
+            Assert.Equal(new List<int> { namtar.hp.max, namtar.hp.now }, s.statusPlayer[4].hp);
+            Assert.Contains(s.ui.CardCtrls, a => a.skill.datas.name == "斬撃");
+        }
     }
 }

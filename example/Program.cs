@@ -27,7 +27,7 @@ internal static class Program
 	/// </summary>
 	private static int Battle(string save)
 	{
-		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information, click");
+		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click");
 		CoreSystem.GameDatas.Boot(save);
 		BattleScene scene = BattleScene.Build();
 		return scene.Run(Words()) ? 0 : 1;
@@ -43,7 +43,7 @@ internal static class Program
 		CoreSystem.GameDatas.Boot(save);
 		Func<string> words = Words();
 		SelectorScene.Build().Run(words);
-		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information, click");
+		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click");
 		BattleScene scene = BattleScene.Build();
 		return scene.Run(words) ? 0 : 1;
 	}

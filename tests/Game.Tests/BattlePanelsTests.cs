@@ -86,17 +86,17 @@ namespace Game.Tests
             // Field effects: an attack rise on the party, a burn on the enemies.
             s.calc.BTL_Player.skills.skills.skill.Add(Effect("SC007", 100, 3));
             s.calc.BTL_Enemy.skills.skills.skill.Add(Effect("SE001", 30, 2));
-            info.ViewEnvPlayer();
+            Assert.True(s.Word("field0"));
             FrameDriver.RunFrame();
             Assert.Equal(("自軍側フィールド効果一覧", "", ""), (Text(info, "nameText"), Text(info, "statusText"), Text(info, "tribeText")));
             Assert.Equal(new List<string> { "【威力：10】攻撃力が上昇する" }, Rows(s));
-            info.ViewEnvEnemy();
+            Assert.True(s.Word("field1"));
             FrameDriver.RunFrame();
             Assert.Equal("敵軍側フィールド効果一覧", Text(info, "nameText"));
             Assert.Equal(new List<string> { "【威力：30】ターン終了時に燃焼のダメージを受ける" }, Rows(s));
             Assert.Equal("2", Field<List<GameObject>>(info, "skillObjects")[0].GetComponent<SkillEffectPrefabControl>().count.text);
 
-            info.Hide();
+            Assert.True(s.Word("close"));
             Assert.True(FrameDriver.RunUntil(() => panel.anchoredPosition.y == 800f, 100));
             Assert.Empty(Rows(s));
             Assert.All(s.menuButtons, a => Assert.True(a.GetComponent<Button>().interactable));

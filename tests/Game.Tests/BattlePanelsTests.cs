@@ -73,15 +73,10 @@ namespace Game.Tests
             Assert.Contains("TEC: " + lead.status.tec + "<", status);
             // Short of its maximum, the current MP shows red.
             Assert.Contains("MP: <color=#FF0000>" + lead.mp.now + "</color> / <color=#F1F8A2FF>" + lead.mp.max + "</color>", status);
-            List<string> rows = new List<string>();
-            foreach (UnitData ud in lead.units)
-            {
-                if (ud == null || ud.index == -1) { continue; }
-                ud.skills.skills.skill.ForEach(a => rows.Add("【威力：" + FunctionDataSet.Instance.battleCalcF.GetDispVal(a) + "】" + LDSkillInformationDataSet.Instance.Find(b => b.id == a.id).comment));
-            }
-            Assert.NotEmpty(rows);
+            // シン's 必殺 at its level and the one its crest brings.
             FrameDriver.RunFrame();
-            Assert.Equal(rows, Rows(s));
+            Assert.Equal(new List<string> { "【威力：14】攻撃時に一定確率で必殺が発生する", "【威力：5】攻撃時に一定確率で必殺が発生する" }, Rows(s));
+            Assert.Equal("commonresource@icon_buff:icon_buff_01", Field<List<GameObject>>(info, "skillObjects")[0].GetComponent<SkillEffectPrefabControl>().icon.sprite.name);
 
             // Field effects: an attack rise on the party, a burn on the enemies.
             s.calc.BTL_Player.skills.skills.skill.Add(Effect("SC007", 100, 3));

@@ -40,7 +40,6 @@ namespace BattleSystem.Selnevex
                     continue;
                 }
                 GameObject g = Instantiate(itemPrefab, parent.transform);
-                g.SetActive(true);
                 g.GetComponent<UseItemPrefabControl>().SetItem(item, ctrl);
                 prefabList.Add(g);
             }

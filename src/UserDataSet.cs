@@ -95,13 +95,7 @@ public class UserDataSet
 
         for (int n = divisions.player.Count; n < unitData.player.Count; n++)
         {
-            DivisionData dd = new DivisionData();
-            dd.unique = unitData.player[n].unique;
-            for (int page = 0; page < DataSetDef.DIVISIONDATA_DIVSSET; page++)
-            {
-                dd.divs[page][DataSetDef.MIN_DIVISIONDATACONTROL_DIVISION] = n;
-            }
-            divisions.player.Add(dd);
+            divisions.AddDivision(DOMINION.PLAYER, unitData.player[n].unique, n);
         }
         for (int i = 0; i < divisions.player.Count; i++)
         {
@@ -168,24 +162,12 @@ public class UserDataSet
             }
             unitData.enemy.Add(ud);
 
-            DivisionData dd = new DivisionData();
-            dd.index = divisions.enemy.Count;
-            dd.dominion = 1;
-            dd.unique = ud.unique;
+            DivisionData dd = divisions.AddDivision(ud.dominion, ud.unique, ud.index);
             dd.legion = k;
             dd.partyIndex = pd.index;
-            for (int page = 0; page < DataSetDef.DIVISIONDATA_DIVSSET; page++)
-            {
-                dd.divs[page][DataSetDef.MIN_DIVISIONDATACONTROL_DIVISION] = ud.index;
-            }
-            dd.units[DataSetDef.MIN_DIVISIONDATACONTROL_DIVISION] = ud;
-            ud.DIVISION = dd;
-            divisions.enemy.Add(dd);
             pd.division[k] = dd;
 
             FunctionDataSet.Instance.calcStatusF.CalcStatusBase(dd, true);
-            dd.hp.now = dd.hp.max;
-            dd.mp.now = dd.mp.max;
         }
         return pd;
     }
@@ -196,7 +178,7 @@ public class UserDataSet
     /// <summary>
     /// A new unit of a master row at a level, with its active skills added to activeSkill.
     /// </summary>
-    public UnitData CreateUnit(UnitDataSet uds, int level)
+    private UnitData CreateUnit(UnitDataSet uds, int level)
     {
         UnitData ud = new UnitData();
         ud.id = uds.id;

@@ -8,13 +8,11 @@ namespace CoreSystem
     /// <summary>
     /// Asset access. Master data is read as JSON from Assets/ beside the game assembly. Art, sound
     /// and prefabs are not shipped: loading one gives a blank object named after its path, or what
-    /// the scene registered for that path.
+    /// the scene registered for that path. No bundles are shipped, so mounting one and unmounting
+    /// it have nothing to do.
     /// </summary>
     public static class AssetLoad
     {
-        // Bundles mounted by name.
-        private static HashSet<string> mounted = new HashSet<string>();
-
         // Placeholders handed out, by type and path.
         private static Dictionary<string, UnityEngine.Object> loaded = new Dictionary<string, UnityEngine.Object>();
 
@@ -74,21 +72,15 @@ namespace CoreSystem
 
         public static IEnumerator AssetBundleMount(string name)
         {
-            mounted.Add(name);
             yield break;
         }
 
         public static void AssetBundleUnMount(string name, bool unloadAll = true)
         {
-            mounted.Remove(name);
         }
 
-        /// <summary>
-        /// Unmounts every bundle whose name contains part.
-        /// </summary>
         public static void AssetBundleUnMountContains(string part)
         {
-            mounted.RemoveWhere(a => a.Contains(part));
         }
     }
 }

@@ -24,12 +24,12 @@ namespace CoreSystem
         /// <summary>
         /// The shipped new-game save.
         /// </summary>
-        public static string NewGamePath
+        private static string NewGamePath
         {
             get { return Path.Combine(AssetLoad.AssetsPath, "save", "newgame.json"); }
         }
 
-        public static string SaveFolder
+        private static string SaveFolder
         {
             get
             {
@@ -43,7 +43,7 @@ namespace CoreSystem
             return Path.Combine(SaveFolder, string.Format("slot{0:000}.json", slot));
         }
 
-        public static string SystemPath
+        private static string SystemPath
         {
             get { return Path.Combine(SaveFolder, "system.json"); }
         }
@@ -78,7 +78,7 @@ namespace CoreSystem
         /// Makes the save file at path the save in play (UserDataSet.Save and
         /// GameDataSaveSet.Instance).
         /// </summary>
-        public static void LoadUserDatas(string path)
+        private static void LoadUserDatas(string path)
         {
             SaveFile file = Read<SaveFile>(path);
             UserDataSet.Save = file.user ?? new UserDataSet();

@@ -16,7 +16,6 @@ namespace DataSet
         public int partyIndex;
         public int order;
         public int loopSl;
-        public bool flgFront;
         public int activeSkillPos = DataSetDef.NONINDEX;
 
         // Unit index per slot for each formation page ([page][slot]; NONINDEX = empty).
@@ -42,6 +41,15 @@ namespace DataSet
         public BattleSkillWork work
         {
             get { return units[0].work; }
+        }
+
+        /// <summary>
+        /// True in the party's front row (slots 0 to PARTYDATA_BATTLEMEMBER - 1), the row that fights.
+        /// </summary>
+        [JsonIgnore]
+        public bool flgFront
+        {
+            get { return legion > DataSetDef.NONINDEX && legion < DataSetDef.PARTYDATA_BATTLEMEMBER; }
         }
 
         [JsonIgnore]

@@ -63,7 +63,7 @@ namespace DataSet
         /// </summary>
         public List<UnitData> GetDivsUnitData(int dominion, int page, int legion)
         {
-            DivisionData dd = (dominion == DOMINION.PLAYER ? player : enemy).Find(a => a.legion == legion);
+            DivisionData dd = Side(dominion).Find(a => a.legion == legion);
             List<UnitData> ret = new List<UnitData>();
             for (int pos = 0; pos < DataSetDef.DIVISIONDATASET_UNITS; pos++)
             {
@@ -89,6 +89,23 @@ namespace DataSet
         }
 
         /// <summary>
+        /// Adds a division of the dominion led by unit udIndex on every page.
+        /// </summary>
+        public DivisionData AddDivision(int dominion, string unique, int udIndex)
+        {
+            DivisionData dd = new DivisionData();
+            dd.index = Side(dominion).Count;
+            dd.dominion = dominion;
+            dd.unique = unique;
+            Side(dominion).Add(dd);
+            for (int page = 0; page < DataSetDef.DIVISIONDATA_DIVSSET; page++)
+            {
+                SetDivs(dominion, page, dd.index, DataSetDef.MIN_DIVISIONDATACONTROL_DIVISION, udIndex);
+            }
+            return dd;
+        }
+
+        /// <summary>
         /// Refreshes the live units of every division from the current pages.
         /// </summary>
         public void SetUnitsAll()
@@ -102,9 +119,14 @@ namespace DataSet
             }
         }
 
+        private List<DivisionData> Side(int dominion)
+        {
+            return dominion == DOMINION.PLAYER ? player : enemy;
+        }
+
         private DivisionData GetDivision(int dominion, int divIndex)
         {
-            return (dominion == DOMINION.PLAYER ? player : enemy)[divIndex];
+            return Side(dominion)[divIndex];
         }
 
         // The unit a slot value stands for: a character, crest or equipment of the player, or an
@@ -139,8 +161,7 @@ namespace DataSet
             {
                 return null;
             }
-            List<DivisionData> list = dominion == DOMINION.PLAYER ? player : enemy;
-            foreach (DivisionData dd in list)
+            foreach (DivisionData dd in Side(dominion))
             {
                 for (int pos = minPos; pos <= maxPos; pos++)
                 {

@@ -5,14 +5,15 @@ namespace FunctionDataSets
 {
     /// <summary>
     /// A division's stats: the sum of the base stats (statusList[0]) of the units in its slots,
-    /// in battle scaled by the lead's status rates.
+    /// in battle scaled by the lead's status rates. Its attributes and resistances are those of
+    /// its units' master rows added up.
     /// </summary>
     public class CalcStatusFunction : FunctionDataSetBase
     {
         /// <summary>
-        /// Sets status and the HP/MP maxima from the units. recalc (before a match) fills HP and MP;
-        /// otherwise they are only kept within the new maxima. flgUnits first recomputes each
-        /// unit's base stats from its level.
+        /// Sets status, the HP/MP maxima, attribute and resist from the units. recalc (before a
+        /// match) fills HP and MP; otherwise they are only kept within the new maxima. flgUnits
+        /// first recomputes each unit's base stats from its level.
         /// </summary>
         public void CalcStatusBase(DivisionData dd, bool recalc, bool flgUnits = false)
         {
@@ -37,6 +38,17 @@ namespace FunctionDataSets
 
             SetNow(dd.hp, recalc);
             SetNow(dd.mp, recalc);
+
+            DataSetDef.SetList2Val(dd.attribute, dd.attribute.Count, 0, DataSetDef.ENUM_SETPOWVAL.代入);
+            DataSetDef.SetList2Val(dd.resist, dd.resist.Count, 0, DataSetDef.ENUM_SETPOWVAL.代入);
+            for (int pos = 0; pos < DataSetDef.DIVISIONDATASET_UNITS; pos++)
+            {
+                if (dd.CheckUnits(pos))
+                {
+                    DataSetDef.SetList2List(dd.attribute, dd.units[pos].unitDatas.attribute, DataSetDef.ENUM_SETPOWVAL.加算);
+                    DataSetDef.SetList2List(dd.resist, dd.units[pos].unitDatas.resist, DataSetDef.ENUM_SETPOWVAL.加算);
+                }
+            }
         }
 
         /// <summary>
@@ -45,17 +57,7 @@ namespace FunctionDataSets
         /// </summary>
         public List<int> GetStatus(DivisionData dd)
         {
-            List<int> status = new List<int>();
-            status.Add(dd.status.pow);
-            status.Add(dd.status.def);
-            status.Add(dd.status.tec);
-            status.Add(dd.status.mnd);
-            status.Add(dd.hp.max);
-            status.Add(dd.mp.max);
-            status.Add(dd.hp.now);
-            status.Add(dd.mp.now);
-
-            return status;
+            return new List<int> { dd.status.pow, dd.status.def, dd.status.tec, dd.status.mnd, dd.hp.max, dd.mp.max, dd.hp.now, dd.mp.now };
         }
 
         /// <summary>

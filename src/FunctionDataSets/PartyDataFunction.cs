@@ -183,8 +183,8 @@ namespace FunctionDataSets
 
         /// <summary>
         /// Battle start for every division of the parties: the active skills of its skill source
-        /// (the equipment of a player division that has one, else the lead) start charged, at their
-        /// plain MP cost. A recast left from the last battle runs on.
+        /// (the equipment of a player division that has one, else the lead) need no charging and
+        /// cost their plain MP. A recast left from the last battle runs on.
         /// </summary>
         public void ActiveSkillBattleStart(PartyData[] parties)
         {

@@ -55,8 +55,7 @@ namespace Game.Tests
             Assert.Equal(shin.units[0].statusList[0].pow, shin.status.pow);
         }
 
-        // Slot 5 takes up entries 8 and 9 of the copy report (the first commit wrote 10 and 11,
-        // past the list, whenever the page's equipment was already set on the target page).
+        // Each of slots 1-5 takes two entries of the copy report; slot 5 the last two, 8 and 9.
         [Fact]
         public void CopyReportsTheDivisionAndSlotEachUnitIsTakenFrom()
         {

@@ -111,6 +111,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADivisionsAttributesAreThoseOfItsUnitsAddedUp()
+        {
+            // シン has 10 fire, his crest g2000 5 fire; the crest g2001 has 5 water.
+            Assert.Equal(new List<int> { 15, 0, 0, 0, 0, 0, 0 }, Div(0).attribute);
+            F.itemDataF.AddNumberDE("g2001");
+            F.divisionDataF.SetUnit(Div(0), 0, 2, U.unitData.GetSoushinDic("g2001"));
+            F.divisionDataF.RemoveUnit(Div(0), 0, 1);
+            Assert.Equal(new List<int> { 10, 5, 0, 0, 0, 0, 0 }, Div(0).attribute);
+        }
+
+        [Fact]
         public void BattleStartReadiesTheSkillsAndCrestsGainABattleEach()
         {
             ActiveSkillData slash = U.activeSkill.skills[Div(0).units[5].activeIndex[1]];

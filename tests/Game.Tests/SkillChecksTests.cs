@@ -73,8 +73,7 @@ namespace Game.Tests
             Assert.False(F.skillsControlF.CheckHide(null, Div(0)));
         }
 
-        // The capture check looks for SE002 on the party and on the lead (the first commit looked
-        // for SC031 on the lead).
+        // The capture check looks for SE002 on the party and on the lead.
         [Fact]
         public void EachEffectCheckUsesItsOwnIdOnPartyAndLead()
         {

@@ -7,7 +7,6 @@ namespace DataSet
     /// </summary>
     public class EnemyPartyDataSet
     {
-        public string id;
         public string name;
         public string music;
         public int attribute;

@@ -5,7 +5,7 @@ namespace OutGameDataBase
     /// <summary>
     /// Base of the condition classes that decide whether a master record may be offered.
     /// </summary>
-    public class ConditionsBase
+    public abstract class ConditionsBase
     {
         // Resolved on every access, so they follow the current save (the store the node events write).
         protected UserDataSet _userData
@@ -18,9 +18,6 @@ namespace OutGameDataBase
             get { return GameDataSaveSet.Instance.userControlDataSet.Flg; }
         }
 
-        public virtual bool GetConditions(object id)
-        {
-            return true;
-        }
+        public abstract bool GetConditions(object id);
     }
 }

@@ -208,15 +208,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NoSaveIsWrittenOrRenamedRightAfterALoad()
+        public void NoSaveIsWrittenOrRenamedUntilTheNodeALoadResumesAtHasEnded()
         {
             GameDatas.isLoaded = true;
-            Run("Chapter1");
             ev.rpgname(102);
             ev.MissionAutoSave();
+            Run("Chapter1");
             Assert.Null(Slot(101));
             Assert.Null(Slot(109));
             Assert.Equal("", root.savenode.SaveSubName);
+            Run("Chapter1");
+            Assert.Equal("１章 入学編", (string)Slot(101)["saveName"]);
         }
 
         [Fact]

@@ -54,8 +54,6 @@ namespace CoreSystem.RootManager
         /// </summary>
         public bool Run(string guid)
         {
-            choices = null;
-            offered = null;
             while (guid != null)
             {
                 current = nodes.Find(a => a.guid == guid);
@@ -99,13 +97,7 @@ namespace CoreSystem.RootManager
             {
                 UserDataSet.Save.gameData.missionData = offered[index];
                 UnityEngine.Debug.Log("mission " + offered[index].display);
-                offered = null;
-                choices = null;
                 guid = EndNode();
-                if (guid == null)
-                {
-                    return choices != null;
-                }
             }
             else
             {
@@ -115,9 +107,12 @@ namespace CoreSystem.RootManager
             return Run(guid);
         }
 
-        // Tags, calls and the post event of the current node; returns the next node's guid.
+        // Tags, calls and the post event of the current node; returns the next node's guid, or null
+        // (with choices set when its branches wait for a choice).
         string EndNode()
         {
+            offered = null;
+            choices = null;
             string jump = null;
             foreach (var tag in current.tags)
             {
@@ -142,6 +137,8 @@ namespace CoreSystem.RootManager
                 Call(call);
             }
             nodeEvent.OnNodePostEvent();
+            // The node a loaded save resumes at has ended: saves and save names are written again.
+            GameDatas.isLoaded = false;
 
             // The way on: the jump, the selected branch, the branch named by over or overflag[0],
             // next; with none of these the node's branches wait as a choice.

@@ -74,6 +74,7 @@ namespace Game.Tests
             GameDatas.debugLevel = 1;
             Run("MissionSelect");
             Assert.Equal(new List<string> { "oDebug" }, root.choices);
+            Assert.True(Choose("oDebug"));
         }
 
         // Job 2: the chosen record is stored, startJump; leads to its node, and its end opens the

@@ -33,7 +33,7 @@ namespace DG.Tweening
         internal bool killed;
         internal TweenCallback onStart;
         internal TweenCallback onComplete;
-        internal int createdFrame = FrameDriver.inFrame ? FrameDriver.frame : FrameDriver.frame - 1;
+        internal int createdFrame = FrameDriver.thisFrame;
 
         // Moves on by dt and returns the time left over once complete (for a sequence's next part).
         internal abstract float Advance(float dt);
@@ -89,35 +89,33 @@ namespace DG.Tweening
             return killed;
         }
 
+        void Play()
+        {
+            if (started) return;
+            apply = setup();
+            Begin();
+        }
+
         internal override float Advance(float dt)
         {
             if (completed || TargetGone()) return dt;
             elapsed += dt;
             if (elapsed < delay) return 0f;
-            if (!started)
-            {
-                apply = setup();
-                Begin();
-            }
             float t = elapsed - delay;
             if (t < duration)
             {
+                Play();
                 apply(t / duration);
                 return 0f;
             }
-            apply(1f);
-            End();
+            Complete();
             return t - duration;
         }
 
         internal override void Complete()
         {
             if (completed || TargetGone()) return;
-            if (!started)
-            {
-                apply = setup();
-                Begin();
-            }
+            Play();
             apply(1f);
             End();
         }
@@ -183,6 +181,11 @@ namespace DG.Tweening
             return from + (to - from) * p;
         }
 
+        internal static Vector3 Lerp(Vector3 from, Vector3 to, float p)
+        {
+            return new Vector3(Lerp(from.x, to.x, p), Lerp(from.y, to.y, p), Lerp(from.z, to.z, p));
+        }
+
         internal static void Step(float dt)
         {
             foreach (Tween t in running.ToArray())
@@ -241,22 +244,40 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Yieldable from a coroutine: waits until the tween completes or is killed.</summary>
-        public static YieldInstruction WaitForCompletion(this Tween t)
+        sealed class WaitForTween : CustomYieldInstruction
         {
-            return new YieldInstruction { keepWaiting = () => !t.completed && !t.killed };
+            readonly Tween tween;
+
+            internal WaitForTween(Tween tween)
+            {
+                this.tween = tween;
+            }
+
+            public override bool keepWaiting { get { return !tween.completed && !tween.killed; } }
+        }
+
+        /// <summary>Yieldable from a coroutine: waits until the tween completes or is killed.</summary>
+        public static CustomYieldInstruction WaitForCompletion(this Tween t)
+        {
+            return new WaitForTween(t);
         }
     }
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
+        // Moves the value that get reads, from where it stands when the tween first plays, to endValue.
+        static Tweener MoveFloat(UnityEngine.Object target, Func<float> get, Action<float> set, float endValue, float duration)
         {
             return DOTween.Make(target, duration, () =>
             {
-                float from = target.local.z;
-                return p => target.local.z = DOTween.Lerp(from, endValue, p);
+                float from = get();
+                return p => set(DOTween.Lerp(from, endValue, p));
             });
+        }
+
+        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
+        {
+            return MoveFloat(target, () => target.local.z, v => target.local.z = v, endValue, duration);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
@@ -266,7 +287,7 @@ namespace DG.Tweening
                 Vector3 from = target.euler;
                 return p =>
                 {
-                    target.euler = new Vector3(DOTween.Lerp(from.x, endValue.x, p), DOTween.Lerp(from.y, endValue.y, p), DOTween.Lerp(from.z, endValue.z, p));
+                    target.euler = DOTween.Lerp(from, endValue, p);
                     target.rot = Quaternion.Euler(target.euler);
                 };
             });
@@ -277,17 +298,13 @@ namespace DG.Tweening
             return DOTween.Make(target, duration, () =>
             {
                 Vector3 from = target.scale;
-                return p => target.scale = new Vector3(DOTween.Lerp(from.x, endValue.x, p), DOTween.Lerp(from.y, endValue.y, p), DOTween.Lerp(from.z, endValue.z, p));
+                return p => target.scale = DOTween.Lerp(from, endValue, p);
             });
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return DOTween.Make(target, duration, () =>
-            {
-                float from = target.scale.y;
-                return p => target.scale.y = DOTween.Lerp(from, endValue, p);
-            });
+            return MoveFloat(target, () => target.scale.y, v => target.scale.y = v, endValue, duration);
         }
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
@@ -305,35 +322,23 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
-            return DOTween.Make(target, duration, () =>
-            {
-                float from = target.local.x;
-                return p => target.local.x = DOTween.Lerp(from, endValue, p);
-            });
+            return MoveFloat(target, () => target.local.x, v => target.local.x = v, endValue, duration);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
-            return DOTween.Make(target, duration, () =>
-            {
-                float from = target.local.y;
-                return p => target.local.y = DOTween.Lerp(from, endValue, p);
-            });
+            return MoveFloat(target, () => target.local.y, v => target.local.y = v, endValue, duration);
         }
 
         /// <summary>Fades the alpha of an Image, a RawImage or a TextMeshProUGUI.</summary>
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return DOTween.Make(target, duration, () =>
+            return MoveFloat(target, () => target.color.a, v =>
             {
-                float from = target.color.a;
-                return p =>
-                {
-                    Color c = target.color;
-                    c.a = DOTween.Lerp(from, endValue, p);
-                    target.color = c;
-                };
-            });
+                Color c = target.color;
+                c.a = v;
+                target.color = c;
+            }, endValue, duration);
         }
     }
 }

@@ -20,21 +20,16 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
+            Left = 0
         }
 
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
@@ -44,12 +39,12 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
+        public GameObject gameObject { get; internal set; }
     }
 
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; internal set; }
 
         void OnEnable()
         {
@@ -85,9 +80,8 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
 
         /// <summary>Calls functor on each active, enabled component of target that implements T.</summary>
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        public static void Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
-            bool handled = false;
             foreach (Component c in target.components.ToArray())
             {
                 if (c is T handler && (!(c is Behaviour b) || b.isActiveAndEnabled))
@@ -101,10 +95,8 @@ namespace UnityEngine.EventSystems
                     {
                         System.Console.WriteLine(e);
                     }
-                    handled = true;
                 }
             }
-            return handled;
         }
     }
 }

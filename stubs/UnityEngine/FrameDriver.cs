@@ -21,6 +21,10 @@ namespace UnityEngine
         internal static bool inFrame;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
+        // The running frame, or between frames the last one run: coroutines and tweens stamped with it
+        // move again only in a later frame.
+        internal static int thisFrame { get { return inFrame ? frame : frame - 1; } }
+
         public static void RunFrame()
         {
             inFrame = true;
@@ -55,9 +59,9 @@ namespace UnityEngine
             {
                 if (c.Ready()) c.Step();
             }
-            coroutines.RemoveAll(c => c.done);
             DG.Tweening.DOTween.Step(DeltaTime);
             DestroyPending();
+            coroutines.RemoveAll(c => c.done);
             Input.anyKeyDown = false;
             time += DeltaTime;
             frame++;
@@ -92,7 +96,6 @@ namespace UnityEngine
             frame = 0;
             inFrame = false;
             Input.anyKeyDown = false;
-            Input.mousePosition = new Vector3(0f, 0f, 0f);
             UnityEngine.EventSystems.EventSystem.current = null;
             RenderSettings.skybox = null;
             RenderSettings.sun = null;
@@ -160,7 +163,6 @@ namespace UnityEngine
                     o.destroyed = true;
                 }
             }
-            coroutines.RemoveAll(c => c.done);
         }
 
         static void DestroyTree(GameObject g)

@@ -21,11 +21,9 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool isEnabled = true;
+        public bool enabled { get; set; } = true;
 
-        public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-
-        internal bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
+        internal bool isActiveAndEnabled { get { return enabled && owner.activeInHierarchy; } }
     }
 
     public sealed class GameObject : Object
@@ -77,7 +75,7 @@ namespace UnityEngine
                     components[components.IndexOf(old)] = t;
                     t.localPosition = old.localPosition;
                     t.localScale = old.localScale;
-                    t.rotation = old.rotation;
+                    t.rot = old.rot;
                     t.parentTransform = old.parentTransform;
                     if (t.parentTransform != null) t.parentTransform.children[t.parentTransform.children.IndexOf(old)] = t;
                     t.children.AddRange(old.children);
@@ -136,7 +134,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return local; } set { local = value; } }
         public Vector3 localScale { get { return scale; } set { scale = value; } }
-        public Quaternion rotation { get { return rot; } set { rot = value; } }
+        public Quaternion rotation { get { return rot; } }
 
         public Vector3 position
         {
@@ -172,14 +170,12 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        internal Vector2 size;
-
         public Vector2 anchoredPosition
         {
             get { return new Vector2(local.x, local.y); }
             set { local = new Vector3(value.x, value.y, local.z); }
         }
 
-        public Vector2 sizeDelta { get { return size; } set { size = value; } }
+        public Vector2 sizeDelta { get; set; }
     }
 }

@@ -38,7 +38,7 @@ namespace UnityEngine
         {
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.Log("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine(this, routine, methodName);
@@ -50,8 +50,6 @@ namespace UnityEngine
 
     public class YieldInstruction
     {
-        // Set by the stand-ins' own waits (DOTween's WaitForCompletion); any other instruction waits one frame.
-        internal Func<bool> keepWaiting;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -75,7 +73,7 @@ namespace UnityEngine
             return keepWaiting;
         }
 
-        public virtual void Reset()
+        public void Reset()
         {
         }
     }
@@ -124,7 +122,7 @@ namespace UnityEngine
         {
             while (!done)
             {
-                steppedFrame = FrameDriver.inFrame ? FrameDriver.frame : FrameDriver.frame - 1;
+                steppedFrame = FrameDriver.thisFrame;
                 bool more;
                 try
                 {
@@ -162,10 +160,8 @@ namespace UnityEngine
                         if (child.done) continue;
                         child.waiters.Add(this);
                         return;
-                    case YieldInstruction y when y.keepWaiting != null:
-                        if (y.keepWaiting()) return;
-                        continue;
                     default:
+                        // Any other value waits one frame.
                         return;
                 }
             }
@@ -179,7 +175,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= resumeAt;
                 case CustomYieldInstruction c: return !c.keepWaiting;
                 case Coroutine _: return false;
-                case YieldInstruction y when y.keepWaiting != null: return !y.keepWaiting();
                 default: return true;
             }
         }

@@ -17,8 +17,8 @@ namespace UnityEngine
 
         public string name
         {
-            get { return this is Component c && c.gameObject is GameObject g ? g.objectName : objectName; }
-            set { if (this is Component c && c.gameObject is GameObject g) { g.objectName = value; } else { objectName = value; } }
+            get { return this is Component c ? c.gameObject.objectName : objectName; }
+            set { if (this is Component c) { c.gameObject.objectName = value; } else { objectName = value; } }
         }
 
         public override string ToString()

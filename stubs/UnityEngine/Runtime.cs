@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's runtime services and assets: Time and Input (both follow FrameDriver and the
-// values a test or the example sets), Debug (one line to standard output), Camera, RenderSettings, Light,
+// Stand-in for UnityEngine's runtime services and assets: Time (follows FrameDriver), Input (what the example
+// or a test sets), Debug (one line to standard output), Camera, RenderSettings, Light,
 // Sprite, SpriteRenderer, AudioClip and Material.
 using System;
 
@@ -15,7 +15,9 @@ namespace UnityEngine
     {
         /// <summary>Set by the example or a test; back to false after each frame.</summary>
         public static bool anyKeyDown { get; set; }
-        public static Vector3 mousePosition { get; set; }
+
+        // Nothing moves a pointer here: it stays at the origin.
+        public static Vector3 mousePosition { get; }
     }
 
     public static class Debug
@@ -29,19 +31,12 @@ namespace UnityEngine
         {
             Console.WriteLine(format, args);
         }
-
-        public static void LogError(object message)
-        {
-            Console.WriteLine(message ?? "Null");
-        }
     }
 
     public enum CameraClearFlags
     {
         Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        SolidColor = 2
     }
 
     public sealed class Camera : Behaviour

@@ -31,7 +31,8 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn { get; set; }
+        // Nothing clicks a toggle here: it stays off.
+        public bool isOn { get; }
     }
 
     public class Dropdown : Selectable, IPointerClickHandler
@@ -43,12 +44,12 @@ namespace UnityEngine.UI
                 this.text = text;
             }
 
-            public string text { get; set; }
+            public string text { get; }
         }
 
         int current;
 
-        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public List<OptionData> options { get; } = new List<OptionData>();
 
         /// <summary>Kept within the options, as Unity does; ignored while there are none.</summary>
         public int value

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using BattleSystem.Selnevex;
 using CoreSystem.SoundManager;
 using DataSet;
@@ -16,17 +15,6 @@ namespace Game.Tests
     /// </summary>
     public class BattlePanelsTests
     {
-        // A serialized field of a scene component, as the inspector shows it.
-        private static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
-        private static string Text(object o, string name)
-        {
-            return Field<TextMeshProUGUI>(o, name).text;
-        }
-
         private static List<string> Rows(BattleScene s)
         {
             return Field<List<GameObject>>(s.skillInfo, "skillObjects").FindAll(a => a && a.activeSelf).ConvertAll(a => a.GetComponent<SkillEffectPrefabControl>().comment.text);
@@ -238,7 +226,7 @@ namespace Game.Tests
             List<string> log = Log(() =>
             {
                 s.view.SetCue(tags);
-                Assert.True(FrameDriver.RunUntil(() => System.Linq.Enumerable.SequenceEqual(s.statusEnemy[1].hp, sc.hp) && s.view.isAction == 0, 500));
+                Assert.True(FrameDriver.RunUntil(() => Text(s.statusEnemy[1], "hpText") == sc.hp[1] + "/" + sc.hp[0] && s.view.isAction == 0, 500));
             });
             Assert.Contains("コメント[Player0]：通常攻撃", log);
             Assert.Contains(log, a => a.StartsWith("攻撃パーティクル[ATT[test]"));
@@ -272,7 +260,7 @@ namespace Game.Tests
             UntilInput(s);
             Assert.Equal(Party(), s.calc.BTL_Player.division.GetRange(0, 5).ConvertAll(a => a.unique));
             DivisionData namtar = s.calc.BTL_Player.division[4];
-            Assert.Equal(new List<int> { namtar.hp.max, namtar.hp.now }, s.statusPlayer[4].hp);
+            Assert.Equal(namtar.hp.now + "/" + namtar.hp.max, Text(s.statusPlayer[4], "hpText"));
             Assert.Contains(s.ui.CardCtrls, a => a.skill.datas.name == "斬撃");
         }
     }

@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using BattleSystem.Selnevex;
 using CoreSystem;
 using CoreSystem.SoundManager;
 using DataSet;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -67,6 +70,17 @@ namespace Game.Tests
             return new List<string>(log.ToString().Split('\n'));
         }
 
+        // A serialized field of a scene component, as the inspector shows it.
+        internal static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        internal static string Text(object o, string name)
+        {
+            return Field<TextMeshProUGUI>(o, name).text;
+        }
+
         private static void Weaken(BattleScene s)
         {
             foreach (DivisionData dd in s.calc.BTL_Enemy.division) { if (dd != null) { dd.hp.now = 1; } }
@@ -96,7 +110,7 @@ namespace Game.Tests
 
             DivisionData lead = s.calc.BTL_Player.division[0];
             Assert.True(s.statusPlayer[0].gameObject.activeSelf);
-            Assert.Equal(new List<int> { lead.hp.max, lead.hp.now }, s.statusPlayer[0].hp);
+            Assert.Equal(lead.hp.now + "/" + lead.hp.max, Text(s.statusPlayer[0], "hpText"));
             Assert.False(s.statusPlayer[1].gameObject.activeSelf);
             Assert.Equal(new[] { "Spawn", "Spawn", "Spawn" }, new[] { s.unitEnemy[0].motion, s.unitEnemy[1].motion, s.unitEnemy[2].motion });
             Assert.False(s.unitEnemy[3].gameObject.activeSelf);
@@ -197,10 +211,10 @@ namespace Game.Tests
             for (int i = 0; i < 5; i++)
             {
                 DivisionData dd = s.calc.BTL_Player.division[i];
-                Assert.Equal(new List<int> { dd.hp.max, dd.hp.now }, s.statusPlayer[i].hp);
+                Assert.Equal(dd.hp.now + "/" + dd.hp.max, Text(s.statusPlayer[i], "hpText"));
             }
-            Assert.Equal(new List<int> { s.calc.BTL_Enemy.division[1].hp.max, s.calc.BTL_Enemy.division[1].hp.now }, s.statusEnemy[1].hp);
-            Assert.True(s.gauges[0].value > 0f);
+            Assert.Equal(s.calc.BTL_Enemy.division[1].hp.now + "/" + s.calc.BTL_Enemy.division[1].hp.max, Text(s.statusEnemy[1], "hpText"));
+            Assert.True(s.gauges[0].values[s.gauges[0].values.Count - 1] > 0f);
         }
 
         [Fact]
@@ -236,25 +250,29 @@ namespace Game.Tests
             foreach (DivisionData dd in s.calc.BTL_Enemy.division.GetRange(0, 3)) { dd.hp.now = dd.hp.max = 5000; }
 
             // 奥義 starts the chain; every other member attacks.
-            Word(s, "3");
-            Word(s, "0");
-            for (int member = 1; member < 5; member++)
+            List<string> log = Log(() =>
             {
+                Word(s, "3");
+                Word(s, "0");
+                for (int member = 1; member < 5; member++)
+                {
+                    UntilInput(s);
+                    Word(s, "0");
+                    Word(s, "0");
+                }
                 UntilInput(s);
-                Word(s, "0");
-                Word(s, "0");
-            }
-            UntilInput(s);
+            });
 
             FunctionDataSets.BattleCalcFunction rules = FunctionDataSet.Instance.battleCalcF;
             Assert.True(rules.flgAssaultchain);
             Assert.Equal(5, rules.assaultChainList.Count);
-            Assert.Equal(5, s.assaultChain.images.Count);
-            Assert.All(s.assaultChain.images, a => Assert.StartsWith("bu_", a));
+            List<Image> portraits = Field<List<Image>>(s.assaultChain, "portraits");
+            Assert.All(portraits, a => Assert.True(a.gameObject.activeSelf));
+            Assert.All(portraits, a => Assert.StartsWith("battlecutin/bu_", a.sprite.name));
             Assert.False(s.assaultChain.isShow);
             // Five members add 5% each.
             Assert.Equal(250, rules.RATE_ASSAULTCHAIN);
-            Assert.All(s.unitPlayer, u => Assert.Contains("Bonus+25%", u.panels));
+            for (int i = 0; i < 5; i++) { Assert.Contains("パネル[Player" + i + "]：Bonus+25%", log); }
         }
 
         [Fact]
@@ -354,7 +372,7 @@ namespace Game.Tests
             }
             Assert.Equal(3, log.FindAll(a => a == "roundEndAttack.タグ処理：tag[roundEndAttack]").Count);
             DivisionData slime = s.calc.BTL_Enemy.division[0];
-            Assert.Equal(new List<int> { slime.hp.max, slime.hp.now }, s.statusEnemy[0].hp);
+            Assert.Equal(slime.hp.now + "/" + slime.hp.max, Text(s.statusEnemy[0], "hpText"));
 
             Assert.Contains("nextRound.タグ処理：tag[nextRound]", log);
             Assert.Equal(2, UserDataSet.Save.gameData.battleData.round);

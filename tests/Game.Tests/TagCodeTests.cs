@@ -150,7 +150,6 @@ namespace Game.Tests
             Assert.StartsWith("SpecialGauge ", new SpecialCode().Encode() + " ");
             Assert.StartsWith("script ", new ScriptCode().Encode() + " ");
             Assert.StartsWith("result ", new ResultCode().Encode() + " ");
-            Assert.Equal("field", new FieldCode().Encode());
 
             SpecialCode sp = new SpecialCode { side = 1, sp = new List<float> { -1f, 0.125f } };
             SpecialCode back = new SpecialCode();

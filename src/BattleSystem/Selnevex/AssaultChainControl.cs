@@ -19,13 +19,11 @@ namespace BattleSystem.Selnevex
 
         public bool isCreate;
         public bool isShow;
-        public List<string> images = new List<string>();
 
         public IEnumerator Init(List<string> image, List<string> voice)
         {
             isCreate = true;
             isShow = true;
-            images = image;
             for (int i = 0; i < portraits.Count; i++)
             {
                 portraits[i].gameObject.SetActive(i < image.Count);

@@ -15,7 +15,6 @@ namespace BattleSystem.Selnevex
         [SerializeField] private TextMeshProUGUI nameText;
         [SerializeField] private TextMeshProUGUI mpText;
 
-        private InformationScroll explanation;
         private BattleControl ctrl;
         public int index;
         public ActiveSkillData skill;
@@ -25,7 +24,6 @@ namespace BattleSystem.Selnevex
 
         public void SetInitialize(InformationScroll explanation, BattleControl ctrl, int index)
         {
-            this.explanation = explanation;
             this.ctrl = ctrl;
             this.index = index;
         }

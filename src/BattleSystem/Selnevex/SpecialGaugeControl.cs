@@ -10,12 +10,10 @@ namespace BattleSystem.Selnevex
     public class SpecialGaugeControl : MonoBehaviour
     {
         public List<float> values = new List<float>();
-        public float value;
 
         public void SetValues(List<float> list, int side)
         {
             values = list;
-            value = list[list.Count - 1];
             Debug.Log("奥義ゲージ[" + side + "]：" + string.Join("/", list));
         }
     }

@@ -11,11 +11,8 @@ namespace BattleSystem.Selnevex
     {
         public List<Transform> positions;
 
-        public string scene;
-
         public IEnumerator LoadStageScene(string scene)
         {
-            this.scene = scene;
             Debug.Log("ステージ読込：" + scene);
             yield return null;
         }

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -7,7 +6,7 @@ using TMPro;
 namespace BattleSystem.Selnevex
 {
     /// <summary>
-    /// One unit's status panel: name, HP and MP [max, now], the four stats, barrier and life.
+    /// One unit's status panel: name, HP and MP.
     /// </summary>
     public class StatusControl : MonoBehaviour
     {
@@ -18,12 +17,6 @@ namespace BattleSystem.Selnevex
         [SerializeField] private TextMeshProUGUI mpText;
         [SerializeField] private Button button;
 
-        public List<int> status = new List<int>();
-        public List<int> hp = new List<int>();
-        public List<int> mp = new List<int>();
-        public int barrier;
-        public string life;
-        public int hitEffect;
         private int side;
         private int num;
 
@@ -42,13 +35,13 @@ namespace BattleSystem.Selnevex
         public IEnumerator UpdateStatus(StatusCode code)
         {
             Set(code);
-            Debug.Log("ステータス更新[" + code.side + "." + code.num + "]：" + nameText.text + " HP " + hpText.text + " MP " + mpText.text + (life == "Death" ? " 戦闘不能" : string.Empty));
+            Debug.Log("ステータス更新[" + code.side + "." + code.num + "]：" + nameText.text + " HP " + hpText.text + " MP " + mpText.text + (code.life == "Death" ? " 戦闘不能" : string.Empty));
             yield break;
         }
 
         public void PlayerStatusHitEffect(ActionCode ac)
         {
-            hitEffect++;
+            Debug.Log("被弾表示[" + name + "]");
         }
 
         /// <summary>
@@ -64,15 +57,11 @@ namespace BattleSystem.Selnevex
             button.interactable = sw;
         }
 
+        // hp and mp are [max, now].
         private void Set(StatusCode code)
         {
-            status = code.status;
-            hp = code.hp;
-            mp = code.mp;
-            barrier = code.barrier;
-            life = code.life;
-            hpText.text = hp.Count > 1 ? hp[1] + "/" + hp[0] : string.Empty;
-            mpText.text = mp.Count > 1 ? mp[1] + "/" + mp[0] : string.Empty;
+            hpText.text = code.hp.Count > 1 ? code.hp[1] + "/" + code.hp[0] : string.Empty;
+            mpText.text = code.mp.Count > 1 ? code.mp[1] + "/" + code.mp[0] : string.Empty;
         }
     }
 }

@@ -356,7 +356,5 @@ namespace BattleSystem.Selnevex
 
     public class FieldCode
     {
-        public string Encode() => TagText.Encode("field", this);
-        public void Decode(string[] tag) => TagText.Decode(tag, this);
     }
 }

@@ -23,20 +23,10 @@ namespace BattleSystem.Selnevex
         public int paneler;
 
         public string motion;
-        public Sprite image;
-        public Sprite shadow;
-        public string comment;
-        public List<string> panels = new List<string>();
-
-        /// <summary>
-        /// Damage shown since InitTotal; a negative value is healing.
-        /// </summary>
-        public int total;
 
         public void StandbyInit(SpriteCode code, Sprite image, Sprite shadow)
         {
-            this.image = image;
-            this.shadow = shadow;
+            GetComponent<SpriteRenderer>().sprite = image;
             motion = "Standby";
         }
 
@@ -68,7 +58,6 @@ namespace BattleSystem.Selnevex
 
         public void AttackComment(ActionCode ac)
         {
-            comment = ac.name;
             Debug.Log("コメント[" + name + "]：" + ac.name);
         }
 
@@ -83,7 +72,6 @@ namespace BattleSystem.Selnevex
             for (int i = 0; i < ac.panels.Count; i++)
             {
                 paneler++;
-                panels.Add(ac.panels[i]);
                 Debug.Log("パネル[" + name + "]：" + ac.panels[i]);
                 yield return new WaitForSeconds(0.25f);
                 paneler--;
@@ -98,13 +86,10 @@ namespace BattleSystem.Selnevex
         {
             if (ac.viewMode == 10 && ac.recovery.Count > 0)
             {
-                total -= int.Parse(ac.recovery[0]);
                 Debug.Log("回復表示[" + name + "]：HP " + ac.recovery[0] + " MP " + ac.recovery[1]);
                 return;
             }
             if (ac.main.Count < 2) { return; }
-            int value = int.Parse(ac.main[1]);
-            total += ac.viewMode == 2 ? -value : value;
             Debug.Log((ac.viewMode == 2 ? "回復表示[" : "ダメージ表示[") + name + "]：" + ac.main[1] + (ac.critical ? " Critical" : string.Empty));
         }
 
@@ -136,9 +121,9 @@ namespace BattleSystem.Selnevex
             motion = "Normal";
         }
 
+        // Damage numbers show one hit at a time: there is no running total to reset.
         public void InitTotal()
         {
-            total = 0;
         }
     }
 }

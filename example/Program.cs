@@ -27,10 +27,8 @@ internal static class Program
 	/// </summary>
 	private static int Battle(string save)
 	{
-		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click");
 		CoreSystem.GameDatas.Boot(save);
-		BattleScene scene = BattleScene.Build();
-		return scene.Run(Words()) ? 0 : 1;
+		return RunBattle(Words());
 	}
 
 	/// <summary>
@@ -43,9 +41,13 @@ internal static class Program
 		CoreSystem.GameDatas.Boot(save);
 		Func<string> words = Words();
 		SelectorScene.Build().Run(words);
+		return RunBattle(words);
+	}
+
+	private static int RunBattle(Func<string> words)
+	{
 		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click");
-		BattleScene scene = BattleScene.Build();
-		return scene.Run(words) ? 0 : 1;
+		return BattleScene.Build().Run(words) ? 0 : 1;
 	}
 
 	/// <summary>

@@ -261,14 +261,13 @@ namespace BattleSystem.Selnevex
             commandLevel[current] = card.level;
             Debug.Log("カード選択[" + current + "]：" + card.skill.datas.name);
 
-            // Scope 14 aims at one ally; scopes 0, 1 and 11 at one enemy; the rest need no target.
-            List<SkillData> effect = card.skill.datas.effect;
-            if (effect.Exists(a => a.scope == 14))
+            // Scopes 0, 1 and 11 aim at one enemy; skills aimed at neither need no target.
+            if (AtAlly(card.skill))
             {
                 isAllySelect = true;
                 ui.commandMode = 2;
             }
-            else if (effect.Exists(a => a.scope == 0 || a.scope == 1 || a.scope == 11))
+            else if (card.skill.datas.effect.Exists(a => a.scope == 0 || a.scope == 1 || a.scope == 11))
             {
                 ui.commandMode = 2;
             }
@@ -276,6 +275,14 @@ namespace BattleSystem.Selnevex
             {
                 ui.DelCards(ui.currentCard);
             }
+        }
+
+        /// <summary>
+        /// Scope 14 aims at one ally.
+        /// </summary>
+        private static bool AtAlly(ActiveSkillData asd)
+        {
+            return asd.datas.effect.Exists(a => a.scope == 14);
         }
 
         public void CancelCard()
@@ -352,7 +359,7 @@ namespace BattleSystem.Selnevex
                 if (dd == null || dd.DEATH || skill <= DataSetDef.NONINDEX) { continue; }
                 int target = exec.inputUnitList.player[i];
                 ActiveSkillData asd = UserDataSet.Save.activeSkill.skills[skill];
-                bool ally = asd.datas.effect.Exists(a => a.scope == 14);
+                bool ally = AtAlly(asd);
                 DivisionData atkdef = ally && target > DataSetDef.NONINDEX ? player.division[target] : dd;
                 DivisionData def = enemy.division[!ally && target > DataSetDef.NONINDEX ? target : view.statusGroupCtrlEnemy.target];
                 calc.AddAction(dd, atkdef, def, asd, commandLevel[i]);

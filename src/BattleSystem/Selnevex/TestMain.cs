@@ -17,7 +17,7 @@ namespace BattleSystem.Selnevex
         /// </summary>
         public List<ActionCode> CreateActionTagCode(int c, int s)
         {
-            DivisionData atk = calc.BTL_Player.division.Find(a => a != null && a.index > DataSetDef.NONINDEX && !a.DEATH);
+            DivisionData atk = FunctionDataSet.Instance.battleCalcF.GetBattleMember(calc.BTL_Player, true)[0];
             DivisionData def = calc.BTL_Enemy.division[c];
             ActiveSkillDataSet asd = UserDataSet.Save.activeSkill.skills[FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndex(atk, out _)[0]].datas;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataSet;
 
 /// <summary>Constants of the battle rules (per-mille rates, clamps, system skills).</summary>
 public static class ExtraConstants
@@ -123,25 +122,4 @@ public static class ExtraConstants
     public const string SKILL_SUICIDE_DAMAGE = "A0001";
     public const string SKILL_PRE_DAMAGE = "A0001";
     public const string SKILL_POST_DAMAGE = "A0001";
-
-    /// <summary>Fills the {i:P}/{i:A} placeholders of an active skill's comment with its values.</summary>
-    public static string ConvertSkillInformation(ActiveSkillData data)
-    {
-        string res = data.datas.comment;
-        for (int i = 0; i < data.datas.effect.Count; i++)
-        {
-            if (data.datas.effect[i] == null) { continue; }
-            int pot = data.datas.effect[i].power + data.level * data.datas.effect[i].growth[0];
-            int sgr = data.datas.effect[i].accuracy + data.level * data.datas.effect[i].growth[1];
-            res = res.Replace("{" + i + ":P}", string.Format("<color=#FF63A1> {0} </color>", pot))
-                     .Replace("{" + i + ":A}", string.Format("<color=#A9F1FF> {0} </color>", sgr))
-                     .Replace("{" + i + ":P%10}", string.Format("<color=#FF63A1> {0} </color>", (pot / 10.0f).ToString()))
-                     .Replace("{" + i + ":A%10}", string.Format("<color=#A9F1FF> {0} </color>", (sgr / 10.0f).ToString()))
-                     .Replace("{" + i + ":P%100}", string.Format("<color=#FF63A1> {0} </color>", (pot / 100.0f).ToString()))
-                     .Replace("{" + i + ":A%100}", string.Format("<color=#A9F1FF> {0} </color>", (sgr / 100.0f).ToString()))
-                     .Replace("{" + i + ":P%1000}", string.Format("<color=#FF63A1> {0} </color>", (pot / 1000.0f).ToString()))
-                     .Replace("{" + i + ":A%1000}", string.Format("<color=#A9F1FF> {0} </color>", (sgr / 1000.0f).ToString()));
-        }
-        return res;
-    }
 }

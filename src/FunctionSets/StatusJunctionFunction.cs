@@ -412,7 +412,7 @@ namespace FunctionSets
 			return( string.Format( "{0} [ {1} {2} / {3} {4} ]\n{5}", data.datas.name
 													, TextResource.Get( "scene_unit", "skill_mp"    , false )	, mprecast[0]
 													, TextResource.Get( "scene_unit", "skill_recast", false )	, mprecast[1]
-													, ExtraConstants.ConvertSkillInformation( data ) ) ) ;
+													, ConvertSkillInformation( data ) ) ) ;
 		}
 
 		/// <summary>

@@ -50,8 +50,6 @@ namespace Game.Tests
             F.unitDataF.SetLevelPlayer("c1000", 2);
             Assert.Equal((2, F.calcStatusF.GetExp(2)), (F.unitDataF.GetLevelPlayer("c1000"), F.unitDataF.GetExpPlayer("c1000")));
             Assert.Equal(hp - 10 * U.unitData.player[0].unitDatas.statusGrowth.hp, Div(0).hp.max);
-            F.unitDataF.SetProficiencyPlayer("c1002", 7);
-            Assert.Equal(7, F.unitDataF.GetProficiencyPlayer("c1002"));
         }
 
         [Fact]

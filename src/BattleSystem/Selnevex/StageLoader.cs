@@ -5,7 +5,8 @@ using UnityEngine;
 namespace BattleSystem.Selnevex
 {
     /// <summary>
-    /// Loads the 3D stage of a battle; positions are its four stage points.
+    /// Loads the 3D stage of a battle; positions are its four stage points. Stand-in: engine scenes
+    /// are not shipped, so it only logs the stage and waits a frame.
     /// </summary>
     public class StageLoader : MonoBehaviour
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace CoreSystem.SoundManager
 {
     /// <summary>
-    /// Plays music, voices and sound effects. Here it logs what it plays and keeps the current
+    /// Plays music, voices and sound effects. Stand-in for the audio device: it logs what it plays and keeps the current
     /// music and the last voice.
     /// </summary>
     public class SoundManager5 : MonoBehaviour

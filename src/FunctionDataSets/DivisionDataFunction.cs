@@ -246,9 +246,8 @@ namespace FunctionDataSets
         /// <param name="dd">Dd.</param>
         private int SetUnitPos(DivisionData dd)
         {
-            // Returns -1 when every slot is filled, and 0 when slot 0 is empty. Both values fail
-            // the pos > 0 check.
-            return dd.units.FindIndex(a => a == null);
+            // Searches the crest slots 1..4 only; -1 (none free) fails the pos > 0 check.
+            return dd.units.FindIndex(1, 4, a => a == null);
         }
 
         /// <summary>
@@ -289,7 +288,8 @@ namespace FunctionDataSets
         private int RemoveUnitPos(DivisionData dd, int udIndex)
         {
 
-            // Stays -1 when no slot matches, and RemoveUnit then only logs.
+            // Searches slots 1..4 only, as RemoveUnitFindAll does. Stays -1 when no slot matches,
+            // and RemoveUnit then only logs.
             int rPos = -1;
 
             List<int> divs = _user.divisions.GetDivs(0, dd.index);
@@ -297,12 +297,12 @@ namespace FunctionDataSets
             if (udIndex > DataSetDef.NONINDEX)
             {
                 //ユニットから
-                rPos = divs.FindIndex(a => a == udIndex);
+                rPos = divs.FindIndex(1, 4, a => a == udIndex);
             }
             else
             {
                 //上から
-                rPos = divs.FindIndex(a => a > DataSetDef.NONINDEX);
+                rPos = divs.FindIndex(1, 4, a => a > DataSetDef.NONINDEX);
             }
 
             return rPos;

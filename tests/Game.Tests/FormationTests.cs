@@ -86,6 +86,22 @@ namespace Game.Tests
             Assert.Equal(1, Number("g2000"));
         }
 
+        // With crest slots 1-4 full, "first free slot" rejects the crest instead of taking the
+        // empty equipment slot.
+        [Fact]
+        public void AFreeSlotIsSoughtAmongTheCrestSlotsOnly()
+        {
+            DivisionData shin = Div(0);
+            F.divisionDataF.RemoveUnit(shin, 0, 5);
+            foreach (string id in new[] { "g2002", "g2001", "g2009", "g2005" })
+            {
+                F.itemDataF.AddNumberDE(id);
+                F.divisionDataF.SetUnit(shin, 0, 9, U.unitData.GetSoushinDic(id).index, false);
+            }
+            Assert.Equal(new List<string> { "g2000", "g2002", "g2001", "g2009", null }, shin.units.GetRange(1, 5).ConvertAll(a => a == null ? null : a.id));
+            Assert.Equal(1, Number("g2005"));
+        }
+
         [Fact]
         public void DuringAMatchHpMovesByHalfTheChangeOfMaxAndBeforeOneItFills()
         {

@@ -76,6 +76,15 @@ namespace Game.Tests
             Assert.Equal(3, PartyIndices()[0]);
         }
 
+        // Removing by unit finds the crest's slot, not the lead whose index is the same number.
+        [Fact]
+        public void ACrestRemovedByUnitLeavesItsSlot()
+        {
+            sjf.RemoveCharaToUnit("c1000", "g2000", -1);
+            Assert.Null(Div(0).units[1]);
+            Assert.Equal(1, Number("g2000"));
+        }
+
         [Fact]
         public void DownedFrontRowsMoveBackAndAnAllDownedPartyStandsAtOneHp()
         {

@@ -37,7 +37,7 @@ internal static class Program
 	/// </summary>
 	private static int Select(string save)
 	{
-		Console.WriteLine("words: a party slot (0-4) and an option number choose that slot's unit; battle starts the battle");
+		Console.WriteLine("words: a party slot (0-4) and an option number choose that slot's unit; hide, show; battle starts the battle");
 		CoreSystem.GameDatas.Boot(save);
 		Func<string> words = Words();
 		SelectorScene.Build().Run(words);
@@ -46,7 +46,7 @@ internal static class Program
 
 	private static int RunBattle(Func<string> words)
 	{
-		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click");
+		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click, test N");
 		return BattleScene.Build().Run(words) ? 0 : 1;
 	}
 

@@ -14,6 +14,9 @@ public class SelectorScene
 {
     public BattleSelecter selecter;
     public List<UnitSelector> selectors = new List<UnitSelector>();
+    public TestPanelControl testPanel;
+    public RectTransform unitPanel;
+    public GameObject loadScreen;
 
     public static SelectorScene Build()
     {
@@ -23,9 +26,15 @@ public class SelectorScene
         GameObject canvas = BattleScene.Obj("SelectorCanvas", null, true);
         s.selecter = canvas.AddComponent<BattleSelecter>();
         s.selecter.toggleTestUnit = BattleScene.UI<Toggle>("TestUnitToggle", canvas);
+        // The panel of dropdowns that TestPanelControl slides away and back, and the load screen it
+        // hides meanwhile.
+        s.unitPanel = BattleScene.Obj("UnitPanel", canvas, true).GetComponent<RectTransform>();
+        s.loadScreen = BattleScene.Obj("LoadScreen2", canvas, true);
+        s.testPanel = canvas.AddComponent<TestPanelControl>();
+        BattleScene.Set(s.testPanel, "panel", new List<GameObject> { s.unitPanel.gameObject });
         for (int i = 0; i < 5; i++)
         {
-            GameObject g = BattleScene.Obj("UnitSelector" + i, canvas, true);
+            GameObject g = BattleScene.Obj("UnitSelector" + i, s.unitPanel.gameObject, true);
             g.AddComponent<Dropdown>();
             UnitSelector u = g.AddComponent<UnitSelector>();
             u.battleStarter = s.selecter;
@@ -58,7 +67,8 @@ public class SelectorScene
 
     /// <summary>
     /// Runs frames until the dropdowns are filled, shows the options, then takes words: a slot
-    /// and an option choose that slot's unit; "battle" or the end of input closes the selector.
+    /// and an option choose that slot's unit; hide and show move the test panels away and back;
+    /// "battle" or the end of input closes the selector.
     /// </summary>
     public void Run(Func<string> next)
     {
@@ -70,6 +80,13 @@ public class SelectorScene
         }
         for (string word = next(); word != null && word != "battle"; word = next())
         {
+            if (word == "hide" || word == "show")
+            {
+                if (word == "hide") { testPanel.PanelHideAll(); }
+                else { testPanel.PanelShowAll(); }
+                Console.WriteLine(word + ": UnitPanel at y " + unitPanel.anchoredPosition.y + ", LoadScreen2 " + (loadScreen.activeSelf ? "on" : "off"));
+                continue;
+            }
             string option = next();
             if (!int.TryParse(word, out int slot) || !int.TryParse(option, out int n) || !Choose(slot, n))
             {

@@ -81,9 +81,9 @@ namespace FunctionDataSets
             dam[3] = 0;
             assaultChainMember = assaultChainMember ?? new List<int>();
 
-            // The attacker's legion is matched against initiative indices, which equal legion for
-            // entries below PARTYDATA_BATTLEMEMBER.
-            if (flgAssaultchain && assaultChainMember.Contains(com.atk.legion))
+            // The chain is the player's: the attacker's legion is matched against its members
+            // only on the player's side, since enemy legions share the same numbers.
+            if (flgAssaultchain && com.atk.dominion == 0 && assaultChainMember.Contains(com.atk.legion))
             {
                 if (dam[0] > 0)
                 {

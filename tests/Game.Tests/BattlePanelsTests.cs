@@ -66,25 +66,34 @@ namespace Game.Tests
             Assert.Equal(new List<string> { "【威力：14】攻撃時に一定確率で必殺が発生する", "【威力：5】攻撃時に一定確率で必殺が発生する" }, Rows(s));
             Assert.Equal("commonresource@icon_buff:icon_buff_01", Field<List<GameObject>>(info, "skillObjects")[0].GetComponent<SkillEffectPrefabControl>().icon.sprite.name);
 
-            // Field effects: an attack rise on the party, a burn on the enemies.
-            s.calc.BTL_Player.skills.skills.skill.Add(Effect("SC007", 100, 3));
-            s.calc.BTL_Enemy.skills.skills.skill.Add(Effect("SE001", 30, 2));
-            Assert.True(s.Word("field0"));
-            FrameDriver.RunFrame();
-            Assert.Equal(("自軍側フィールド効果一覧", "", ""), (Text(info, "nameText"), Text(info, "statusText"), Text(info, "tribeText")));
-            Assert.Equal(new List<string> { "【威力：10】攻撃力が上昇する" }, Rows(s));
-            Assert.True(s.Word("field1"));
-            FrameDriver.RunFrame();
-            Assert.Equal("敵軍側フィールド効果一覧", Text(info, "nameText"));
-            Assert.Equal(new List<string> { "【威力：30】ターン終了時に燃焼のダメージを受ける" }, Rows(s));
-            Assert.Equal("2", Field<List<GameObject>>(info, "skillObjects")[0].GetComponent<SkillEffectPrefabControl>().count.text);
-
             Assert.True(s.Word("close"));
             Assert.True(FrameDriver.RunUntil(() => panel.anchoredPosition.y == 800f, 100));
             Assert.Empty(Rows(s));
             Assert.All(s.menuButtons, a => Assert.True(a.GetComponent<Button>().interactable));
             Assert.True(s.ui.rightClickPermit);
-            Assert.True(s.Word("0"));
+
+            // Field effects: セレス's 陣太鼓 puts an attack rise on the party; a burn is put on the enemies.
+            foreach (DivisionData dd in s.calc.BTL_Enemy.division.GetRange(0, 3)) { dd.hp.now = dd.hp.max = 5000; }
+            foreach (string card in new[] { "0", "0", "3", "0", "0" })
+            {
+                UntilInput(s);
+                Assert.True(s.Word(card));
+                FrameDriver.RunFrame();
+                if (s.ui.commandMode == 2) { Assert.True(s.Word("0")); }
+            }
+            UntilInput(s);
+            s.calc.BTL_Enemy.skills.skills.skill.Add(Effect("SE001", 30, 2));
+            Assert.True(s.Word("information"));
+            Assert.True(FrameDriver.RunUntil(() => Field<Button>(info, "close").gameObject.activeSelf, 100));
+            Assert.True(s.Word("field0"));
+            FrameDriver.RunFrame();
+            Assert.Equal(("自軍側フィールド効果一覧", "", ""), (Text(info, "nameText"), Text(info, "statusText"), Text(info, "tribeText")));
+            Assert.Equal(new List<string> { "【威力：11】攻撃力が上昇する" }, Rows(s));
+            Assert.True(s.Word("field1"));
+            FrameDriver.RunFrame();
+            Assert.Equal("敵軍側フィールド効果一覧", Text(info, "nameText"));
+            Assert.Equal(new List<string> { "【威力：30】ターン終了時に燃焼のダメージを受ける" }, Rows(s));
+            Assert.Equal("2", Field<List<GameObject>>(info, "skillObjects")[0].GetComponent<SkillEffectPrefabControl>().count.text);
         }
 
         [Fact]
@@ -215,6 +224,8 @@ namespace Game.Tests
             BattleScene s = Open("battle");
             UntilInput(s);
 
+            // The start's word refuses an empty enemy slot.
+            Assert.False(s.Word("test 4"));
             List<string> tags = s.exec.CreateActionTagList(1, 0);
             Assert.Equal(new[] { "action", "action", "status" }, tags.ConvertAll(a => a.Split(' ')[0]));
             StatusCode sc = new StatusCode();

@@ -100,6 +100,13 @@ namespace Game.Tests
             // The unit acting twice pays three times the MP for it.
             Assert.Equal(3 * list[s].asd.datas.mp, bcf.CalcCostMp(list[s].asd, player, shin));
             Assert.Equal(3 + 6, list.Count);
+
+            // The chain is the player's: an enemy of a member's legion hits as it would without it.
+            UnityEngine.Random.InitState(5);
+            int chained = Hit(Act(enemy.division[0], "A0001", shin)).damageHP[0];
+            bcf.flgAssaultchain = false;
+            UnityEngine.Random.InitState(5);
+            Assert.Equal(chained, Hit(Act(enemy.division[0], "A0001", shin)).damageHP[0]);
         }
 
         [Fact]

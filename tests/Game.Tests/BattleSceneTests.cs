@@ -394,10 +394,16 @@ namespace Game.Tests
             Assert.Contains(log, a => a.StartsWith("コメント[Enemy"));
             Assert.Equal(2, UserDataSet.Save.gameData.battleData.round);
 
-            Word(s, "auto");
+            log = Log(() =>
+            {
+                Word(s, "auto");
+                Assert.True(FrameDriver.RunUntil(() => UserDataSet.Save.gameData.battleData.round == 4, 10000));
+            });
             Assert.True(s.ctrl.isStartAuto);
-            Assert.True(FrameDriver.RunUntil(() => UserDataSet.Save.gameData.battleData.round == 3, 5000));
             Assert.All(s.exec.InputCommandList.player, a => Assert.True(a > DataSetDef.NONINDEX));
+            // A member on auto takes its cards in turn, not the same one every round.
+            List<string> shin = log.FindAll(a => a.StartsWith("オート[0]"));
+            Assert.NotEqual(shin[0], shin[1]);
         }
 
         [Fact]

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Reflection;
 using BattleSystem.Selnevex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,25 +49,18 @@ namespace Game.Tests
             Assert.Equal(0.7f, image.uvRect.x, 3);
         }
 
+        // The selector scene's test panels: hide moves them 400 up and turns the load screen off.
         [Fact]
         public void TestPanelControlMovesPanelsAndHidesLoadScreen()
         {
-            FrameDriver.Reset();
-            var loadScreen = new GameObject("LoadScreen2");
-            var panel = new GameObject("panel");
-            RectTransform rect = panel.AddComponent<RectTransform>();
-            rect.anchoredPosition = new Vector2(10f, -5f);
-            TestPanelControl control = new GameObject("control").AddComponent<TestPanelControl>();
-            typeof(TestPanelControl).GetField("panel", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(control, new List<GameObject> { panel });
+            SelectorScene sel = SelectorScene.Build();
+            sel.testPanel.PanelHideAll();
+            Assert.Equal(400f, sel.unitPanel.anchoredPosition.y);
+            Assert.False(sel.loadScreen.activeSelf);
 
-            control.PanelHideAll();
-            Assert.Equal((10f, 395f), (rect.anchoredPosition.x, rect.anchoredPosition.y));
-            Assert.False(loadScreen.activeSelf);
-
-            control.PanelShowAll();
-            Assert.Equal((10f, -5f), (rect.anchoredPosition.x, rect.anchoredPosition.y));
-            Assert.True(loadScreen.activeSelf);
+            sel.testPanel.PanelShowAll();
+            Assert.Equal(0f, sel.unitPanel.anchoredPosition.y);
+            Assert.True(sel.loadScreen.activeSelf);
         }
     }
 }

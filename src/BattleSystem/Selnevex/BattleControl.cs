@@ -334,6 +334,9 @@ namespace BattleSystem.Selnevex
                 if (dd == null || dd.index <= DataSetDef.NONINDEX || dd.DEATH || exec.InputCommandList.player[i] > DataSetDef.NONINDEX) { continue; }
                 bcf.GetSelectCommandEnemy(player, dd, out int index, out int level);
                 if (index <= DataSetDef.NONINDEX) { continue; }
+                // The cards come from the equipment when one is set (as SelectActiveSkillIndex takes them).
+                int pos = dd.units[dd.CheckUnits(DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP) ? DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP : 0].activeIndex.IndexOf(index);
+                if (pos > DataSetDef.NONINDEX) { dd.activeSkillPos = pos; }
                 exec.InputCommandList.player[i] = index;
                 commandLevel[i] = level;
                 exec.inputUnitList.player[i] = view.statusGroupCtrlEnemy.target;

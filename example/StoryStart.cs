@@ -12,7 +12,13 @@ internal static class StoryStart
     {
         GameDatas.Boot(save);
         RootManager root = new RootManager(new DefaultNodeEventClass());
-        bool waiting = root.Run(node == null ? root.start : RootManager.GetNameToGuid(node));
+        string guid = node == null ? root.start : root.nodes.Find(a => a.Name == node)?.guid;
+        if (guid == null)
+        {
+            Console.WriteLine("unknown node: " + node);
+            return 1;
+        }
+        bool waiting = root.Run(guid);
         while (waiting)
         {
             for (int i = 0; i < root.choices.Count; i++)

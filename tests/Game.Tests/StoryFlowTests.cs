@@ -325,6 +325,8 @@ namespace Game.Tests
             U.gameData.missionData = DataSet.LDMissionDataSet.Instance.Find(a => a.display == "s0102");
             Run("MissionClear");
             Assert.Equal(4, U.gameData.progress);
+            // Its autosave holds that progress.
+            Assert.Equal(4, (int)Slot(109)["user"]["gameData"]["progress"]);
         }
 
         [Fact]

@@ -107,7 +107,7 @@ namespace CoreSystem.RootManager
             return Run(guid);
         }
 
-        // Tags, calls and the post event of the current node; returns the next node's guid, or null
+        // Tags, the post event and calls of the current node; returns the next node's guid, or null
         // (with choices set when its branches wait for a choice).
         string EndNode()
         {
@@ -132,11 +132,12 @@ namespace CoreSystem.RootManager
                     break;
                 }
             }
+            // The post event first, so the calls (autosaves among them) see the node's end.
+            nodeEvent.OnNodePostEvent();
             foreach (var call in current.calls)
             {
                 Call(call);
             }
-            nodeEvent.OnNodePostEvent();
             // The node a loaded save resumes at has ended: saves and save names are written again.
             GameDatas.isLoaded = false;
 

@@ -15,9 +15,9 @@ internal static class Program
 		}
 		if (args.Length > 0 && args[0] == "story")
 		{
-			return StoryStart.Run(args.Length > 1 ? args[1] : null, args.Length > 2 ? args[2] : null);
+			return StoryStart.Run(args);
 		}
-		Console.WriteLine("usage: example battle [save.json] | story [node] [save.json] | select [save.json]");
+		Console.WriteLine("usage: example battle [save.json] | story [all|h|etc] [node] [save.json] | select [save.json]");
 		return 1;
 	}
 

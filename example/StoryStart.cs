@@ -1,16 +1,23 @@
 using System;
 using CoreSystem;
 using CoreSystem.RootManager;
+using ExtraScene;
 
 /// <summary>
 /// The story start: boots the data and the save, builds the root manager with the default node
-/// event class and runs the graph; a choice is read from standard input as its number.
+/// event class and runs the graph; a choice is read from standard input as its number. A mode word
+/// (all, h or etc) before the node replays it in recollection mode, as the extra menu does.
 /// </summary>
-internal static class StoryStart
+public static class StoryStart
 {
-    public static int Run(string node, string save)
+    // args: story [all|h|etc] [node] [save.json]
+    public static int Run(string[] args)
     {
-        GameDatas.Boot(save);
+        bool replay = args.Length > 1 && Enum.TryParse(args[1], true, out ExtraControl.Extramode);
+        int at = replay ? 2 : 1;
+        string node = args.Length > at ? args[at] : null;
+        GameDatas.Boot(args.Length > at + 1 ? args[at + 1] : null);
+        GameDataSaveSet.Instance.advDataControlUser.RecollectionMode = replay;
         RootManager root = new RootManager(new DefaultNodeEventClass());
         string guid = node == null ? root.start : root.nodes.Find(a => a.Name == node)?.guid;
         if (guid == null)

@@ -120,6 +120,17 @@ namespace Game.Tests
             Assert.Equal("", Flg["lastMainScenario"]);
         }
 
+        // The start's mode word replays the named scene in recollection: it ends at Special/rootnode
+        // before the scene's calls (s0102's event autosave).
+        [Fact]
+        public void StartWithAModeWordReplaysTheSceneInRecollection()
+        {
+            Assert.Equal(0, StoryStart.Run(new[] { "story", "h", "s0102" }));
+            Assert.Equal(ExtraMode.H, ExtraControl.Extramode);
+            Assert.Equal("rootnode", RootManager.Instance.GetCurrentNode().Name);
+            Assert.Null(Slot(110));
+        }
+
         [Fact]
         public void EndOfSceneTagReturnsByTheExtraMode()
         {

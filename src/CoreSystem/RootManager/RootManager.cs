@@ -134,9 +134,13 @@ namespace CoreSystem.RootManager
             }
             // The post event first, so the calls (autosaves among them) see the node's end.
             nodeEvent.OnNodePostEvent();
-            foreach (var call in current.calls)
+            // A node left by a tag's jump does not reach its calls.
+            if (jump == null)
             {
-                Call(call);
+                foreach (var call in current.calls)
+                {
+                    Call(call);
+                }
             }
             // The node a loaded save resumes at has ended: saves and save names are written again.
             GameDatas.isLoaded = false;

@@ -44,7 +44,7 @@ internal static class Program
 		return RunBattle(words);
 	}
 
-	private static int RunBattle(Func<string> words)
+	internal static int RunBattle(Func<string> words)
 	{
 		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click");
 		return BattleScene.Build().Run(words) ? 0 : 1;
@@ -53,7 +53,7 @@ internal static class Program
 	/// <summary>
 	/// The next typed word, or null once standard input has run out.
 	/// </summary>
-	private static Func<string> Words()
+	internal static Func<string> Words()
 	{
 		Queue<string> words = new Queue<string>();
 		return () =>

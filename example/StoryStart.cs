@@ -25,15 +25,22 @@ public static class StoryStart
             Console.WriteLine("unknown node: " + node);
             return 1;
         }
+        Func<string> words = Program.Words();
         bool waiting = root.Run(guid);
         while (waiting)
         {
+            // A Battle scene: its battle runs as the battle start runs it, then the flow goes on.
+            if (root.GetCurrentNode().sceneType == 12)
+            {
+                Program.RunBattle(words);
+                waiting = root.EndBattle();
+                continue;
+            }
             for (int i = 0; i < root.choices.Count; i++)
             {
                 Console.WriteLine((i + 1) + ". " + root.choices[i]);
             }
-            Console.Write("> ");
-            string line = Console.ReadLine();
+            string line = words();
             int n;
             if (line == null)
             {

@@ -329,6 +329,21 @@ namespace Game.Tests
             Assert.True(InParty(5));
         }
 
+        // s0102's event battle runs as the battle start runs it; the win goes on to MissionClear,
+        // whose autosave holds the battle's gold, ether and exp.
+        [Fact]
+        public void EventBattleWonGoesOnToTheClearSaveWithItsRewards()
+        {
+            Assert.True(Run("s0102"));
+            Assert.Equal("EventBattle", root.GetCurrentNode().Name);
+            UnityEngine.Random.InitState(7);
+            Assert.True(BattleScene.Build().Run(() => null));
+            Assert.True(root.EndBattle());
+            var user = Slot(109)["user"];
+            Assert.Equal(new[] { 540, 40 }, user["gameData"]["resource"].ToObject<int[]>());
+            Assert.Equal(115, (int)user["unitData"]["player"][0]["levelData"]["exp"]);
+        }
+
         // Job 8: a node named MissionClear adds progress for a mission with comments.
         [Fact]
         public void MissionClearAddsProgress()

@@ -50,7 +50,7 @@ namespace CoreSystem.RootManager
         }
 
         /// <summary>
-        /// Runs from the node until the graph ends (false) or waits for a choice (true).
+        /// Runs from the node until the graph ends (false) or waits for a choice or a battle (true).
         /// </summary>
         public bool Run(string guid)
         {
@@ -82,6 +82,11 @@ namespace CoreSystem.RootManager
                     choices = offered.ConvertAll(a => a.display);
                     return true;
                 }
+                // A Battle scene (scene type 12) waits while the engine runs its battle (EndBattle).
+                if (current.sceneType == 12)
+                {
+                    return true;
+                }
                 guid = EndNode();
             }
             return choices != null;
@@ -105,6 +110,16 @@ namespace CoreSystem.RootManager
                 guid = current.branches[choices[index]]["next"];
             }
             return Run(guid);
+        }
+
+        /// <summary>
+        /// Goes on from the Battle scene the flow waits at once its battle has ended: a win by the
+        /// way on, any other result (gameData.battleData.result) by the lose branch.
+        /// </summary>
+        public bool EndBattle()
+        {
+            string guid = EndNode();
+            return Run(UserDataSet.Save.gameData.battleData.result == -1 ? guid : current.branches["lose"]["next"]);
         }
 
         // Tags, the post event and calls of the current node; returns the next node's guid, or null

@@ -34,6 +34,8 @@ namespace CoreSystem.RootManager
 
         public virtual void ParameterGetter(string name, object value)
         {
+            // The enemy party a Battle scene fights.
+            if (name == "enemyData") _userData.gameData.battleData.enemyData = (int)value;
         }
 
         public virtual int OnNodeInitEvent()

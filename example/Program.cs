@@ -15,9 +15,9 @@ internal static class Program
 		}
 		if (args.Length > 0 && args[0] == "story")
 		{
-			return StoryStart.Run(args.Length > 1 ? args[1] : null, args.Length > 2 ? args[2] : null);
+			return StoryStart.Run(args);
 		}
-		Console.WriteLine("usage: example battle [save.json] | story [node] [save.json] | select [save.json]");
+		Console.WriteLine("usage: example battle [save.json] | story [all|h|etc] [node] [save.json] | select [save.json]");
 		return 1;
 	}
 
@@ -44,7 +44,7 @@ internal static class Program
 		return RunBattle(words);
 	}
 
-	private static int RunBattle(Func<string> words)
+	internal static int RunBattle(Func<string> words)
 	{
 		Console.WriteLine("words: a number picks a card, then its target; back, auto, skip, escape, information (then field0, field1, close), click, test N");
 		return BattleScene.Build().Run(words) ? 0 : 1;
@@ -53,7 +53,7 @@ internal static class Program
 	/// <summary>
 	/// The next typed word, or null once standard input has run out.
 	/// </summary>
-	private static Func<string> Words()
+	internal static Func<string> Words()
 	{
 		Queue<string> words = new Queue<string>();
 		return () =>

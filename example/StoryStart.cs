@@ -1,26 +1,46 @@
 using System;
 using CoreSystem;
 using CoreSystem.RootManager;
+using ExtraScene;
 
 /// <summary>
 /// The story start: boots the data and the save, builds the root manager with the default node
-/// event class and runs the graph; a choice is read from standard input as its number.
+/// event class and runs the graph; a choice is read from standard input as its number. A mode word
+/// (all, h or etc) before the node replays it in recollection mode, as the extra menu does.
 /// </summary>
-internal static class StoryStart
+public static class StoryStart
 {
-    public static int Run(string node, string save)
+    // args: story [all|h|etc] [node] [save.json]
+    public static int Run(string[] args)
     {
-        GameDatas.Boot(save);
+        bool replay = args.Length > 1 && Enum.TryParse(args[1], true, out ExtraControl.Extramode);
+        int at = replay ? 2 : 1;
+        string node = args.Length > at ? args[at] : null;
+        GameDatas.Boot(args.Length > at + 1 ? args[at + 1] : null);
+        GameDataSaveSet.Instance.advDataControlUser.RecollectionMode = replay;
         RootManager root = new RootManager(new DefaultNodeEventClass());
-        bool waiting = root.Run(node == null ? root.start : RootManager.GetNameToGuid(node));
+        string guid = node == null ? root.start : root.nodes.Find(a => a.Name == node)?.guid;
+        if (guid == null)
+        {
+            Console.WriteLine("unknown node: " + node);
+            return 1;
+        }
+        Func<string> words = Program.Words();
+        bool waiting = root.Run(guid);
         while (waiting)
         {
+            // A Battle scene: its battle runs as the battle start runs it, then the flow goes on.
+            if (root.GetCurrentNode().sceneType == 12)
+            {
+                Program.RunBattle(words);
+                waiting = root.EndBattle();
+                continue;
+            }
             for (int i = 0; i < root.choices.Count; i++)
             {
                 Console.WriteLine((i + 1) + ". " + root.choices[i]);
             }
-            Console.Write("> ");
-            string line = Console.ReadLine();
+            string line = words();
             int n;
             if (line == null)
             {

@@ -120,6 +120,17 @@ namespace Game.Tests
             Assert.Equal("", Flg["lastMainScenario"]);
         }
 
+        // The start's mode word replays the named scene in recollection: it ends at Special/rootnode
+        // before the scene's calls (s0102's event autosave).
+        [Fact]
+        public void StartWithAModeWordReplaysTheSceneInRecollection()
+        {
+            Assert.Equal(0, StoryStart.Run(new[] { "story", "h", "s0102" }));
+            Assert.Equal(ExtraMode.H, ExtraControl.Extramode);
+            Assert.Equal("rootnode", RootManager.Instance.GetCurrentNode().Name);
+            Assert.Null(Slot(110));
+        }
+
         [Fact]
         public void EndOfSceneTagReturnsByTheExtraMode()
         {
@@ -318,6 +329,21 @@ namespace Game.Tests
             Assert.True(InParty(5));
         }
 
+        // s0102's event battle runs as the battle start runs it; the win goes on to MissionClear,
+        // whose autosave holds the battle's gold, ether and exp.
+        [Fact]
+        public void EventBattleWonGoesOnToTheClearSaveWithItsRewards()
+        {
+            Assert.True(Run("s0102"));
+            Assert.Equal("EventBattle", root.GetCurrentNode().Name);
+            UnityEngine.Random.InitState(7);
+            Assert.True(BattleScene.Build().Run(() => null));
+            Assert.True(root.EndBattle());
+            var user = Slot(109)["user"];
+            Assert.Equal(new[] { 540, 40 }, user["gameData"]["resource"].ToObject<int[]>());
+            Assert.Equal(115, (int)user["unitData"]["player"][0]["levelData"]["exp"]);
+        }
+
         // Job 8: a node named MissionClear adds progress for a mission with comments.
         [Fact]
         public void MissionClearAddsProgress()
@@ -325,6 +351,8 @@ namespace Game.Tests
             U.gameData.missionData = DataSet.LDMissionDataSet.Instance.Find(a => a.display == "s0102");
             Run("MissionClear");
             Assert.Equal(4, U.gameData.progress);
+            // Its autosave holds that progress.
+            Assert.Equal(4, (int)Slot(109)["user"]["gameData"]["progress"]);
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace CoreSystem.RootManager
         }
 
         /// <summary>
-        /// Runs from the node until the graph ends (false) or waits for a choice (true).
+        /// Runs from the node until the graph ends (false) or waits for a choice or a battle (true).
         /// </summary>
         public bool Run(string guid)
         {
@@ -82,6 +82,11 @@ namespace CoreSystem.RootManager
                     choices = offered.ConvertAll(a => a.display);
                     return true;
                 }
+                // A Battle scene (scene type 12) waits while the engine runs its battle (EndBattle).
+                if (current.sceneType == 12)
+                {
+                    return true;
+                }
                 guid = EndNode();
             }
             return choices != null;
@@ -107,7 +112,17 @@ namespace CoreSystem.RootManager
             return Run(guid);
         }
 
-        // Tags, calls and the post event of the current node; returns the next node's guid, or null
+        /// <summary>
+        /// Goes on from the Battle scene the flow waits at once its battle has ended: a win by the
+        /// way on, any other result (gameData.battleData.result) by the lose branch.
+        /// </summary>
+        public bool EndBattle()
+        {
+            string guid = EndNode();
+            return Run(UserDataSet.Save.gameData.battleData.result == -1 ? guid : current.branches["lose"]["next"]);
+        }
+
+        // Tags, the post event and calls of the current node; returns the next node's guid, or null
         // (with choices set when its branches wait for a choice).
         string EndNode()
         {
@@ -132,11 +147,16 @@ namespace CoreSystem.RootManager
                     break;
                 }
             }
-            foreach (var call in current.calls)
-            {
-                Call(call);
-            }
+            // The post event first, so the calls (autosaves among them) see the node's end.
             nodeEvent.OnNodePostEvent();
+            // A node left by a tag's jump does not reach its calls.
+            if (jump == null)
+            {
+                foreach (var call in current.calls)
+                {
+                    Call(call);
+                }
+            }
             // The node a loaded save resumes at has ended: saves and save names are written again.
             GameDatas.isLoaded = false;
 

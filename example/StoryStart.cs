@@ -19,7 +19,7 @@ public static class StoryStart
         GameDatas.Boot(args.Length > at + 1 ? args[at + 1] : null);
         GameDataSaveSet.Instance.advDataControlUser.RecollectionMode = replay;
         RootManager root = new RootManager(new DefaultNodeEventClass());
-        string guid = node == null ? root.start : root.nodes.Find(a => a.Name == node)?.guid;
+        string guid = node == null ? root.start : RootManager.GetNameToGuid(node);
         if (guid == null)
         {
             Console.WriteLine("unknown node: " + node);

@@ -46,7 +46,8 @@ namespace CoreSystem.RootManager
 
         public static string GetNameToGuid(string nodeName)
         {
-            return Instance.nodes.Find(a => a.Name == nodeName).guid;
+            // null when the graph has no node of that name.
+            return Instance.nodes.Find(a => a.Name == nodeName)?.guid;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CoreSystem;
 using CoreSystem.RootManager;
+using DataSet;
 using ExtraScene;
 using Xunit;
 
@@ -283,6 +284,23 @@ namespace Game.Tests
             Run("ya0302");
             Assert.True(InParty(4));
             Assert.Equal(15, F.unitDataF.GetLevelPlayer("c1004"));
+        }
+
+        // Unit 18 joining by UnitIn or CheckChara gets its own stats refreshed for its level.
+        [Fact]
+        public void UnitEighteenJoiningIsRefreshed()
+        {
+            UnitData ud = U.unitData.player[18];
+            F.itemDataF.AddNumber("e4138", 1);
+            ud.levelData.exp = F.calcStatusF.GetExp(10);
+            ev.UnitIn();
+            Assert.True(InParty(18));
+            Assert.Equal(ud.unitDatas.basic.hp + ud.unitDatas.statusGrowth.hp * 9, ud.statusList[0].hp);
+
+            ud.release = -1;
+            ud.levelData.exp = F.calcStatusF.GetExp(20);
+            ev.CheckChara();
+            Assert.Equal(ud.unitDatas.basic.hp + ud.unitDatas.statusGrowth.hp * 19, ud.statusList[0].hp);
         }
 
         [Fact]

@@ -666,7 +666,7 @@ namespace CoreSystem.RootManager
                     SetScenarioSelectable("g", true);
                     SetScenarioSelectable("h", true);
                     FunctionDataSet.Instance.itemDataF.AddNumberDE("g2040", 1);
-                    InformationCutinControl.QueueInfo(0, "クルールのクレストを入手しました。,3,itemresource@item_crest:g2041,effectaudio/ads01_comedy-sound_07", "cut2");
+                    InformationCutinControl.QueueInfo(0, "クルールのクレストを入手しました。,3,itemresource@item_crest:g2040,effectaudio/ads01_comedy-sound_07", "cut2");
                     break;
                 case "s0801":
                     if (FunctionDataSet.Instance.unitDataF.CheckRelease(9) == false)
@@ -926,7 +926,7 @@ namespace CoreSystem.RootManager
                     break;
                 case "yc0503":
                     FunctionDataSet.Instance.itemDataF.AddNumberDE("g2068", 1);
-                    InformationCutinControl.QueueInfo(0, "イナンナのクレストを入手しました。,3,itemresource@item_crest:g2067,effectaudio/ads01_comedy-sound_07", "cut2");
+                    InformationCutinControl.QueueInfo(0, "イナンナのクレストを入手しました。,3,itemresource@item_crest:g2068,effectaudio/ads01_comedy-sound_07", "cut2");
                     break;
                 case "zi0101h":
                     RootManager.SetOverflag(0, "chaos");
@@ -1482,7 +1482,7 @@ namespace CoreSystem.RootManager
                 && FunctionDataSet.Instance.itemDataF.CheckOpen("e4138") == true)
             {
                 FunctionDataSet.Instance.partyDataF.SetPartyData(UserDataSet.Save.partys.player, 6, UserDataSet.Save.divisions.player[18], -1);
-                UserDataSet.Save.unitData.player[6].GetStatusRefresh(UserDataSet.Save.unitData.player[18].dominion);
+                UserDataSet.Save.unitData.player[18].GetStatusRefresh(UserDataSet.Save.unitData.player[18].dominion);
                 FunctionDataSet.Instance.partyDataF.InitHPMP();
             }
             //固定配置の場合でソニアが離脱している場合のみ実行
@@ -1990,7 +1990,7 @@ namespace CoreSystem.RootManager
                 && FunctionDataSet.Instance.itemDataF.CheckOpen("e4138") == true)
             {
                 FunctionDataSet.Instance.partyDataF.SetPartyData(UserDataSet.Save.partys.player, 6, UserDataSet.Save.divisions.player[18], -1);
-                UserDataSet.Save.unitData.player[6].GetStatusRefresh(UserDataSet.Save.unitData.player[18].dominion);
+                UserDataSet.Save.unitData.player[18].GetStatusRefresh(UserDataSet.Save.unitData.player[18].dominion);
                 FunctionDataSet.Instance.partyDataF.InitHPMP();
             }
         }

@@ -326,8 +326,8 @@ namespace FunctionDataSets
             DataSet.BattleSkillWork atkWork = atk.units[0].work;
             List<DataSet.BattleSkillWork.BTLDefDataList> btlDefList = atkWork.com.defDataList;
 
-            // flgYobou is not reset between targets, so flags raised for one target remain set for
-            // later ones.
+            // flgYobou and index are reset after each subtraction, so a target spends only the
+            // uses flagged on it.
             List<bool> flgYobou = DataSetDef.SetInitialize<bool>(DataSetDef.STR_BATTLECALCF_NEGATE.Count, false);
             List<int> index = DataSetDef.SetInitialize<int>(2, DataSetDef.NONINDEX);
 
@@ -358,6 +358,7 @@ namespace FunctionDataSets
                                     SubUseCountYobouMuteki(atkWork.com.defDataList[i].defData[j].negateSkill, btlDefList[i].defData[j].def, flgYobou.ToArray());
                                     index[0] = -1;
                                     index[1] = -1;
+                                    flgYobou = DataSetDef.SetInitialize<bool>(DataSetDef.STR_BATTLECALCF_NEGATE.Count, false);
                                 }
                             }
                         }
@@ -753,6 +754,7 @@ namespace FunctionDataSets
             pdatk.work.addResource = DataSetDef.SetInitialize<int>(2, 0);
 
             pdatk.work.addResource[0] = pdatk.work.addResourceBase[0] * dub / 1000 * rda / 1000;//addresを修正
+            pdatk.work.addResource[1] = pdatk.work.addResourceBase[1] * dub / 1000 * rda / 1000;
         }
         /// <summary>
         /// 熟練度

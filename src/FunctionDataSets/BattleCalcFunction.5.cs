@@ -418,6 +418,7 @@ namespace FunctionDataSets
                         if (mainChkIdx > DataSetDef.NONINDEX) {
                             tar = deff = atkpd.division[mainChkIdx];
                             tardiv.Add(tar);
+                            party.Add(atkpd);
                         }
                     }
                 }
@@ -429,6 +430,7 @@ namespace FunctionDataSets
                         if (mainChkIdx > DataSetDef.NONINDEX) {
                             tar = defd = defpd.division[mainChkIdx];
                             tardiv.Add(tar);
+                            party.Add(defpd);
                         }
                     }
                 }
@@ -540,13 +542,14 @@ namespace FunctionDataSets
                     i = tar.legion;
                     for (int j=0; j < interval; j++)
                     {
-                        // Walks leftwards from the target and wraps from startIdx to endIdx.
-                        // Example: with five members and target legion 1 it visits 0, 4, 3, 2.
-                        // Empty slots and excluded dead units are skipped.
+                        // Walks leftwards from the target, wrapping from startIdx to endIdx, to the
+                        // first member; empty slots and excluded dead units are skipped. The walk
+                        // rightwards then covers only the slots this one did not reach.
                         i = i == startIdx ? endIdx : --i;
                         cnt++;
                         if (party[0].division[i] == null || (checkDeath && party[0].division[i].DEATH)) continue;
                         tardiv.Add(party[0].division[i]);
+                        break;
                     }
                     interval -= cnt;
                     i = tar.legion;
@@ -555,6 +558,7 @@ namespace FunctionDataSets
                         i = i == endIdx ? startIdx : ++i;
                         if (party[0].division[i] == null || (checkDeath && party[0].division[i].DEATH)) continue;
                         tardiv.Add(party[0].division[i]);
+                        break;
                     }
                     break;
                 case 2:   // 敵全体

@@ -121,8 +121,9 @@ namespace FunctionDataSets
 		/// <param name="changeRet">0：変更なし 1：単体かばい 2：複数かばい</param>
 		public int CheckTargetChange(List<PartyData> pd, int targetLegion, int nonCheckLegion, out int sc024Val, out int changeRet) {
 			int ret = targetLegion;
-			// Each party gets two slots in these lists, addressed as ofcnt * 2 + mycnt, so the
-			// index returned from this method is a slot in that layout.
+			// Each party gets PARTYDATA_BATTLEMEMBER slots in these lists, addressed as
+			// ofcnt * PARTYDATA_BATTLEMEMBER + mycnt, so the index returned from this method is a
+			// slot in that layout.
 			List<int> wk1 = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER * 2, 0);
 			List<int> wk2 = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER * 2, 0);
 			List<int> wk3 = DataSetDef.SetInitialize<int>(4, 0);
@@ -151,18 +152,18 @@ namespace FunctionDataSets
 						continue;
 					}
 					GetValueSC023(pd[ofcnt], pd[ofcnt].division[mycnt], wk3);
-					wk1[ofcnt * 2 + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC023PowerTotal = wk3.Sum();
+					wk1[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC023PowerTotal = wk3.Sum();
 					// GetValueSC023 and GetValueSC024 write into wk3, so it is zeroed after each
 					// sum before it is reused.
 					DataSetDef.SetList2Val(wk3, 4, 0, DataSetDef.ENUM_SETPOWVAL.代入, 0);
 					
-					wkType[ofcnt * 2 + mycnt] = wk1[mycnt] > 0 ? 1 : 0;
+					wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = wk1[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] > 0 ? 1 : 0;
 					
 					GetValueSC024(pd[ofcnt], pd[ofcnt].division[mycnt], wk3);
-					wk2[ofcnt * 2 + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC024PowerTotal = wk3.Sum();
+					wk2[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC024PowerTotal = wk3.Sum();
 					// An SC024 value overrides the SC023 type, so a division with both counts only
 					// as a cover candidate.
-					wkType[ofcnt * 2 + mycnt] = wk2[mycnt] > 0 ? 2 : wkType[ofcnt * 2 + mycnt];
+					wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = wk2[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] > 0 ? 2 : wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt];
 					DataSetDef.SetList2Val(wk3, 4, 0, DataSetDef.ENUM_SETPOWVAL.代入, 0);
 				}
 			}

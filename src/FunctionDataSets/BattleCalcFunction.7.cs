@@ -42,7 +42,7 @@ namespace FunctionDataSets
 					// SC025 is checked before Muteki. Muteki is only consulted when SC025 is
 					// absent or has no uses left, so only one absorbing skill is spent per
 					// counter.
-					if (skillBase == null && skillBase2 == null)
+					if (skillBase == null && !flag4)
 					{
 						flag = true;
 					}
@@ -60,7 +60,7 @@ namespace FunctionDataSets
 								flag2 = true;
 							}
 						}
-						if (flag && skillBase2 != null)
+						if (!flag2 && skillBase2 != null)
 						{
 							skillBase2.SetCountUseCountIndex(atk);
 							if (skillBase2.useCount > 0)
@@ -112,7 +112,7 @@ namespace FunctionDataSets
 						}
 					}
 				}
-				else if (skillBase2 != null)
+				else if (flag3)
 				{
 					result = -3;
 					this._funcDS.skillsControlF.SubUseCount(skillBase2, atk, 1);

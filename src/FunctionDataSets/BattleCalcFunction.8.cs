@@ -225,7 +225,7 @@ namespace FunctionDataSets
                                                 {
                                                     targetNo = GetMainTargetDivision(oppoDiv.legion, _user.partys.enemy[oppoDiv.partyIndex], 1, 0);
                                                     if (targetNo > DataSetDef.NONINDEX)
-                                                        wktarget = _user.partys.enemy[atkdd.partyIndex].division[targetNo];
+                                                        wktarget = _user.partys.enemy[oppoDiv.partyIndex].division[targetNo];
                                                     else
                                                         wktarget = null;
                                                 }
@@ -286,7 +286,7 @@ namespace FunctionDataSets
                             else
                             {
                                 // 設定無し
-                                ud.work.com.def.work.com = null;
+                                ud.work.com?.def.work.com = null;
                             }
                             //見つけたらフォーリーチ終了
                             break;
@@ -319,7 +319,7 @@ namespace FunctionDataSets
             {
 
                 // 追加確認
-                wksks = _funcDS.skillsControlF.GetPreSkill(wklistAtk[i].units[0].skills.skills, wklistAtk[i]);
+                wksks = _funcDS.skillsControlF.GetSuicideSkill(wklistAtk[i].units[0].skills.skills);
                 List<bool> wkskillChks = _funcDS.skillsControlF.GetPrePostSkillCheck(wklistAtk[i].units[0].skills.skills);
 
                 // 00は除く：すでに登録済み
@@ -328,7 +328,7 @@ namespace FunctionDataSets
                 {
                     if (wklistAtk[i].units[ii] != null && wklistAtk[i].units[ii].index != DataSetDef.NONINDEX)
                     {
-                        wksks.AddRange(_funcDS.skillsControlF.GetPreSkill(wklistAtk[i].units[ii].skills.skills, wklistAtk[i]));
+                        wksks.AddRange(_funcDS.skillsControlF.GetSuicideSkill(wklistAtk[i].units[ii].skills.skills));
                     }
                 }
 

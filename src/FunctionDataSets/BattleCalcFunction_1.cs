@@ -140,7 +140,7 @@ namespace FunctionDataSets
                                             case DataSetDef.STR_SKILLSC023: 
                                             case DataSetDef.STR_SKILLSC024: ProcSkillSC023024(sb, pdlst[j].skills.skills, pdlst[j].work); break;
                                             case DataSetDef.STR_SKILLSC034:
-                                            case DataSetDef.STR_SKILLSC035: ProcSkillSC034035(sb, deflst[j].units[0].skills.skills, deflst[j].units[0].work);break;
+                                            case DataSetDef.STR_SKILLSC035: ProcSkillSC034035(sb, pdlst[j].skills.skills, pdlst[j].work);break;
                                             default: break;
                                         }
                                     }
@@ -178,6 +178,7 @@ namespace FunctionDataSets
                                 {
                                     for (var j = 0; j < pdlst.Count; j++)
                                     {
+                                        if (pdlst[j] == null) { continue; }
                                         // While SA001 is active for this attacker, an SE with a
                                         // valid skill type lands only on targets listed in
                                         // parSA001 or divSA001.
@@ -186,7 +187,6 @@ namespace FunctionDataSets
                                             var setsklcls = _user.skillList.getClassFindId(setskill.id);
                                             if (setsklcls.type > DataSetDef.ENUM_SKILLTYPE.Invalid && atk.work.com.parSA001.Find(a => a.index > DataSetDef.NONINDEX && a.unique == pdlst[j].unique) == null) { continue; }
                                         }
-                                        if (pdlst[j] == null) { continue; }
                                         sb = atk.units[0].work.com.BTLSetEffect(asd, procIndexList[i], atk.units[0], atk, null, null, new List<DataSet.PartyData>() { pdlst[j] }, pdlst[j].skills, ini.asdLevel);
                                         if (sb == null) { continue; }
                                         SetSkillBaseCount(sb, setskill.accuracy);                          //残り""表示

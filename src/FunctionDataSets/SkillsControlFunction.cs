@@ -1328,12 +1328,12 @@ namespace FunctionDataSets
 						continue;
 					}
 					SkillConfig.SkillBase sb	= toWork[i].skills.skills.skill.Find(a => idlist_Barrier.Contains(a.id));
-					// A target with a barrier skill is kept only when the condition below holds,
-					// and its barrier skills are then stripped. Otherwise it is dropped from both
-					// outputs.
+					// A target with a barrier skill is kept only when a power above the barrier's
+					// is given, and its barrier skills are then stripped. Otherwise it is dropped
+					// from both outputs.
 					if(sb != null)
 					{
-						if(pow != -1 || pow > sb.power)
+						if(pow != -1 && pow > sb.power)
 						{
 							DelBarrierSkillAll(toWork[i].DIVISION);
 							toUnit2.Add(toWork[i]);
@@ -1512,6 +1512,7 @@ namespace FunctionDataSets
 							}
 						}
 					}
+					idxlist.Sort();
 					for(int i = idxlist.Count - 1; i >= 0; i --)
 					{
 						// The id is read for ClearSelect before Del removes the entry at that

@@ -5,6 +5,7 @@ using BattleSystem.Selnevex;
 using CoreSystem;
 using DataSet;
 using FunctionDataSets;
+using Newtonsoft.Json;
 using SkillConfig;
 using UnityEngine;
 using Xunit;
@@ -44,6 +45,16 @@ namespace Game.Tests
             ActiveSkillDataControl c = UserDataSet.Save.activeSkill;
             ActiveSkillData asd = new ActiveSkillData { id = id, level = level, index = c.skills.Count, datas = LDActiveSkillDataSet.Instance.Find(a => a.id == id) };
             c.skills.Add(asd);
+            return asd;
+        }
+
+        /// <summary>An owned copy of a shipped active skill whose first effect has scope and id.</summary>
+        private static ActiveSkillData Scoped(string id, int scope, string effectId = null)
+        {
+            ActiveSkillData asd = Skill(id);
+            asd.datas = JsonConvert.DeserializeObject<ActiveSkillDataSet>(JsonConvert.SerializeObject(asd.datas), AssetLoad.settings);
+            asd.datas.effect[0].scope = scope;
+            asd.datas.effect[0].id = effectId ?? asd.datas.effect[0].id;
             return asd;
         }
 
@@ -221,6 +232,10 @@ namespace Game.Tests
             Start();
             DivisionData goblin = enemy.division[1];
             Act(goblin, "A0201", player.division[0]);
+            // Between two sides (scopes 100 to 102) the second side's taunt is found at its slot.
+            int val, change;
+            Assert.Equal(DataSetDef.PARTYDATA_BATTLEMEMBER + 1, bcf.CheckTargetChange(new List<PartyData> { player, enemy }, -1, -1, out val, out change));
+            Assert.Equal(1, change);
             BattleCalcFunction.BTLInitiative ini = Act(player.division[0], "A0001", enemy.division[0]);
             Assert.Same(goblin, Hit(ini).def);
             Assert.Same(goblin, player.division[0].work.com.def2);
@@ -230,6 +245,8 @@ namespace Game.Tests
             Start();
             goblin = enemy.division[1];
             Act(goblin, "A0202", player.division[0]);
+            Assert.Equal(DataSetDef.PARTYDATA_BATTLEMEMBER + 1, bcf.CheckTargetChange(new List<PartyData> { player, enemy }, -1, -1, out val, out change));
+            Assert.Equal((2, 500), (change, val));
             ini = Act(player.division[1], "A0001", enemy.division[0]);
             Assert.Same(goblin, Hit(ini).def);
             Assert.Equal(500, Hit(ini).sc024Val);
@@ -345,6 +362,9 @@ namespace Game.Tests
             muteki.SetCountUseCountIndex(player.division[0]);
             Assert.Equal(0, muteki.useCount);
             Assert.False(muteki.execActive);
+            // An invincibility with no uses left takes nothing: the counter lands.
+            Give(player.division[0].units[0], "SC028", 1, 0);
+            Assert.True(bcf.ProcCounter(player, enemy, player.division[0], goblin) > 0);
         }
 
         [Fact]
@@ -354,6 +374,8 @@ namespace Game.Tests
             DivisionData shin = player.division[0];
             DivisionData slime = enemy.division[0];
             Give(slime.units[0], "SC042", 100);
+            // A suicide skill on a unit that gave no command of its own does nothing.
+            Give(slime.units[0], "SC031", 100);
             slime.hp.now = 1;
             BattleSkillWork.BTLDefData bd = Hit(Act(shin, "A0001", slime));
             // The loop applies the damage and the death, as BattleExec does.
@@ -366,7 +388,50 @@ namespace Game.Tests
             Assert.False(bd.def.DEATH);
         }
 
+        // Scope 11 hits the target and the nearest member on each side of it; SE005 draws that
+        // target at random.
+        [Fact]
+        public void ThreeCentredTargetsAreTheTargetAndItsNeighbours()
+        {
+            Start();
+            DivisionData shin = player.division[0];
+            BattleCalcFunction.BTLInitiative ini = calc.AddAction(shin, player.division[2], enemy.division[0], Scoped("A0001", 11), 1);
+            Assert.True(calc.ExecAction(ini));
+            Assert.Equal(new List<int> { 2, 1, 3 }, ini.atk.work.com.defDataList[0].defData.ConvertAll(a => a.def.legion));
+
+            Give(shin.units[0], "SE005", 1);
+            ini = calc.AddAction(shin, player.division[2], enemy.division[0], Scoped("A0001", 11), 1);
+            Assert.True(calc.ExecAction(ini));
+            Assert.Equal(3, ini.atk.work.com.defDataList[0].defData.Count);
+        }
+
+        // A legion skill given to both sides (scope 101) goes on each side's party.
+        [Fact]
+        public void ALegionSkillOnBothSidesGoesOnEachParty()
+        {
+            Start();
+            BattleCalcFunction.BTLInitiative ini = calc.AddAction(player.division[0], player.division[0], enemy.division[0], Scoped("A0210", 101), 1);
+            Assert.True(calc.ExecAction(ini));
+            Assert.NotNull(player.skills.skills.GetSkill("SC034"));
+            Assert.NotNull(enemy.skills.skills.GetSkill("SC034"));
+        }
+
         // ---- battle start and turn end ----
+
+        // The battle-start suicide skills (SC031) deal their pre-damage; the pre-battle skills
+        // (AB005, held by a member) are not run again.
+        [Fact]
+        public void BattleStartSuicideSkillsDealTheirPreDamage()
+        {
+            Start();
+            List<int> pre = enemy.division[0].units[0].work.preDamage;
+            int before = pre[0];
+            bcf.ExecCalcBattleSuicideSkill(player, enemy);
+            Assert.Equal(before, pre[0]);
+            Give(player.division[0].units[0], "SC031", 100);
+            bcf.ExecCalcBattleSuicideSkill(player, enemy);
+            Assert.True(pre[0] > before);
+        }
 
         [Fact]
         public void BattleStartAndTurnEndRunTheSkillsAndCountTheirTurns()

@@ -118,6 +118,16 @@ namespace Game.Tests
             Div(0).hp.barrier = 0;
             F.skillsControlF.DelBarrierSkillAll(Div(0));
             Assert.Empty(Lead.GetSkillId("SC029"));
+
+            // Against a listed barrier only a stronger power gets through, and strips it.
+            Give(Lead, "SC029", power: 300);
+            List<UnitData> units;
+            List<DivisionData> divs;
+            F.skillsControlF.CheckBarrierSkill(new List<UnitData> { Div(0).units[0] }, null, out units, out divs, "SC029", 200);
+            Assert.Empty(units);
+            F.skillsControlF.CheckBarrierSkill(new List<UnitData> { Div(0).units[0] }, null, out units, out divs, "SC029", 400);
+            Assert.Same(Div(0), Assert.Single(divs));
+            Assert.Empty(Lead.GetSkillId("SC029"));
         }
 
         [Fact]
@@ -125,6 +135,7 @@ namespace Game.Tests
         {
             Give(Party.skills.skills, "SC025");
             Give(Lead, "AB009");
+            Give(Crest, "SC025");
             Give(Crest, "AB009");
             Give(Crest, "AB010");
             Div(0).units[1].work.CalcAB001[0] = 5;

@@ -276,6 +276,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachEffectOfASkillAimsAtItsOwnTargetsSide()
+        {
+            BattleScene s = Open();
+            UntilInput(s);
+            // 斬撃 heals シン first, then strikes the slime.
+            ActiveSkillData slash = UserDataSet.Save.activeSkill.skills[s.calc.BTL_Player.division[0].units[5].activeIndex[1]];
+            slash.datas = Newtonsoft.Json.JsonConvert.DeserializeObject<ActiveSkillDataSet>(Newtonsoft.Json.JsonConvert.SerializeObject(slash.datas));
+            slash.datas.effect.Insert(0, new SkillData { id = "SB001", name = "回復", scope = 10, power = 10, accuracy = 100 });
+
+            List<string> log = Log(() =>
+            {
+                Word(s, "1");
+                Word(s, "0");
+                UntilInput(s);
+            });
+            Assert.Contains(log, a => a.StartsWith("action.タグ処理：tag[action/index=ATT[0]-Eff:SB001/side=0/relative=0/"));
+            Assert.Contains(log, a => a.StartsWith("action.タグ処理：tag[action/index=ATT[1]-Eff:SA001/side=0/relative=1/"));
+        }
+
+        [Fact]
         public void AWonBattleShowsThePlateAndWritesTheRewardsIntoTheSave()
         {
             BattleScene s = Open();

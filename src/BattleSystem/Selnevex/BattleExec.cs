@@ -633,7 +633,7 @@ namespace BattleSystem.Selnevex
 	            // targetが敵、味方、かを設定
     	        //
 
-                if (data.atk.units[0].work.com.defDataList[0].defData[0].friendlyAttack)
+                if (data.atk.units[0].work.com.defDataList[i].defData[0].friendlyAttack)
                 {
                     Aat.relative = ((data.atk.PLAYER)? 0 : 1 );     // 味方チーム
                 }

@@ -337,6 +337,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AKeyPressSkipsTheResultPlate()
+        {
+            BattleScene s = Open();
+            UntilInput(s);
+            Weaken(s);
+            RectTransform plate = Field<GameObject>(s.view, "WarfarePanle").GetComponent<RectTransform>();
+            Assert.True(FrameDriver.RunUntil(() =>
+            {
+                if (s.ctrl.isWaitInput) { s.Word("auto"); }
+                return s.warfareText.text == "-完 勝-";
+            }, 5000));
+
+            Input.anyKeyDown = true;
+            FrameDriver.RunFrame();
+            Assert.Equal(800f, plate.anchoredPosition.x);
+        }
+
+        [Fact]
         public void PreAndPostBattleLinesFollowTheScriptOption()
         {
             // Skip the lines already seen: the first battle shows both, and the win marks them.

@@ -463,11 +463,11 @@ namespace BattleSystem.Selnevex
 
             // The plate slides in to x 0 over 1 s, holds for 1 s, then leaves to the left at -800.
             // isMove stays raised for the whole run so ClickSkip can cut it short.
+            isMove++;
             Sequence seq = DOTween.Sequence();
             seq.Append(
                 WarfarePanle.GetComponent<RectTransform>().DOAnchorPosX(0, 1f)
-                .SetEase(Ease.OutExpo)
-                .OnStart(() => { isMove++; }))
+                .SetEase(Ease.OutExpo))
                 .AppendInterval(1f)
                 .Append(WarfarePanle.GetComponent<RectTransform>().DOAnchorPosX(-800, 1f)
                 .SetEase(Ease.InExpo)
@@ -496,11 +496,11 @@ namespace BattleSystem.Selnevex
             }
 
             // Same timing as the opening plate, but the plate leaves to the right at 800.
+            isMove++;
             Sequence seq = DOTween.Sequence();
             seq.Append(
                 WarfarePanle.GetComponent<RectTransform>().DOAnchorPosX(0, 1f)
-                .SetEase(Ease.OutExpo)
-                .OnStart(() => { isMove++; }))
+                .SetEase(Ease.OutExpo))
                 .AppendInterval(1f)
                 .Append(WarfarePanle.GetComponent<RectTransform>().DOAnchorPosX(800, 1f)
                 .SetEase(Ease.InExpo)

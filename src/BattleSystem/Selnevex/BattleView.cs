@@ -373,9 +373,9 @@ namespace BattleSystem.Selnevex
             {
                 if (Input.anyKeyDown)
                 {
-                    isMove = 0;
                     Debug.Log("クリック スキップ");
                     DOTween.CompleteAll();
+                    isMove = 0;
                     break;
                 }
 

@@ -274,5 +274,18 @@ namespace Game.Tests
             Assert.Equal(namtar.hp.now + "/" + namtar.hp.max, Text(s.statusPlayer[4], "hpText"));
             Assert.Contains(s.ui.CardCtrls, a => a.skill.datas.name == "斬撃");
         }
+
+        [Fact]
+        public void ASelectorSetUpAgainWithNoSlotCurrentKeepsItsUnits()
+        {
+            Open("battle");
+            SelectorScene sel = SelectorScene.Build();
+            Assert.True(FrameDriver.RunUntil(() => sel.selecter.initializeEnd && sel.Dropdown(4).options.Count > 0, 100));
+            // No slot is current now: the dropdown keeps its options, and they keep their units.
+            sel.selectors[1].Dataset();
+            FrameDriver.RunFrame();
+            Assert.True(sel.Choose(1, 7));
+            Assert.Equal("ナムタル", UserDataSet.Save.partys.player.division[1].unique);
+        }
     }
 }

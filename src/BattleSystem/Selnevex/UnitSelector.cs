@@ -35,7 +35,6 @@ namespace BattleSystem.Selnevex
 
         public void Dataset()
         {
-            unitNumbers = new List<int>();
             unitDataSet = battleStarter.LDunitDataSet;
 
 
@@ -57,6 +56,7 @@ namespace BattleSystem.Selnevex
             yield return new WaitForSecondsSkipFunc(-1f, () => { return !battleStarter.initializeEnd; });
 
             GetComponent<Dropdown>().options.Clear();
+            unitNumbers = new List<int>();
             // This placeholder shifts every option one ahead of unitNumbers, so the two lists must
             // be filled in the same order.
             GetComponent<Dropdown>().options.Add(new Dropdown.OptionData("選択してください"));

@@ -114,9 +114,9 @@ namespace BattleSystem.Selnevex
 
             battleStarter.AddUnitData(location, unitNumbers[result - 1]);
 
-            // Row to scroll the list to, capped at Count - 6. With 20 options, value 10 gives 10,
-            // and 15 through 19 give 14.
-            posion = GetComponent<Dropdown>().value <= GetComponent<Dropdown>().options.Count - 7 ? GetComponent<Dropdown>().value : GetComponent<Dropdown>().options.Count - 6;
+            // Row to scroll the list to, capped at Count - 6 and never below 0. With 20 options,
+            // value 10 gives 10, and 15 through 19 give 14.
+            posion = GetComponent<Dropdown>().value <= GetComponent<Dropdown>().options.Count - 7 ? GetComponent<Dropdown>().value : System.Math.Max(GetComponent<Dropdown>().options.Count - 6, 0);
             battleStarter.PlayerSetting();
 
 

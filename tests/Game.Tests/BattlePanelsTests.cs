@@ -133,6 +133,7 @@ namespace Game.Tests
             Assert.Equal(0, s.view.isAction);
             Assert.Equal((900f, -285f), (pane.anchoredPosition.x, pane.anchoredPosition.y));
             Assert.Equal(1f, name.color.a);
+            Assert.Equal(1f, backLine.color.a);
 
             // An enemy's 体当たり comes in from the other side.
             Assert.True(FrameDriver.RunUntil(() => name.text == "体当たり" && cutin.isShow && cutin.isMove == 0, 2000));

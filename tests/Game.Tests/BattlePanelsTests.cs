@@ -133,6 +133,7 @@ namespace Game.Tests
             Assert.Equal(0, s.view.isAction);
             Assert.Equal((900f, -285f), (pane.anchoredPosition.x, pane.anchoredPosition.y));
             Assert.Equal(1f, name.color.a);
+            Assert.Equal(1f, backLine.color.a);
 
             // An enemy's 体当たり comes in from the other side.
             Assert.True(FrameDriver.RunUntil(() => name.text == "体当たり" && cutin.isShow && cutin.isMove == 0, 2000));
@@ -273,6 +274,19 @@ namespace Game.Tests
             DivisionData namtar = s.calc.BTL_Player.division[4];
             Assert.Equal(namtar.hp.now + "/" + namtar.hp.max, Text(s.statusPlayer[4], "hpText"));
             Assert.Contains(s.ui.CardCtrls, a => a.skill.datas.name == "斬撃");
+        }
+
+        [Fact]
+        public void ASelectorSetUpAgainWithNoSlotCurrentKeepsItsUnits()
+        {
+            Open("battle");
+            SelectorScene sel = SelectorScene.Build();
+            Assert.True(FrameDriver.RunUntil(() => sel.selecter.initializeEnd && sel.Dropdown(4).options.Count > 0, 100));
+            // No slot is current now: the dropdown keeps its options, and they keep their units.
+            sel.selectors[1].Dataset();
+            FrameDriver.RunFrame();
+            Assert.True(sel.Choose(1, 7));
+            Assert.Equal("ナムタル", UserDataSet.Save.partys.player.division[1].unique);
         }
     }
 }

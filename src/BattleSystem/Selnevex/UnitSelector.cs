@@ -35,7 +35,6 @@ namespace BattleSystem.Selnevex
 
         public void Dataset()
         {
-            unitNumbers = new List<int>();
             unitDataSet = battleStarter.LDunitDataSet;
 
 
@@ -57,6 +56,7 @@ namespace BattleSystem.Selnevex
             yield return new WaitForSecondsSkipFunc(-1f, () => { return !battleStarter.initializeEnd; });
 
             GetComponent<Dropdown>().options.Clear();
+            unitNumbers = new List<int>();
             // This placeholder shifts every option one ahead of unitNumbers, so the two lists must
             // be filled in the same order.
             GetComponent<Dropdown>().options.Add(new Dropdown.OptionData("選択してください"));
@@ -114,9 +114,9 @@ namespace BattleSystem.Selnevex
 
             battleStarter.AddUnitData(location, unitNumbers[result - 1]);
 
-            // Row to scroll the list to, capped at Count - 6. With 20 options, value 10 gives 10,
-            // and 15 through 19 give 14.
-            posion = GetComponent<Dropdown>().value <= GetComponent<Dropdown>().options.Count - 7 ? GetComponent<Dropdown>().value : GetComponent<Dropdown>().options.Count - 6;
+            // Row to scroll the list to, capped at Count - 6 and never below 0. With 20 options,
+            // value 10 gives 10, and 15 through 19 give 14.
+            posion = GetComponent<Dropdown>().value <= GetComponent<Dropdown>().options.Count - 7 ? GetComponent<Dropdown>().value : System.Math.Max(GetComponent<Dropdown>().options.Count - 6, 0);
             battleStarter.PlayerSetting();
 
 

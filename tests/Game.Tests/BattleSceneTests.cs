@@ -282,7 +282,7 @@ namespace Game.Tests
             UntilInput(s);
             // 斬撃 heals シン first, then strikes the slime.
             ActiveSkillData slash = UserDataSet.Save.activeSkill.skills[s.calc.BTL_Player.division[0].units[5].activeIndex[1]];
-            slash.datas = Newtonsoft.Json.JsonConvert.DeserializeObject<ActiveSkillDataSet>(Newtonsoft.Json.JsonConvert.SerializeObject(slash.datas));
+            slash.datas = Newtonsoft.Json.JsonConvert.DeserializeObject<ActiveSkillDataSet>(Newtonsoft.Json.JsonConvert.SerializeObject(slash.datas), AssetLoad.settings);
             slash.datas.effect.Insert(0, new SkillData { id = "SB001", name = "回復", scope = 10, power = 10, accuracy = 100 });
 
             List<string> log = Log(() =>

@@ -175,9 +175,9 @@ namespace FunctionDataSets
 					atk.units[0].work.ClearValAtkHit();
 					var valAtkHit = atk.units[0].work.valAtkHit;
 
-					bool SE001 = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[1];
+					bool flgPhantom = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[1];
 					// A miss happens when Rand1000 returns below 250, and the result is then 0.
-					if (SE001 && DataSetDef.Rand1000() < 250)
+					if (flgPhantom && DataSetDef.Rand1000() < 250)
 						//対象を幻影状態にするスキルの効果がランダムで発生する
 						val = 0;
 					else
@@ -185,11 +185,11 @@ namespace FunctionDataSets
 						bool SE002 = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[2];
 						// condFlg[3] is the ranged-attack flag set in CheckCondAll. When it is
 						// set, flying evasion is not added.
-						bool SE007 = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[3];
+						bool flgRangeAttack = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[3];
 						bool FLY = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[4];
 						// condFlg[5] is the CheckFind flag. When it is set, hidden evasion is not
 						// added.
-						bool SE008 = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[5];
+						bool flgFind = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[5];
 						bool HIDE = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[6];
 
 						//防御側の回避数値をクリアしておく
@@ -199,11 +199,11 @@ namespace FunctionDataSets
 						// Attacker index 2 is subtracted from hit, so this lowers hit by 100.
 						if (SE002) { valAtkHit[2] += 100; }
 						//SE007に対しHIDEは無効
-						if (SE007) { }
+						if (flgRangeAttack) { }
 						else if (FLY) { GetValueFly(pddef, def, valDefHit); }
 
 						//SE008に対しHIDEは無効
-						if (SE008) { }
+						if (flgFind) { }
 						else if (HIDE)
 						{
 							//防御側の能動スキル効果による命中補正値を加算する

@@ -34,8 +34,8 @@ namespace FunctionDataSets
                         foreach (DataSet.DivisionData dd in partyPlayer.division)
                         {
                             if (dd == null || dd.index <= DataSetDef.NONINDEX) { continue; }
-                            var ll = assaultChainList.FindIndex(a => a == dd.legion);
-                            if (ll > -1 && dd.DEATH) { assaultChainList.RemoveAt(ll); }
+                            var chainIdx = assaultChainList.FindIndex(a => a == dd.legion);
+                            if (chainIdx > -1 && dd.DEATH) { assaultChainList.RemoveAt(chainIdx); }
                             if (++ccnt >= DataSetDef.PARTYDATA_BATTLEMEMBER) { break; }
                         }
                         // The chain check runs at most once until this flag is cleared elsewhere.
@@ -57,30 +57,30 @@ namespace FunctionDataSets
                 // The cost is charged before any effect resolves, so it is paid even if no effect
                 // finds a target.
                 CalcCostMp(asd, atk.work.com.pdatk, atk);
-                var sc031count = 0;
+                var sc024Val = 0;
                 var orderRecastList = ini.recastList;
                 var isShootingStar = false;
-                // The count is only taken when no def2 override is set. GetTarget can still change
-                // it by ref, and a positive value is stored on the first defData entry of each
-                // effect.
+                // The SC024 value is only taken when no def2 override is set. GetTarget can still
+                // change it by ref, and a positive value is stored on the first defData entry of
+                // each effect.
                 if (ini.atk.units[0].work.com.def2 == null)
                 {
-                    sc031count = CheckProcSC023024(ini);
+                    sc024Val = CheckProcSC023024(ini);
                 }
                 CheckProcAC008(ini);
                 var chkEffectSE010011012 = new List<int>();
-                var chkEffectSC024 = new List<int>();
-                var chkEffectSC036 = new List<int>();
+                var parIndex = new List<int>();
+                var divIndex = new List<int>();
                 for (var i = 0; i < DataSetDef.ACTIVESKILLDATASET_EFFECT; i++)
                 {
                     if (procIndexList[i] > DataSetDef.NONINDEX && procEffectList[procIndexList[i]] == 0)
                     {
                         // deflst and pdlst are passed by ref and reused across slots. From here
                         // on, each slot sees what GetTarget left in them.
-                        FunctionDataSet.Instance.battleCalcF.GetTarget(ini.atk, atk.units[0].work.com.pdatk, ini.atkdef, ini.atk.units[0].work.com.def2 != null ? ini.atk.units[0].work.com.def2 : ini.def, atk.units[0].work.com.pddef, asd, procIndexList[i], false, ref deflst, ref pdlst, ref sc031count);
+                        FunctionDataSet.Instance.battleCalcF.GetTarget(ini.atk, atk.units[0].work.com.pdatk, ini.atkdef, ini.atk.units[0].work.com.def2 != null ? ini.atk.units[0].work.com.def2 : ini.def, atk.units[0].work.com.pddef, asd, procIndexList[i], false, ref deflst, ref pdlst, ref sc024Val);
                         if ((deflst == null || deflst.Count == 0) && (pdlst == null || pdlst.Count == 0)) { continue; }
 						atk.units[0].work.com.SetDefData(procIndexList[i], deflst, pdlst);
-						if (sc031count > 0) { atk.units[0].work.com.defDataList[procIndexList[i]].defData[0].sc024Val = sc031count; }
+						if (sc024Val > 0) { atk.units[0].work.com.defDataList[procIndexList[i]].defData[0].sc024Val = sc024Val; }
 						var setskill = asd.datas.effect[procIndexList[i]];
                         if (setskill.id.IsEmpty()) { continue; }
                         // The two-letter prefix selects the handler, for example "SA001" gives
@@ -88,7 +88,7 @@ namespace FunctionDataSets
                         var type = setskill.id.Substring(0, 2);
 						atk.units[0].work.com.DebugLogDivPar(procIndexList[i]);
 						var ym = CheckBTLCheckYM(setskill.id);
-                        if (ym > 0) { BTLCheckYM(atk.units[0].work.com , procIndexList[i], ym, ref chkEffectSC024, ref chkEffectSC036); }
+                        if (ym > 0) { BTLCheckYM(atk.units[0].work.com , procIndexList[i], ym, ref parIndex, ref divIndex); }
 						var defList = atk.units[0].work.com.defDataList[procIndexList[i]].defData;
 						switch (type)
                         {

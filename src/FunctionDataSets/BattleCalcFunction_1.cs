@@ -68,7 +68,6 @@ namespace FunctionDataSets
                     sc024Val = CheckProcSC023024(ini);
                 }
                 CheckProcAC008(ini);
-                var chkEffectSE010011012 = new List<int>();
                 var parIndex = new List<int>();
                 var divIndex = new List<int>();
                 for (var i = 0; i < DataSetDef.ACTIVESKILLDATASET_EFFECT; i++)
@@ -357,8 +356,7 @@ namespace FunctionDataSets
             var buffAD008 = DataSetDef.SetInitialize<int>(4, 0);
             GetValueSkillAD008(null, def, buffAD008);
             var skldef = buffAD008.Sum() - pow;
-            var flgStateability = skldef > 0 && DataSetDef.Rand1000() < skldef;
-            return flgStateability;
+            return skldef > 0 && DataSetDef.Rand1000() < skldef;
         }
 
         //バトルアクティブ終了チェック
@@ -428,8 +426,7 @@ namespace FunctionDataSets
         {
             var ddd = DataSetDef.SetInitialize<int>(4, 0);
             GetValueAddPowerSC019(pdatk, atk, ddd);
-            var damage = dam * (ddd[0] + ddd[1] - ddd[2] + ddd[3]) / 1000;
-            return damage;
+            return dam * (ddd[0] + ddd[1] - ddd[2] + ddd[3]) / 1000;
         }
     }
 }

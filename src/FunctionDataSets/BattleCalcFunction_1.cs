@@ -424,9 +424,9 @@ namespace FunctionDataSets
         /// </summary>
         public int ProcAddDamage(DataSet.PartyData pdatk, DataSet.DivisionData atk, int dam)
         {
-            var ddd = DataSetDef.SetInitialize<int>(4, 0);
-            GetValueAddPowerSC019(pdatk, atk, ddd);
-            return dam * (ddd[0] + ddd[1] - ddd[2] + ddd[3]) / 1000;
+            var calSC019 = DataSetDef.SetInitialize<int>(4, 0);
+            GetValueAddPowerSC019(pdatk, atk, calSC019);
+            return dam * (calSC019[0] + calSC019[1] - calSC019[2] + calSC019[3]) / 1000;
         }
     }
 }

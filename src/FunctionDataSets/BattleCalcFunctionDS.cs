@@ -189,16 +189,16 @@ namespace FunctionDataSets
 
 					//攻撃側と防御側の属性毎の補正値を足して差を求める（差がそのままダメージになる）
 					List<int> valAtkDamage = atk.units[0].work.valAtkDamage;
-					List<int> ValDefDamage = def.units[0].work.valDefDamage;
+					List<int> valDefDamage = def.units[0].work.valDefDamage;
 					// Index 2 enters with the opposite sign to the other indexes. With diffs of
 					// +50, +20, −30 at index 2 and 0 at index 3, this gives 1000 + 50 + 20 + 30 +
 					// 0 = 1100.
-					int corr = 1000 + (valAtkDamage[0] - ValDefDamage[0]) + (valAtkDamage[1] - ValDefDamage[1]) - (valAtkDamage[2] - ValDefDamage[2]) + (valAtkDamage[3] - ValDefDamage[3]);
+					int corr = 1000 + (valAtkDamage[0] - valDefDamage[0]) + (valAtkDamage[1] - valDefDamage[1]) - (valAtkDamage[2] - valDefDamage[2]) + (valAtkDamage[3] - valDefDamage[3]);
 					int rate = 1000 + ExtraConstants.VAL_DAMAGE_RATE_COEFF_ATK + ExtraConstants.VAL_DAMAGE_RATE_COEFF_DEF + ExtraConstants.VAL_DAMAGE_RATE_COEFF_SPECIAL + ExtraConstants.VAL_DAMAGE_RATE_COEFF_SPECIAL_PARTY;
 
 
 					Debug.Log("   val" + String.Join(",    val", valAtkDamage.Select((value, index) => String.Format("[{0}]{1}", index, value)).ToArray()));
-					Debug.Log("valdef" + String.Join(", valdef", ValDefDamage.Select((value, index) => String.Format("[{0}]{1}", index, value)).ToArray()));
+					Debug.Log("valdef" + String.Join(", valdef", valDefDamage.Select((value, index) => String.Format("[{0}]{1}", index, value)).ToArray()));
 
 					Debug.Log("corr = " + corr);
 					Debug.Log("rate = " + rate);
@@ -285,17 +285,17 @@ namespace FunctionDataSets
 						//攻撃側パーティスキル　パワー変動値適応
 
 						//	加算
-						List<int> cal3 = DataSetDef.SetInitialize<int>((int)BattleParam.AddPowerType.MAX, 0);
-						GetValueAddPowerSA021(pdatk, atk, cal3);
-						int cal4 = cal3[(int)BattleParam.AddPowerType.UP]
-							+ cal3[(int)BattleParam.AddPowerType.HIGH_UP]
-							- cal3[(int)BattleParam.AddPowerType.DOWN]
-							+ cal3[(int)BattleParam.AddPowerType.HIGH_DOWN];
-						// cal4 is per mille and the added part is rounded away from zero. DOWN is
+						List<int> calSA021 = DataSetDef.SetInitialize<int>((int)BattleParam.AddPowerType.MAX, 0);
+						GetValueAddPowerSA021(pdatk, atk, calSA021);
+						int sumSA021 = calSA021[(int)BattleParam.AddPowerType.UP]
+							+ calSA021[(int)BattleParam.AddPowerType.HIGH_UP]
+							- calSA021[(int)BattleParam.AddPowerType.DOWN]
+							+ calSA021[(int)BattleParam.AddPowerType.HIGH_DOWN];
+						// sumSA021 is per mille and the added part is rounded away from zero. DOWN is
 						// subtracted, while HIGH_DOWN is added as it stands.
-						dam += (int)Math.Round(dam * cal4 / 1000d, MidpointRounding.AwayFromZero);
+						dam += (int)Math.Round(dam * sumSA021 / 1000d, MidpointRounding.AwayFromZero);
 
-						Debug.Log((cal4 <= 0 ? "SA021（Ｅバースト）なし" : "SA021（Ｅバースト）あり　累計power = " + cal4 + "    加算後 dam = " + dam));
+						Debug.Log((sumSA021 <= 0 ? "SA021（Ｅバースト）なし" : "SA021（Ｅバースト）あり　累計power = " + sumSA021 + "    加算後 dam = " + dam));
 
 						//---------------------------------------------------------
 						//	ダメージ計算
@@ -376,21 +376,21 @@ namespace FunctionDataSets
 						}
 
 						//背水
-						List<int> cal = DataSetDef.SetInitialize<int>((int)BattleParam.AddPowerType.MAX, 0);
-						GetValueAddPowerSC017(pdatk, atk, cal);
+						List<int> calSC017 = DataSetDef.SetInitialize<int>((int)BattleParam.AddPowerType.MAX, 0);
+						GetValueAddPowerSC017(pdatk, atk, calSC017);
 						// The bonus scales with the share of HP lost. At hp.Per 0.25 with a net of
 						// 400, it is 0.75 * 400 / 1000 = 0.3, so +30%, and the added amount is
 						// truncated toward zero.
-						double valAtkParcentRev = (1d - atk.hp.Per) * (cal[(int)BattleParam.AddPowerType.UP] + cal[(int)BattleParam.AddPowerType.HIGH_UP] - cal[(int)BattleParam.AddPowerType.DOWN] + cal[(int)BattleParam.AddPowerType.HIGH_DOWN]) / 1000d;
+						double valAtkParcentRev = (1d - atk.hp.Per) * (calSC017[(int)BattleParam.AddPowerType.UP] + calSC017[(int)BattleParam.AddPowerType.HIGH_UP] - calSC017[(int)BattleParam.AddPowerType.DOWN] + calSC017[(int)BattleParam.AddPowerType.HIGH_DOWN]) / 1000d;
 						dam += (int)(dam * valAtkParcentRev);
 						Debug.Log("SC017（背水）    rate(double) = " + valAtkParcentRev + "    →  dam = " + dam);
 
 						//重撃
-						List<int> cal2 = DataSetDef.SetInitialize<int>((int)BattleParam.AddPowerType.MAX, 0);
-						GetValueAddPowerSC018(pdatk, atk, cal2);
+						List<int> calSC018 = DataSetDef.SetInitialize<int>((int)BattleParam.AddPowerType.MAX, 0);
+						GetValueAddPowerSC018(pdatk, atk, calSC018);
 						// Unlike the step above, this addition is not truncated to an int.
-						dam += dam * (cal2[(int)BattleParam.AddPowerType.UP] + cal2[(int)BattleParam.AddPowerType.HIGH_UP] - cal2[(int)BattleParam.AddPowerType.DOWN] + cal2[(int)BattleParam.AddPowerType.HIGH_DOWN]) / 1000d;
-						Debug.Log("SC018（重撃）    rate = " + (cal2[(int)BattleParam.AddPowerType.UP] + cal2[(int)BattleParam.AddPowerType.HIGH_UP] - cal2[(int)BattleParam.AddPowerType.DOWN] + cal2[(int)BattleParam.AddPowerType.HIGH_DOWN]) + "    →  dam = " + dam);
+						dam += dam * (calSC018[(int)BattleParam.AddPowerType.UP] + calSC018[(int)BattleParam.AddPowerType.HIGH_UP] - calSC018[(int)BattleParam.AddPowerType.DOWN] + calSC018[(int)BattleParam.AddPowerType.HIGH_DOWN]) / 1000d;
+						Debug.Log("SC018（重撃）    rate = " + (calSC018[(int)BattleParam.AddPowerType.UP] + calSC018[(int)BattleParam.AddPowerType.HIGH_UP] - calSC018[(int)BattleParam.AddPowerType.DOWN] + calSC018[(int)BattleParam.AddPowerType.HIGH_DOWN]) + "    →  dam = " + dam);
 
 						//防御側スキルによるダメージ調整
 						//かばう SC024

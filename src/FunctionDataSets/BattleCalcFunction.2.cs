@@ -381,25 +381,25 @@ namespace FunctionDataSets
 				// Both work lists are cleared before filling, because the Get methods add with +=
 				// and would otherwise stack values from an earlier target.
 				atk.units[0].work.ClearValAtkDeadly();
-				List<int> tai = atk.units[0].work.valAtkDeadly; //それ殺
+				List<int> valAtkDeadly = atk.units[0].work.valAtkDeadly; //それ殺
 				atk.units[0].work.ClearValAtkCritical();
-				List<int> ti = atk.units[0].work.valAtkCritical;//会巣
+				List<int> valAtkCritical = atk.units[0].work.valAtkCritical;//会巣
 				// Reset so a failed CheckDeadly leaves no finishing value from an earlier call.
 				atk.units[0].work.valDeadly = 0;
 
 				// 必殺確認
 				if (_funcDS.skillsControlF.CheckDeadly(pdatk,atk, skills)) {
-					GetValueDeadly(pdatk,atk, tai);
-					atk.units[0].work.valDeadly = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].deadlyVal = tai[0] + tai[1] - tai[2] + tai[3] + tai[4];
+					GetValueDeadly(pdatk,atk, valAtkDeadly);
+					atk.units[0].work.valDeadly = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].deadlyVal = valAtkDeadly[0] + valAtkDeadly[1] - valAtkDeadly[2] + valAtkDeadly[3] + valAtkDeadly[4];
 					atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[7] = true;
 				}
 
 				def.units[0].work.ClearValDefCritical();
-				List<int> tad = def.units[0].work.valDefCritical;	//それ確
-				GetValueRangeAttack(pdatk, atk, ti);
+				List<int> valDefCritical = def.units[0].work.valDefCritical;	//それ確
+				GetValueRangeAttack(pdatk, atk, valAtkCritical);
 				// 確実確認
 				if (_funcDS.skillsControlF.CheckAscertain(pddef, def)) {
-					GetValueAscertain(pddef, def, tad);
+					GetValueAscertain(pddef, def, valDefCritical);
 					atk.units[0].work.com.defDataList[effIndex].defData[defIndex].condFlg[8] = true;
 				}
 				// Darkness is all-or-nothing: 100 when condFlg[1] is set, else 0.
@@ -418,31 +418,31 @@ namespace FunctionDataSets
 
 				// Both lists are limited before their slots are subtracted, so the limit acts on
 				// each side, not on the difference.
-				LimitCorrectionVal(ti);
-				LimitCorrectionVal(tad);
+				LimitCorrectionVal(valAtkCritical);
+				LimitCorrectionVal(valDefCritical);
 
 
 				// 率
-				int d = 1000
+				int rate = 1000
 					+ ExtraConstants.VAL_CRITICAL_RATE_COEFF_ATK
 					+ ExtraConstants.VAL_CRITICAL_RATE_COEFF_DEF
 					+ ExtraConstants.VAL_CRITICAL_RATE_COEFF_SPECIAL;	//100を1000倍と考える
 
 				// 補正取得（テクニック比較） boolはその能力が高いか }
-				bool b = atk.status.tec > def.status.tec;
+				bool tecHigher = atk.status.tec > def.status.tec;
 				// The square-root bonus applies only when the attacker's tec is strictly higher.
 				// The root is truncated before the multiply, so tec 50 gives 7.07, then 7, then
 				// +35.
-				int a = !b ? ExtraConstants.VAL_CRITICAL_BASE : ExtraConstants.VAL_CRITICAL_BASE + ((int)((float)atk.status.tec).Sqrt() * 5);
+				int baseCritical = !tecHigher ? ExtraConstants.VAL_CRITICAL_BASE : ExtraConstants.VAL_CRITICAL_BASE + ((int)((float)atk.status.tec).Sqrt() * 5);
 				// Each slot is attacker minus defender. Slot 2 enters with the opposite sign,
-				// matching the subtraction of tai[2] in the finishing-blow total.
-				ret +=  a				// 基礎値
-					+ (ti[0] - tad[0]) + (ti[1] - tad[1]) - (ti[2] - tad[2]) + (ti[3] - tad[3]) + (ti[4] - tad[4])			// 特技
+				// matching the subtraction of valAtkDeadly[2] in the finishing-blow total.
+				ret +=  baseCritical				// 基礎値
+					+ (valAtkCritical[0] - valDefCritical[0]) + (valAtkCritical[1] - valDefCritical[1]) - (valAtkCritical[2] - valDefCritical[2]) + (valAtkCritical[3] - valDefCritical[3]) + (valAtkCritical[4] - valDefCritical[4])			// 特技
 					+ atk.units[0].work.valDark							// 闇
 					+ def.units[0].work.valGap;							// 間
-				// d is a per-mille factor of 1000 plus the three coefficients. With ret 40 and d
-				// 1100, 44000 / 1000 gives 44. The integer division truncates.
-				ret *= d;												// 補正計算
+				// rate is a per-mille factor of 1000 plus the three coefficients. With ret 40 and
+				// rate 1100, 44000 / 1000 gives 44. The integer division truncates.
+				ret *= rate;												// 補正計算
 				ret/= 1000;												// 補正計算
 				// The total is clamped before the finishing-blow bonus is added, so the result can
 				// reach MAX_CRITICAL_TOTAL plus MAX_CRITICAL_DEADLY.

@@ -249,19 +249,17 @@ namespace FunctionDataSets
 		/// </summary>
 		private int CalcSA009SA012(int dam, int pow, int val)
 		{
-			int damc = 0;
-			double dame;
+			double scaledDam;
 			// pow is per-mille of the damage. With dam 250 and pow 120, 30000 / 1000 gives 30,
 			// which is then capped at val.
-			dame = dam * pow;
-			dame /= 1000;
+			scaledDam = dam * pow;
+			scaledDam /= 1000;
 			// AwayFromZero rounds a half up in size, so 12.5 becomes 13 rather than the default
 			// banker's 12.
-			int damd = (int) System.Math.Round(dame, MidpointRounding.AwayFromZero);
-			// val is the upper limit for a single source. With damd 30 and val 20, the result is
-			// 20.
-			damc = damd <= val ? damd : val;
-			return damc;
+			int roundedDam = (int) System.Math.Round(scaledDam, MidpointRounding.AwayFromZero);
+			// val is the upper limit for a single source. With roundedDam 30 and val 20, the
+			// result is 20.
+			return roundedDam <= val ? roundedDam : val;
 		}
 		/// <summary>
 		/// BattleSkillWork.CalcSA009

@@ -424,7 +424,7 @@ namespace FunctionDataSets
         /// </summary>
         public int ProcAddDamage(DataSet.PartyData pdatk, DataSet.DivisionData atk, int dam)
         {
-            var calSC019 = DataSetDef.SetInitialize<int>(4, 0);
+            var calSC019 = DataSetDef.SetInitialize<int>((int)DataSetDefine.BattleParam.AddPowerType.MAX, 0);
             GetValueAddPowerSC019(pdatk, atk, calSC019);
             return dam * (calSC019[0] + calSC019[1] - calSC019[2] + calSC019[3]) / 1000;
         }

@@ -64,20 +64,20 @@ namespace FunctionDataSets {
                 // category 0, and mnd otherwise. valDefBlock is a per-unit list shared with
                 // CalcResist, so it is cleared here to keep earlier values from adding in.
                 def.units[0].work.ClearValDefBlock();
-                List<int> temp = def.units[0].work.valDefBlock;
+                List<int> valBlock = def.units[0].work.valDefBlock;
 
                 // The rate is per mille with 1000 as neutral. The block total is multiplied by it
                 // and divided by 1000 with integer truncation, so 45 at rate 1100 gives 49.
                 int rate = 1000 + ExtraConstants.VAL_BLOCK_RATE_COEFF_ATK + ExtraConstants.VAL_BLOCK_RATE_COEFF_DEF + ExtraConstants.VAL_BLOCK_RATE_COEFF_SPECIAL + ExtraConstants.VAL_BLOCK_RATE_COEFF_SPECIAL_PARTY;
 
                 // スキルによる防御側補正値（加算値1）
-                GetValueBlockSkill(pddef, def, temp);
+                GetValueBlockSkill(pddef, def, valBlock);
 
                 // 補正値を調節  1回目/2回目でかかる加算・減算・乗算値を調節
-                LimitCorrectionVal(temp);
+                LimitCorrectionVal(valBlock);
 
                 // ブロック値
-                block = baseAdd + temp[0] + temp[1] - temp[2] + temp[3];
+                block = baseAdd + valBlock[0] + valBlock[1] - valBlock[2] + valBlock[3];
 
                 // 倍率変化
                 block *= rate;
@@ -124,7 +124,7 @@ namespace FunctionDataSets {
                 // 抵抗率増加
                 if(_funcDS.skillsControlF.CheckResistSkill(pddef, def) == true)
                 {
-                    // resSub is added to temp[2], which is subtracted, so a passing resist skill
+                    // resSub is added to valResist[2], which is subtracted, so a passing resist skill
                     // takes 100 off before LimitCorrectionVal. condFlg[9] is written in both
                     // branches so that no earlier value remains.
                     def.units[0].work.resSub = 100;
@@ -139,20 +139,20 @@ namespace FunctionDataSets {
                 // This is the same shared list CalcBlock uses, and clearing it discards any block
                 // values it held.
                 def.units[0].work.ClearValDefBlock();
-                List<int> temp = def.units[0].work.valDefBlock;
+                List<int> valResist = def.units[0].work.valDefBlock;
 
                 // スキルによる防御側補正値（加算値1）
-                GetValueResistSkill(pddef, def, temp);
+                GetValueResistSkill(pddef, def, valResist);
 
                 // 補正値を調節  1回目/2回目でかかる加算・減算・乗算値を調節
-                temp[2] += def.units[0].work.resSub;
-                LimitCorrectionVal(temp);
+                valResist[2] += def.units[0].work.resSub;
+                LimitCorrectionVal(valResist);
 
                 int rate = 1000 + ExtraConstants.VAL_RESIST_RATE_COEFF_ATK + ExtraConstants.VAL_RESIST_RATE_COEFF_DEF + ExtraConstants.VAL_RESIST_RATE_COEFF_SPECIAL + ExtraConstants.VAL_RESIST_RATE_COEFF_SPECIAL_PARTY;
 
 				// resistVal from the spirit gap plus the corrections, then scaled per mille by
 				// rate and clamped, as the block value is.
-				resist = def.units[0].work.resistVal + temp[0] + temp[1] - temp[2] + temp[3];
+				resist = def.units[0].work.resistVal + valResist[0] + valResist[1] - valResist[2] + valResist[3];
                 resist *= rate;
                 resist /= 1000;
 
@@ -306,7 +306,7 @@ namespace FunctionDataSets {
 
 
             atk.units[0].work.ClearValAtkDamage();
-            List<int> temp = atk.units[0].work.valAtkDamage;
+            List<int> valDamage = atk.units[0].work.valAtkDamage;
 
             // [0]札[1]ｽﾃ[2]魔による地則、以外は相性で加算減算込み
             if (com.attackType == 1 || com.attackType == 2 || asd.datas.category == 0) // 物理・投擲・投薬攻撃	// atkType==0：物理攻撃  atkType==1：魔法攻撃
@@ -316,19 +316,19 @@ namespace FunctionDataSets {
 				{
 					// Card values are summed over every non-null unit in the attacking division,
 					// while status, penetration and party values come from units[0] and pdatk
-					// only. temp[2] gets only the part of penetration above atk.resist[9], never a
+					// only. valDamage[2] gets only the part of penetration above atk.resist[9], never a
 					// negative amount.
-					temp[0] += unit.work.CalcAC029[0];
+					valDamage[0] += unit.work.CalcAC029[0];
 				}
 				
 				// ステータス
-				temp[1] += atk.units[0].work.CalcSC042[0];
+				valDamage[1] += atk.units[0].work.CalcSC042[0];
 
 				// 防御貫通　もし、防御貫通＞防御なら、防御貫通-防御を地則複勝に用いる
-				temp[2] += (atk.units[0].work.CalcSE023[0] <= atk.resist[9] ? 0 : atk.units[0].work.CalcSE023[0] - atk.resist[9]);
+				valDamage[2] += (atk.units[0].work.CalcSE023[0] <= atk.resist[9] ? 0 : atk.units[0].work.CalcSE023[0] - atk.resist[9]);
 
                 // スキルデータ
-                temp[3] += (pdatk.work.CalcAC029[0] + pdatk.work.CalcSC042[0]);
+                valDamage[3] += (pdatk.work.CalcAC029[0] + pdatk.work.CalcSC042[0]);
 
                 atk.units[0].work.atkType = 0;  // 判定用　物理攻撃
             }
@@ -338,17 +338,17 @@ namespace FunctionDataSets {
 				// 札
 				foreach(UnitData unit in atk.units.Where(a => { return a != null; }))
 				{
-					temp[0] += unit.work.CalcAC030[0];
+					valDamage[0] += unit.work.CalcAC030[0];
 				}
 				
 				// ステータス
-				temp[1] += atk.units[0].work.CalcSC043[0];
+				valDamage[1] += atk.units[0].work.CalcSC043[0];
 
 				// 防御貫通　もし、防御貫通＞防御なら、防御貫通-防御を地則複勝に用いる
-				temp[2] += (atk.units[0].work.CalcSE024[0] <= atk.resist[9] ? 0 : atk.units[0].work.CalcSE024[0] - atk.resist[9]);				
+				valDamage[2] += (atk.units[0].work.CalcSE024[0] <= atk.resist[9] ? 0 : atk.units[0].work.CalcSE024[0] - atk.resist[9]);				
 				
 				// スキルデータ
-				temp[3] += (pdatk.work.CalcAC030[0] + pdatk.work.CalcSC043[0]);
+				valDamage[3] += (pdatk.work.CalcAC030[0] + pdatk.work.CalcSC043[0]);
 				
 				atk.units[0].work.atkType = 2;  // 判定用　魔法攻撃
             }		
@@ -364,79 +364,79 @@ namespace FunctionDataSets {
                     // 札
 					foreach(UnitData unit in atk.units.Where(a => { return a != null; }))
 					{
-                        temp[0] += unit.work.CalcAC013[0];
+                        valDamage[0] += unit.work.CalcAC013[0];
 					}
 					
 					// ステータス
-					temp[1] += atk.units[0].work.CalcSA014[0];
+					valDamage[1] += atk.units[0].work.CalcSA014[0];
 					
 					// スキルデータ
-					temp[3] += (pdatk.work.CalcAC013[0] + pdatk.work.CalcSA014[0]);
+					valDamage[3] += (pdatk.work.CalcAC013[0] + pdatk.work.CalcSA014[0]);
 					break;
 				case "水棲":
 					// 札
 					foreach(UnitData unit in atk.units.Where(a => { return a != null; }))
 					{
-						temp[0] += unit.work.CalcAC014[0];
+						valDamage[0] += unit.work.CalcAC014[0];
 					}
 					
 					// ステータス
-					temp[1] += atk.units[0].work.CalcSA015[0];
+					valDamage[1] += atk.units[0].work.CalcSA015[0];
 					
 					// スキルデータ
-					temp[3] += (pdatk.work.CalcAC014[0] + pdatk.work.CalcSA015[0]);
+					valDamage[3] += (pdatk.work.CalcAC014[0] + pdatk.work.CalcSA015[0]);
 					break;
 				case "不死":
 					// 札
 					foreach(UnitData unit in atk.units.Where(a => { return a != null; }))
 					{
-						temp[0] += unit.work.CalcAC015[0];
+						valDamage[0] += unit.work.CalcAC015[0];
 					}
 					
 					// ステータス
-					temp[1] += atk.units[0].work.CalcSA016[0];
+					valDamage[1] += atk.units[0].work.CalcSA016[0];
 					
 					// スキルデータ
-					temp[3] += (pdatk.work.CalcAC015[0] + pdatk.work.CalcSA016[0]);
+					valDamage[3] += (pdatk.work.CalcAC015[0] + pdatk.work.CalcSA016[0]);
 					break;
 				case "変異":
 					// 札
 					foreach(UnitData unit in atk.units.Where(a => { return a != null; }))
 					{
-						temp[0] += unit.work.CalcAC016[0];
+						valDamage[0] += unit.work.CalcAC016[0];
 					}
 					
 					// ステータス
-					temp[1] += atk.units[0].work.CalcSA017[0];
+					valDamage[1] += atk.units[0].work.CalcSA017[0];
 					
 					// スキルデータ
-					temp[3] += (pdatk.work.CalcAC016[0] + pdatk.work.CalcSA017[0]);
+					valDamage[3] += (pdatk.work.CalcAC016[0] + pdatk.work.CalcSA017[0]);
 					break;
 				case "器物":
 					// 札
 					foreach(UnitData unit in atk.units.Where(a => { return a != null; }))
 					{
-						temp[0] += unit.work.CalcAC017[0];
+						valDamage[0] += unit.work.CalcAC017[0];
 					}
 					
 					// ステータス
-					temp[1] += atk.units[0].work.CalcSA018[0];
+					valDamage[1] += atk.units[0].work.CalcSA018[0];
 					
 					// スキルデータ
-					temp[3] += (pdatk.work.CalcAC017[0] + pdatk.work.CalcSA018[0]);
+					valDamage[3] += (pdatk.work.CalcAC017[0] + pdatk.work.CalcSA018[0]);
 					break;
 				case "竜族":
 					// 札
 					foreach(UnitData unit in atk.units.Where(a => { return a != null; }))
 					{
-						temp[0] += unit.work.CalcAC018[0];
+						valDamage[0] += unit.work.CalcAC018[0];
 					}
 					
 					// ステータス
-					temp[1] += atk.units[0].work.CalcSA019[0];
+					valDamage[1] += atk.units[0].work.CalcSA019[0];
 					
 					// スキルデータ
-					temp[3] += (pdatk.work.CalcAC018[0] + pdatk.work.CalcSA019[0]);   
+					valDamage[3] += (pdatk.work.CalcAC018[0] + pdatk.work.CalcSA019[0]);   
 					break;
 				}
 
@@ -452,14 +452,14 @@ namespace FunctionDataSets {
                         {  
                             // AC038 and SC051 are added in every attribute branch, including
                             // default, so they apply whatever the attribute.
-                            temp[0] += unit.work.CalcAC032[0] + unit.work.CalcAC038[0];
+                            valDamage[0] += unit.work.CalcAC032[0] + unit.work.CalcAC038[0];
                         }
                         
                         // ステータス
-                        temp[1] += atk.units[0].work.CalcSC045[0] + atk.units[0].work.CalcSC051[0];
+                        valDamage[1] += atk.units[0].work.CalcSC045[0] + atk.units[0].work.CalcSC051[0];
 
                         // スキルデータ
-                        temp[3] += (pdatk.work.CalcAC032[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC045[0]+ pdatk.work.CalcSC051[0]);
+                        valDamage[3] += (pdatk.work.CalcAC032[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC045[0]+ pdatk.work.CalcSC051[0]);
                         
                         // A physical attack (atkType 0) with an attribute from 0 to 5 becomes 1.
                         // Magic stays 2, and the default branch leaves atkType as it is.
@@ -471,14 +471,14 @@ namespace FunctionDataSets {
                         // 札
                         foreach (UnitData unit in atk.units.Where(a => { return a != null; }))
                         {
-                            temp[0] += unit.work.CalcAC033[0] + unit.work.CalcAC038[0];
+                            valDamage[0] += unit.work.CalcAC033[0] + unit.work.CalcAC038[0];
                         }
                         
                         // ステータス
-                        temp[1] += atk.units[0].work.CalcSC046[0] + atk.units[0].work.CalcSC051[0];
+                        valDamage[1] += atk.units[0].work.CalcSC046[0] + atk.units[0].work.CalcSC051[0];
                         
                         // スキルデータ
-                        temp[3] += (pdatk.work.CalcAC033[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC046[0] + pdatk.work.CalcSC051[0]);
+                        valDamage[3] += (pdatk.work.CalcAC033[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC046[0] + pdatk.work.CalcSC051[0]);
                         
                         atk.units[0].work.atkType = atk.units[0].work.atkType == 0 ? 1 : atk.units[0].work.atkType;
                         break;
@@ -488,14 +488,14 @@ namespace FunctionDataSets {
                         // 札
                         foreach (UnitData unit in atk.units.Where(a => { return a != null; }))
                         {
-                            temp[0] += unit.work.CalcAC034[0] + unit.work.CalcAC038[0];
+                            valDamage[0] += unit.work.CalcAC034[0] + unit.work.CalcAC038[0];
                         }
                         
                         // ステータス
-                        temp[1] += atk.units[0].work.CalcSC047[0] + atk.units[0].work.CalcSC051[0];
+                        valDamage[1] += atk.units[0].work.CalcSC047[0] + atk.units[0].work.CalcSC051[0];
                         
                         // スキルデータ
-                        temp[3] += (pdatk.work.CalcAC034[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC047[0] + pdatk.work.CalcSC051[0]);
+                        valDamage[3] += (pdatk.work.CalcAC034[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC047[0] + pdatk.work.CalcSC051[0]);
                         
                         atk.units[0].work.atkType = atk.units[0].work.atkType == 0 ? 1 : atk.units[0].work.atkType;
                         break;
@@ -505,14 +505,14 @@ namespace FunctionDataSets {
                         // 札
                         foreach (UnitData unit in atk.units.Where(a => { return a != null; }))
                         {
-                            temp[0] += unit.work.CalcAC035[0] + unit.work.CalcAC038[0];
+                            valDamage[0] += unit.work.CalcAC035[0] + unit.work.CalcAC038[0];
                         }
                         
                         // ステータス
-                        temp[1] += atk.units[0].work.CalcSC048[0] + atk.units[0].work.CalcSC051[0];
+                        valDamage[1] += atk.units[0].work.CalcSC048[0] + atk.units[0].work.CalcSC051[0];
                         
                         // スキルデータ
-                        temp[3] += (pdatk.work.CalcAC035[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC048[0] + pdatk.work.CalcSC051[0]);
+                        valDamage[3] += (pdatk.work.CalcAC035[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC048[0] + pdatk.work.CalcSC051[0]);
                         
                         atk.units[0].work.atkType = atk.units[0].work.atkType == 0 ? 1 : atk.units[0].work.atkType;
                         break;
@@ -522,14 +522,14 @@ namespace FunctionDataSets {
                         // 札
                         foreach (UnitData unit in atk.units.Where(a => { return a != null; }))
                         {
-                            temp[0] += unit.work.CalcAC036[0] + unit.work.CalcAC038[0];
+                            valDamage[0] += unit.work.CalcAC036[0] + unit.work.CalcAC038[0];
                         }
                         
                         // ステータス
-                        temp[1] += atk.units[0].work.CalcSC049[0] + atk.units[0].work.CalcSC051[0];
+                        valDamage[1] += atk.units[0].work.CalcSC049[0] + atk.units[0].work.CalcSC051[0];
                         
                         // スキルデータ
-                        temp[3] += (pdatk.work.CalcAC036[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC049[0] + pdatk.work.CalcSC051[0]);
+                        valDamage[3] += (pdatk.work.CalcAC036[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC049[0] + pdatk.work.CalcSC051[0]);
                         
                         atk.units[0].work.atkType = atk.units[0].work.atkType == 0 ? 1 : atk.units[0].work.atkType;
                         break;
@@ -539,14 +539,14 @@ namespace FunctionDataSets {
                         // 札
                         foreach (UnitData unit in atk.units.Where(a => { return a != null; }))
                         {
-                            temp[0] += unit.work.CalcAC037[0] + unit.work.CalcAC038[0];
+                            valDamage[0] += unit.work.CalcAC037[0] + unit.work.CalcAC038[0];
                         }
                         
                         // ステータス
-                        temp[1] += atk.units[0].work.CalcSC050[0] + atk.units[0].work.CalcSC051[0];
+                        valDamage[1] += atk.units[0].work.CalcSC050[0] + atk.units[0].work.CalcSC051[0];
                         
                         // スキルデータ
-                        temp[3] += (pdatk.work.CalcAC037[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC050[0] + pdatk.work.CalcSC051[0]);
+                        valDamage[3] += (pdatk.work.CalcAC037[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC050[0] + pdatk.work.CalcSC051[0]);
 
                         atk.units[0].work.atkType = atk.units[0].work.atkType == 0 ? 1 : atk.units[0].work.atkType;
                         break;
@@ -556,14 +556,14 @@ namespace FunctionDataSets {
                         // 札
                         foreach(UnitData unit in atk.units.Where(a=>{return a!=null;}))
                         {
-                            temp[0] += unit.work.CalcAC031[0] + unit.work.CalcAC038[0];
+                            valDamage[0] += unit.work.CalcAC031[0] + unit.work.CalcAC038[0];
                         }
                         
                         // ステータス
-                        temp[1] += atk.units[0].work.CalcSC044[0] + atk.units[0].work.CalcSC051[0];
+                        valDamage[1] += atk.units[0].work.CalcSC044[0] + atk.units[0].work.CalcSC051[0];
                             
                         // スキルデータ
-                        temp[3] += (pdatk.work.CalcAC031[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC044[0] + pdatk.work.CalcSC051[0]);
+                        valDamage[3] += (pdatk.work.CalcAC031[0] + pdatk.work.CalcAC038[0] + pdatk.work.CalcSC044[0] + pdatk.work.CalcSC051[0]);
                         break;
                 }
 

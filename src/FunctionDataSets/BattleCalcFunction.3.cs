@@ -219,13 +219,13 @@ namespace FunctionDataSets {
 				Debug.Log("アクティブスキル属性値  asd.datas.attribute[" + attriNo + "](" + asd.datas.attribute[attriNo] + ") + atk.units[0].work.attribute1[" + attriNo + "](" +atk.units[0].work.attribute1[attriNo] + ")    =  " + ActiveSkillAttributeVal);
 			}
 
-			int attriNo2 = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].attri;
+			int attri = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].attri;
 			// asdAttri keeps the chosen index on the command as well as on the target entry.
-			com.asdAttri = attriNo2;
+			com.asdAttri = attri;
 
 			// 防御側 対応属性値（ユニット）
-			UnitAttributeVal = (DOUBLE)(float)def.attribute[attriNo2];
-			Debug.Log("防御側アクティブスキル対応属性値(def.attribute[" + attriNo2 + "]) = " + def.attribute[attriNo2] + "    =  " + UnitAttributeVal);
+			UnitAttributeVal = (DOUBLE)(float)def.attribute[attri];
+			Debug.Log("防御側アクティブスキル対応属性値(def.attribute[" + attri + "]) = " + def.attribute[attri] + "    =  " + UnitAttributeVal);
 			int attriValTemp;
 			// Attribute ratio in per-mille: (attacker value + 10) / (defender value + 10) * 1000.
 			// With 20 against 5 it is 30 / 15 * 1000 = 2000, and equal values give 1000. The +10

@@ -230,7 +230,7 @@ namespace FunctionDataSets {
 			// Attribute ratio in per-mille: (attacker value + 10) / (defender value + 10) * 1000.
 			// With 20 against 5 it is 30 / 15 * 1000 = 2000, and equal values give 1000. The +10
 			// keeps a zero defender value from dividing by zero.
-			attriValTemp = (int)(double)((ActiveSkillAttributeVal + 10d) / (UnitAttributeVal + 10d) * 1000d);
+			attriValTemp = (int)((ActiveSkillAttributeVal + 10d) / (UnitAttributeVal + 10d) * 1000d);
 			Debug.Log("atkval(" + ActiveSkillAttributeVal + " + 10) / defval(" + UnitAttributeVal + " + 10) * 1000 = " + attriValTemp);
 			// Logs the same clamp that the return below applies.
 			Debug.Log("属性相性値  " + ((attriValTemp <= 3000) ? ((attriValTemp >= 0) ? attriValTemp.ToString() : "10") : "3000"));

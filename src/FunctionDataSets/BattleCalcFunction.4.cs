@@ -378,7 +378,7 @@ namespace FunctionDataSets
                 _funcDS.skillsControlF.SubUseCount(nslst[(int)ENUM_NEGATETYPE_INDEX.IDX2_NEGATE_MUTEKI].skill, dd, 1);
             }
         }
-        private Dictionary<string, int> asf;
+        private Dictionary<string, int> effResistSlot;
         public int CalcAntiRegistry(BTLInitiative ini, int effIndex, int defIndex)
         {
             int ret = 0;
@@ -390,7 +390,7 @@ namespace FunctionDataSets
             DataSet.PartyData pdatk = ini.atk.units[0].work.com.pdatk;
             DataSet.PartyData pddef = ini.atk.units[0].work.com.pddef;
 
-            string tmp = asd.datas.effect[effIndex].id;
+            string effId = asd.datas.effect[effIndex].id;
 
             int eff_acc = 0;
             int val_atk_acc = 0;
@@ -409,11 +409,11 @@ namespace FunctionDataSets
 
                 // A null id, an id missing from the table, or a slot without a resist case all
                 // give 1000 with no accuracy calculation. Several ids share one resist slot.
-                if (tmp != null)
+                if (effId != null)
                 {
                     //DICTIONARY
-                    if (asf == null)
-                        asf = new Dictionary<string, int>(24)
+                    if (effResistSlot == null)
+                        effResistSlot = new Dictionary<string, int>(24)
                         {
                             {"SE001",0 },
                             {"SE002",1 },
@@ -441,10 +441,10 @@ namespace FunctionDataSets
                             {"SE026",12 },
                         };
 
-                    int ai;
-                    if (asf.TryGetValue(tmp, out ai))
+                    int resistSlot;
+                    if (effResistSlot.TryGetValue(effId, out resistSlot))
                     {
-                        switch (ai)
+                        switch (resistSlot)
                         {
                             case 0:
                                 val_def_res = def.resist[(int)ENUM_RESIST1.火];

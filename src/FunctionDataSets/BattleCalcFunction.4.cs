@@ -206,13 +206,13 @@ namespace FunctionDataSets
                     val = asd.datas.effect[effIndex].GetPower(com.asdLevel)[0];
                     if (!flgMp)
                     {
-                        List<string> slstString = new List<string>() { "SB001", "SB002" };
+                        List<string> slstRecoveryId = new List<string>() { "SB001", "SB002" };
                         // && binds tighter than ||, so this reads as (alive and id not
                         // SB001/SB002) or (dead and id not SB002). A living target keeps HP
                         // recovery only for SB001 or SB002, and a dead target keeps it only for
                         // SB002. MP recovery is never zeroed here.
-                        if ((!def.DEATH) && !slstString.Contains(asd.datas.effect[effIndex].id)
-                            || (def.DEATH && asd.datas.effect[effIndex].id != slstString[1]))
+                        if ((!def.DEATH) && !slstRecoveryId.Contains(asd.datas.effect[effIndex].id)
+                            || (def.DEATH && asd.datas.effect[effIndex].id != slstRecoveryId[1]))
                         {
                             val = 0;
                         }
@@ -840,14 +840,14 @@ namespace FunctionDataSets
         /// <param name="flgAdd">一覧に追加するか</param>
         public BTLInitiative AddInitiative(DataSet.DivisionData atkDiv, DataSet.DivisionData atkdefDiv, DataSet.DivisionData defDiv, DataSet.ActiveSkillData useSkill, int useSkillLevel, bool flgAdd = true)
         {
-            BTLInitiative tmp = new BTLInitiative(atkDiv, atkdefDiv, defDiv, useSkill, useSkillLevel);
-            if (flgAdd) initiativeData.Add(tmp);
+            BTLInitiative initiative = new BTLInitiative(atkDiv, atkdefDiv, defDiv, useSkill, useSkillLevel);
+            if (flgAdd) initiativeData.Add(initiative);
 
             // The command is always created on the attacker's unit, even when flgAdd is false.
             // This overwrites whatever command that unit held.
-            tmp.atk.units[0].work.com = new DataSet.BattleSkillWork.BTLCommand(tmp.atk, tmp.atkdef, tmp.def, tmp.asd, tmp.asdLevel);
+            initiative.atk.units[0].work.com = new DataSet.BattleSkillWork.BTLCommand(initiative.atk, initiative.atkdef, initiative.def, initiative.asd, initiative.asdLevel);
 
-            return tmp;
+            return initiative;
         }
         /// <summary>
         /// イニシアチブアクションの開始時リセット

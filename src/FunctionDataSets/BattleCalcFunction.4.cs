@@ -699,7 +699,7 @@ namespace FunctionDataSets
             //レベル補正をプレイヤーの平均レベルで取る
             int levelAv = (int)pddef.division.Where(a => a != null && a.index > DataSetDef.NONINDEX).Average(a => a.units[0].LEVEL);
 
-            int subdiv = BTLDIFF1;
+            int diffRate = BTLDIFF1;
 
             pdatk.work.addExp = DataSetDef.SetInitialize<int>(pdatk.division.Count, 0);
             for (int i = 0; i < pdatk.division.Count; i++)
@@ -722,10 +722,10 @@ namespace FunctionDataSets
                 if (FunctionDataSet.Instance.itemDataF.CheckNumber("p7044")) ascend = 1000000;
 
                 // Evaluated left to right in int, with truncation at each division. Example: base
-                // 1000, corr 150, subdiv 1000, rda 1000 gives 1500. The multiplications happen
+                // 1000, corr 150, diffRate 1000, rda 1000 gives 1500. The multiplications happen
                 // before their divisions, so large bases can exceed int range. The bonus is added
                 // after all scaling.
-                pdatk.work.addExp[i] = pdatk.work.addExpBase * val_corr / 100 * subdiv / 1000 * rda / 1000 + ascend;//addexpを修正
+                pdatk.work.addExp[i] = pdatk.work.addExpBase * val_corr / 100 * diffRate / 1000 * rda / 1000 + ascend;//addexpを修正
             }
         }
         public void CalcBTLGold(DataSet.PartyData pdatk, DataSet.PartyData pddef)
@@ -736,10 +736,10 @@ namespace FunctionDataSets
 
             int rda = 1000 + val_gold.Sum();
 
-            int dub = BTLDIFF12;
+            int diffRate = BTLDIFF12;
             // This uses the same truncating thousandths scaling as experience. Example: base 500,
-            // dub 1000, rda 1100 gives 550.
-            pdatk.work.addGold = pdatk.work.addGoldBase * dub / 1000 * rda / 1000;//addoldを修正
+            // diffRate 1000, rda 1100 gives 550.
+            pdatk.work.addGold = pdatk.work.addGoldBase * diffRate / 1000 * rda / 1000;//addoldを修正
         }
         public void CalcBTLResource(DataSet.PartyData pdatk, DataSet.PartyData pddef)
         {
@@ -749,12 +749,12 @@ namespace FunctionDataSets
 
             int rda = 1000 + val_res.Sum();
 
-            int dub = BTLDIFF12;
+            int diffRate = BTLDIFF12;
 
             pdatk.work.addResource = DataSetDef.SetInitialize<int>(2, 0);
 
-            pdatk.work.addResource[0] = pdatk.work.addResourceBase[0] * dub / 1000 * rda / 1000;//addresを修正
-            pdatk.work.addResource[1] = pdatk.work.addResourceBase[1] * dub / 1000 * rda / 1000;
+            pdatk.work.addResource[0] = pdatk.work.addResourceBase[0] * diffRate / 1000 * rda / 1000;//addresを修正
+            pdatk.work.addResource[1] = pdatk.work.addResourceBase[1] * diffRate / 1000 * rda / 1000;
         }
         /// <summary>
         /// 熟練度

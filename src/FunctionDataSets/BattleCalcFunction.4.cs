@@ -356,8 +356,8 @@ namespace FunctionDataSets
                                 if (index[0] > DataSetDef.NONINDEX)
                                 {
                                     SubUseCountYobouMuteki(atkWork.com.defDataList[i].defData[j].negateSkill, btlDefList[i].defData[j].def, flgYobou.ToArray());
-                                    index[0] = -1;
-                                    index[1] = -1;
+                                    index[0] = DataSetDef.NONINDEX;
+                                    index[1] = DataSetDef.NONINDEX;
                                     flgYobou = DataSetDef.SetInitialize<bool>(DataSetDef.STR_BATTLECALCF_NEGATE.Count, false);
                                 }
                             }

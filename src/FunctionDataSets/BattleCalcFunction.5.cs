@@ -616,13 +616,13 @@ namespace FunctionDataSets
                         wkpd.Add(defpd);
                         // A result different from the current legion means taunt (SC023) or cover
                         // (SC024) redirected the single target.
-                        int ttj = this.CheckTargetChange(wkpd, tardiv[0].legion, DataSetDef.NONINDEX, out sc024Val, out sc023tmpidx);
-                        if (ttj != tardiv[0].legion)
+                        int changedLegion = this.CheckTargetChange(wkpd, tardiv[0].legion, DataSetDef.NONINDEX, out sc024Val, out sc023tmpidx);
+                        if (changedLegion != tardiv[0].legion)
                         {
                             Debug.Log("SC023（挑発）、SC024（かばう）によるターゲット変更あり");
                             // SC023、SC024でターゲット変更
                             tardiv.Clear();
-                            tardiv.Add(defpd.division[ttj]);
+                            tardiv.Add(defpd.division[changedLegion]);
                             sc023Target = true;
                         }
                     }
@@ -663,13 +663,13 @@ namespace FunctionDataSets
                     List<DivisionData> wkatkdef = FunctionDataSet.Instance.battleCalcF.ProcASDTarget(oplst, tardiv, asd.datas.count);
                     // For scope 102 the attacker's legion is passed so the attacker is left out of
                     // the taunt check.
-                    var tmpidx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
+                    var changedIdx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
                     // When a taunt applies, every random pick is replaced by the taunting unit.
                     if (sc023tmpidx > 0)
                     {
                         // Indices from PARTYDATA_BATTLEMEMBER upward refer to the second party in
                         // oplst.
-                        atk.work.com.def2 =  tmpidx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[tmpidx] : oplst[1].division[tmpidx-DataSetDef.PARTYDATA_BATTLEMEMBER];
+                        atk.work.com.def2 =  changedIdx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[changedIdx] : oplst[1].division[changedIdx-DataSetDef.PARTYDATA_BATTLEMEMBER];
                         for (int j=0; j < wkatkdef.Count; j++)
                         {
                             wkatkdef[j] = atk.work.com.def2;
@@ -714,10 +714,10 @@ namespace FunctionDataSets
                         oplst = pd;
                     }
                     List<DivisionData> wkatkdef = FunctionDataSet.Instance.battleCalcF.ProcASDTarget(oplst, tardiv, asd.datas.count);
-                    var tmpidx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
+                    var changedIdx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
                     if (sc023tmpidx > 0)
                     {
-                        atk.work.com.def2 =  tmpidx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[tmpidx] : oplst[1].division[tmpidx-DataSetDef.PARTYDATA_BATTLEMEMBER];
+                        atk.work.com.def2 =  changedIdx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[changedIdx] : oplst[1].division[changedIdx-DataSetDef.PARTYDATA_BATTLEMEMBER];
                         for (int j=0; j < wkatkdef.Count; j++)
                         {
                             wkatkdef[j] = atk.work.com.def2;
@@ -827,7 +827,7 @@ namespace FunctionDataSets
         /// <param name="pd">Pd.</param>
         public int GetMinHPDivision(PartyData pd, bool checkDeath = true)
         {
-            int rnd = DataSetDef.NONINDEX;
+            int minLegion = DataSetDef.NONINDEX;
             int minper  = int.MaxValue;
             List<DivisionData> wkdv = GetBattleMember(pd, checkDeath, false);  // PartyDataから有効なBattleMemberを取得
             for (int i = 0; i < wkdv.Count; i++)
@@ -837,14 +837,14 @@ namespace FunctionDataSets
                 if ((int)wkdv[i].hp.PER < minper)
                 {
                     minper = (int)wkdv[i].hp.PER;
-                    rnd = wkdv[i].legion;
+                    minLegion = wkdv[i].legion;
                 }
             }
-            return rnd;
+            return minLegion;
         }
         public int GetMinMPDivision(int myLegion, PartyData pd, bool checkDeath = true)
         {
-            int rnd = DataSetDef.NONINDEX;
+            int minLegion = DataSetDef.NONINDEX;
             int minper  = int.MaxValue;
             List<DivisionData> wkdv = GetBattleMember(pd, checkDeath, false);  // PartyDataから有効なBattleMemberを取得
             for (int i = 0; i < wkdv.Count; i++)
@@ -853,10 +853,10 @@ namespace FunctionDataSets
                 if ((int)wkdv[i].mp.PER < minper)
                 {
                     minper = (int)wkdv[i].mp.PER;
-                    rnd = wkdv[i].legion;
+                    minLegion = wkdv[i].legion;
                 }
             }
-            return rnd;
+            return minLegion;
         }
     	#endregion
     }

@@ -375,8 +375,6 @@ namespace FunctionDataSets
             tarpar.Clear();
             List<PartyData> party = new List<PartyData>();
             DivisionData tar = null;
-            DivisionData deff = atkdef;
-            DivisionData defd = def;
             int startIdx = 0;
             int endIdx  = DataSetDef.PARTYDATA_BATTLEMEMBER - 1;
             int i;
@@ -387,7 +385,7 @@ namespace FunctionDataSets
             bool checkDeath = this.CheckDeathProc(skillData.id);
             Debug.Log("checkDeath = " + checkDeath);
             // The id rule is narrowed further by the damage already recorded in this command.
-            checkDeath = checkDeath ? this.CheckDeathProc(atk, atkpd, deff, defd, defpd, asd, effIndex) : checkDeath;
+            checkDeath = checkDeath ? this.CheckDeathProc(atk, atkpd, atkdef, def, defpd, asd, effIndex) : checkDeath;
             Debug.Log("CheckDeathProc()後  checkDeath = " + checkDeath);
             int mainTar = DataSetDef.NONINDEX;
             int mainTarA = DataSetDef.NONINDEX;
@@ -412,11 +410,11 @@ namespace FunctionDataSets
                 // scope handling below runs.
                 if (scop == 10 || scop == 11 || scop == 14)
                 {
-                    if (deff != null)
+                    if (atkdef != null)
                     {
                         mainChkIdx = GetTargetRandom(atkpd);
                         if (mainChkIdx > DataSetDef.NONINDEX) {
-                            tar = deff = atkpd.division[mainChkIdx];
+                            tar = atkdef = atkpd.division[mainChkIdx];
                             tardiv.Add(tar);
                             party.Add(atkpd);
                         }
@@ -424,11 +422,11 @@ namespace FunctionDataSets
                 }
                 else
                 {
-                    if (defd != null)
+                    if (def != null)
                     {
                         mainChkIdx = GetTargetRandom(defpd);
                         if (mainChkIdx > DataSetDef.NONINDEX) {
-                            tar = defd = defpd.division[mainChkIdx];
+                            tar = def = defpd.division[mainChkIdx];
                             tardiv.Add(tar);
                             party.Add(defpd);
                         }
@@ -447,7 +445,7 @@ namespace FunctionDataSets
                     party.Add(defpd);
                     // A missing target, or a dead one while dead units are excluded, is replaced
                     // by a main target chosen from that party.
-                    if (defd == null || (defd.DEATH && checkDeath))
+                    if (def == null || (def.DEATH && checkDeath))
                     {
                         mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
                                    GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
@@ -455,7 +453,7 @@ namespace FunctionDataSets
                     }
                     else
                     {
-                        tar = defd;
+                        tar = def;
                     }
                     tardiv.Add(tar);
                 }
@@ -470,7 +468,7 @@ namespace FunctionDataSets
                 {
                     Debug.Log("パーティは自軍（自軍単体）");
                     party.Add(atkpd);
-                    if (deff == null || (deff.DEATH && checkDeath))
+                    if (atkdef == null || (atkdef.DEATH && checkDeath))
                     {
                         mainTar = !atk.PLAYER ? GetMainTargetDivisionEnemy(skillData.id, atk.legion, atkpd, range, checkDeath) :
                                   GetMainTargetDivision(atk.legion, atkpd, startIdx, range, DataSetDef.NONINDEX, checkDeath);
@@ -478,7 +476,7 @@ namespace FunctionDataSets
                     }
                     else
                     {
-                        tar = deff;
+                        tar = atkdef;
                     }
                     tardiv.Add(tar);
                 }
@@ -486,7 +484,7 @@ namespace FunctionDataSets
                 {
                     Debug.Log("パーティは敵（敵目標中心３体、敵全体、敵陣営）");
                     party.Add(defpd);
-                    if (defd == null || (defd.DEATH && checkDeath))
+                    if (def == null || (def.DEATH && checkDeath))
                     {
                         mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
                                    GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
@@ -494,7 +492,7 @@ namespace FunctionDataSets
                     }
                     else
                     {
-                        tar = defd;
+                        tar = def;
                     }
                     tardiv.Add(tar);
                 }
@@ -502,7 +500,7 @@ namespace FunctionDataSets
                 {
                     Debug.Log("パーティは自軍（自目標中心３体、自全体、自陣営）");
                     party.Add(atkpd);
-                    if (deff == null || (deff.DEATH && checkDeath))
+                    if (atkdef == null || (atkdef.DEATH && checkDeath))
                     {
                         mainTar = !atk.PLAYER ? GetMainTargetDivisionEnemy(skillData.id, atk.legion, atkpd, range, checkDeath) :
                                   GetMainTargetDivision(atk.legion, atkpd, startIdx, range, DataSetDef.NONINDEX, checkDeath);
@@ -510,19 +508,19 @@ namespace FunctionDataSets
                     }
                     else
                     {
-                        tar = deff;
+                        tar = atkdef;
                     }
                     tardiv.Add(tar);
                 }
                 else     // 敵味方全体
                 {
                     Debug.Log("パーティは両軍（敵味方全体、両陣営、本人以外全て）");
-                    if (deff == null || (deff.DEATH && checkDeath))
+                    if (atkdef == null || (atkdef.DEATH && checkDeath))
                     {
                         mainTar = !atk.PLAYER ? GetMainTargetDivisionEnemy(skillData.id, atk.legion, atkpd, range, checkDeath) :
                                   GetMainTargetDivision(atk.legion, atkpd, startIdx, range, DataSetDef.NONINDEX, checkDeath);
                     }
-                    if (defd == null || (defd.DEATH && checkDeath))
+                    if (def == null || (def.DEATH && checkDeath))
                     {
                         mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
                                    GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
@@ -574,7 +572,7 @@ namespace FunctionDataSets
                     break;
                 case 100:   // 敵味方全体
                     Debug.Log("敵味方全体");
-                    // mainTarA stays NONINDEX while defd is alive, so the enemy side is then added
+                    // mainTarA stays NONINDEX while def is alive, so the enemy side is then added
                     // in legion order without a lead target. The attacker follows, then its side
                     // minus itself.
                     tar = (mainTarA <= DataSetDef.NONINDEX || mainTarA >= defpd.division.Count) ? null : defpd.division[mainTarA];

@@ -241,7 +241,7 @@ namespace FunctionDataSets
 					// after the living entry whose index is one lower.
 					int beforeLegion = initiativeData[idx].atk.legion > 0 ? initiativeData[idx].index - 1 : DataSetDef.NONINDEX;
                     int movetarget   = initiativeData.FindIndex(a => a.index == beforeLegion && !a.atk.DEATH);
-                    if (movetarget > -1)
+                    if (movetarget > DataSetDef.NONINDEX)
                     {
     					MoveInitiative(idx, movetarget+1, 0, true);  // 変更前からの行動開始にする
                     }
@@ -262,7 +262,7 @@ namespace FunctionDataSets
     				// The last legion has no following legion, so nothing moves.
     				int afterLegion  = initiativeData[idx].atk.legion < DataSetDef.PARTYDATA_BATTLEMEMBER-1 ? initiativeData[idx].index + 1 : DataSetDef.NONINDEX;
                     int movetarget   = initiativeData.FindIndex(a => a.index == afterLegion && !a.atk.DEATH);
-                    if (movetarget > -1)
+                    if (movetarget > DataSetDef.NONINDEX)
                     {
     					MoveInitiative(idx, movetarget+1, 0, true);  // 変更前からの行動開始にする
                     }
@@ -447,8 +447,8 @@ namespace FunctionDataSets
                     // by a main target chosen from that party.
                     if (def == null || (def.DEATH && checkDeath))
                     {
-                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
-                                   GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
+                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(DataSetDef.NONINDEX, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
+                                   GetMainTargetDivisionEnemy(skillData.id, DataSetDef.NONINDEX, defpd, range, checkDeath);
                         tar = (mainTarA > DataSetDef.NONINDEX && mainTarA < defpd.division.Count) ? defpd.division[mainTarA] : null;
                     }
                     else
@@ -486,8 +486,8 @@ namespace FunctionDataSets
                     party.Add(defpd);
                     if (def == null || (def.DEATH && checkDeath))
                     {
-                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
-                                   GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
+                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(DataSetDef.NONINDEX, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
+                                   GetMainTargetDivisionEnemy(skillData.id, DataSetDef.NONINDEX, defpd, range, checkDeath);
                         tar = (mainTarA > DataSetDef.NONINDEX && mainTarA < defpd.division.Count) ? defpd.division[mainTarA] : null;
                     }
                     else
@@ -522,8 +522,8 @@ namespace FunctionDataSets
                     }
                     if (def == null || (def.DEATH && checkDeath))
                     {
-                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
-                                   GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
+                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(DataSetDef.NONINDEX, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
+                                   GetMainTargetDivisionEnemy(skillData.id, DataSetDef.NONINDEX, defpd, range, checkDeath);
                     }
                     party.Add(defpd);
                     party.Add(atkpd);

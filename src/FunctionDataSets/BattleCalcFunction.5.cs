@@ -83,7 +83,7 @@ namespace FunctionDataSets
 
             // The chain is the player's: the attacker's legion is matched against its members
             // only on the player's side, since enemy legions share the same numbers.
-            if (flgAssaultchain && com.atk.dominion == 0 && assaultChainMember.Contains(com.atk.legion))
+            if (flgAssaultchain && com.atk.dominion == (int)ENUM_DOMINION.自 && assaultChainMember.Contains(com.atk.legion))
             {
                 if (dam[0] > 0)
                 {

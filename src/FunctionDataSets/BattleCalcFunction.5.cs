@@ -368,7 +368,7 @@ namespace FunctionDataSets
         /// <summary>
         /// スキル、状態異常の効果時、攻撃対象部隊を取得
         /// </summary>
-        /// <returns>The target division.</returns>
+        /// <returns>True when SC023 or SC024 redirected the single target.</returns>
         public bool GetTarget(DivisionData atk, PartyData atkpd, DivisionData atkdef, DivisionData def, PartyData defpd, ActiveSkillData asd, int effIndex, bool checkChange, ref List<DivisionData> tardiv, ref List<PartyData> tarpar, ref int sc024Val)
         {
             tardiv.Clear();

@@ -206,13 +206,13 @@ namespace FunctionDataSets
                     val = asd.datas.effect[effIndex].GetPower(com.asdLevel)[0];
                     if (!flgMp)
                     {
-                        List<string> slstString = new List<string>() { "SB001", "SB002" };
+                        List<string> slstRecoveryId = new List<string>() { "SB001", "SB002" };
                         // && binds tighter than ||, so this reads as (alive and id not
                         // SB001/SB002) or (dead and id not SB002). A living target keeps HP
                         // recovery only for SB001 or SB002, and a dead target keeps it only for
                         // SB002. MP recovery is never zeroed here.
-                        if ((!def.DEATH) && !slstString.Contains(asd.datas.effect[effIndex].id)
-                            || (def.DEATH && asd.datas.effect[effIndex].id != slstString[1]))
+                        if ((!def.DEATH) && !slstRecoveryId.Contains(asd.datas.effect[effIndex].id)
+                            || (def.DEATH && asd.datas.effect[effIndex].id != slstRecoveryId[1]))
                         {
                             val = 0;
                         }
@@ -356,8 +356,8 @@ namespace FunctionDataSets
                                 if (index[0] > DataSetDef.NONINDEX)
                                 {
                                     SubUseCountYobouMuteki(atkWork.com.defDataList[i].defData[j].negateSkill, btlDefList[i].defData[j].def, flgYobou.ToArray());
-                                    index[0] = -1;
-                                    index[1] = -1;
+                                    index[0] = DataSetDef.NONINDEX;
+                                    index[1] = DataSetDef.NONINDEX;
                                     flgYobou = DataSetDef.SetInitialize<bool>(DataSetDef.STR_BATTLECALCF_NEGATE.Count, false);
                                 }
                             }
@@ -378,7 +378,7 @@ namespace FunctionDataSets
                 _funcDS.skillsControlF.SubUseCount(nslst[(int)ENUM_NEGATETYPE_INDEX.IDX2_NEGATE_MUTEKI].skill, dd, 1);
             }
         }
-        private Dictionary<string, int> asf;
+        private Dictionary<string, int> effResistSlot;
         public int CalcAntiRegistry(BTLInitiative ini, int effIndex, int defIndex)
         {
             int ret = 0;
@@ -390,7 +390,7 @@ namespace FunctionDataSets
             DataSet.PartyData pdatk = ini.atk.units[0].work.com.pdatk;
             DataSet.PartyData pddef = ini.atk.units[0].work.com.pddef;
 
-            string tmp = asd.datas.effect[effIndex].id;
+            string effId = asd.datas.effect[effIndex].id;
 
             int eff_acc = 0;
             int val_atk_acc = 0;
@@ -409,11 +409,11 @@ namespace FunctionDataSets
 
                 // A null id, an id missing from the table, or a slot without a resist case all
                 // give 1000 with no accuracy calculation. Several ids share one resist slot.
-                if (tmp != null)
+                if (effId != null)
                 {
                     //DICTIONARY
-                    if (asf == null)
-                        asf = new Dictionary<string, int>(24)
+                    if (effResistSlot == null)
+                        effResistSlot = new Dictionary<string, int>(24)
                         {
                             {"SE001",0 },
                             {"SE002",1 },
@@ -441,10 +441,10 @@ namespace FunctionDataSets
                             {"SE026",12 },
                         };
 
-                    int ai;
-                    if (asf.TryGetValue(tmp, out ai))
+                    int resistSlot;
+                    if (effResistSlot.TryGetValue(effId, out resistSlot))
                     {
-                        switch (ai)
+                        switch (resistSlot)
                         {
                             case 0:
                                 val_def_res = def.resist[(int)ENUM_RESIST1.火];
@@ -699,7 +699,7 @@ namespace FunctionDataSets
             //レベル補正をプレイヤーの平均レベルで取る
             int levelAv = (int)pddef.division.Where(a => a != null && a.index > DataSetDef.NONINDEX).Average(a => a.units[0].LEVEL);
 
-            int subdiv = BTLDIFF1;
+            int diffRate = BTLDIFF1;
 
             pdatk.work.addExp = DataSetDef.SetInitialize<int>(pdatk.division.Count, 0);
             for (int i = 0; i < pdatk.division.Count; i++)
@@ -722,10 +722,10 @@ namespace FunctionDataSets
                 if (FunctionDataSet.Instance.itemDataF.CheckNumber("p7044")) ascend = 1000000;
 
                 // Evaluated left to right in int, with truncation at each division. Example: base
-                // 1000, corr 150, subdiv 1000, rda 1000 gives 1500. The multiplications happen
+                // 1000, corr 150, diffRate 1000, rda 1000 gives 1500. The multiplications happen
                 // before their divisions, so large bases can exceed int range. The bonus is added
                 // after all scaling.
-                pdatk.work.addExp[i] = pdatk.work.addExpBase * val_corr / 100 * subdiv / 1000 * rda / 1000 + ascend;//addexpを修正
+                pdatk.work.addExp[i] = pdatk.work.addExpBase * val_corr / 100 * diffRate / 1000 * rda / 1000 + ascend;//addexpを修正
             }
         }
         public void CalcBTLGold(DataSet.PartyData pdatk, DataSet.PartyData pddef)
@@ -736,10 +736,10 @@ namespace FunctionDataSets
 
             int rda = 1000 + val_gold.Sum();
 
-            int dub = BTLDIFF12;
+            int diffRate = BTLDIFF12;
             // This uses the same truncating thousandths scaling as experience. Example: base 500,
-            // dub 1000, rda 1100 gives 550.
-            pdatk.work.addGold = pdatk.work.addGoldBase * dub / 1000 * rda / 1000;//addoldを修正
+            // diffRate 1000, rda 1100 gives 550.
+            pdatk.work.addGold = pdatk.work.addGoldBase * diffRate / 1000 * rda / 1000;//addoldを修正
         }
         public void CalcBTLResource(DataSet.PartyData pdatk, DataSet.PartyData pddef)
         {
@@ -749,12 +749,12 @@ namespace FunctionDataSets
 
             int rda = 1000 + val_res.Sum();
 
-            int dub = BTLDIFF12;
+            int diffRate = BTLDIFF12;
 
             pdatk.work.addResource = DataSetDef.SetInitialize<int>(2, 0);
 
-            pdatk.work.addResource[0] = pdatk.work.addResourceBase[0] * dub / 1000 * rda / 1000;//addresを修正
-            pdatk.work.addResource[1] = pdatk.work.addResourceBase[1] * dub / 1000 * rda / 1000;
+            pdatk.work.addResource[0] = pdatk.work.addResourceBase[0] * diffRate / 1000 * rda / 1000;//addresを修正
+            pdatk.work.addResource[1] = pdatk.work.addResourceBase[1] * diffRate / 1000 * rda / 1000;
         }
         /// <summary>
         /// 熟練度
@@ -840,14 +840,14 @@ namespace FunctionDataSets
         /// <param name="flgAdd">一覧に追加するか</param>
         public BTLInitiative AddInitiative(DataSet.DivisionData atkDiv, DataSet.DivisionData atkdefDiv, DataSet.DivisionData defDiv, DataSet.ActiveSkillData useSkill, int useSkillLevel, bool flgAdd = true)
         {
-            BTLInitiative tmp = new BTLInitiative(atkDiv, atkdefDiv, defDiv, useSkill, useSkillLevel);
-            if (flgAdd) initiativeData.Add(tmp);
+            BTLInitiative initiative = new BTLInitiative(atkDiv, atkdefDiv, defDiv, useSkill, useSkillLevel);
+            if (flgAdd) initiativeData.Add(initiative);
 
             // The command is always created on the attacker's unit, even when flgAdd is false.
             // This overwrites whatever command that unit held.
-            tmp.atk.units[0].work.com = new DataSet.BattleSkillWork.BTLCommand(tmp.atk, tmp.atkdef, tmp.def, tmp.asd, tmp.asdLevel);
+            initiative.atk.units[0].work.com = new DataSet.BattleSkillWork.BTLCommand(initiative.atk, initiative.atkdef, initiative.def, initiative.asd, initiative.asdLevel);
 
-            return tmp;
+            return initiative;
         }
         /// <summary>
         /// イニシアチブアクションの開始時リセット

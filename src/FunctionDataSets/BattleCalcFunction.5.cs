@@ -83,7 +83,7 @@ namespace FunctionDataSets
 
             // The chain is the player's: the attacker's legion is matched against its members
             // only on the player's side, since enemy legions share the same numbers.
-            if (flgAssaultchain && com.atk.dominion == 0 && assaultChainMember.Contains(com.atk.legion))
+            if (flgAssaultchain && com.atk.dominion == (int)ENUM_DOMINION.自 && assaultChainMember.Contains(com.atk.legion))
             {
                 if (dam[0] > 0)
                 {
@@ -241,7 +241,7 @@ namespace FunctionDataSets
 					// after the living entry whose index is one lower.
 					int beforeLegion = initiativeData[idx].atk.legion > 0 ? initiativeData[idx].index - 1 : DataSetDef.NONINDEX;
                     int movetarget   = initiativeData.FindIndex(a => a.index == beforeLegion && !a.atk.DEATH);
-                    if (movetarget > -1)
+                    if (movetarget > DataSetDef.NONINDEX)
                     {
     					MoveInitiative(idx, movetarget+1, 0, true);  // 変更前からの行動開始にする
                     }
@@ -262,7 +262,7 @@ namespace FunctionDataSets
     				// The last legion has no following legion, so nothing moves.
     				int afterLegion  = initiativeData[idx].atk.legion < DataSetDef.PARTYDATA_BATTLEMEMBER-1 ? initiativeData[idx].index + 1 : DataSetDef.NONINDEX;
                     int movetarget   = initiativeData.FindIndex(a => a.index == afterLegion && !a.atk.DEATH);
-                    if (movetarget > -1)
+                    if (movetarget > DataSetDef.NONINDEX)
                     {
     					MoveInitiative(idx, movetarget+1, 0, true);  // 変更前からの行動開始にする
                     }
@@ -368,15 +368,13 @@ namespace FunctionDataSets
         /// <summary>
         /// スキル、状態異常の効果時、攻撃対象部隊を取得
         /// </summary>
-        /// <returns>The target division.</returns>
+        /// <returns>True when SC023 or SC024 redirected the single target.</returns>
         public bool GetTarget(DivisionData atk, PartyData atkpd, DivisionData atkdef, DivisionData def, PartyData defpd, ActiveSkillData asd, int effIndex, bool checkChange, ref List<DivisionData> tardiv, ref List<PartyData> tarpar, ref int sc024Val)
         {
             tardiv.Clear();
             tarpar.Clear();
             List<PartyData> party = new List<PartyData>();
             DivisionData tar = null;
-            DivisionData deff = atkdef;
-            DivisionData defd = def;
             int startIdx = 0;
             int endIdx  = DataSetDef.PARTYDATA_BATTLEMEMBER - 1;
             int i;
@@ -387,7 +385,7 @@ namespace FunctionDataSets
             bool checkDeath = this.CheckDeathProc(skillData.id);
             Debug.Log("checkDeath = " + checkDeath);
             // The id rule is narrowed further by the damage already recorded in this command.
-            checkDeath = checkDeath ? this.CheckDeathProc(atk, atkpd, deff, defd, defpd, asd, effIndex) : checkDeath;
+            checkDeath = checkDeath ? this.CheckDeathProc(atk, atkpd, atkdef, def, defpd, asd, effIndex) : checkDeath;
             Debug.Log("CheckDeathProc()後  checkDeath = " + checkDeath);
             int mainTar = DataSetDef.NONINDEX;
             int mainTarA = DataSetDef.NONINDEX;
@@ -412,11 +410,11 @@ namespace FunctionDataSets
                 // scope handling below runs.
                 if (scop == 10 || scop == 11 || scop == 14)
                 {
-                    if (deff != null)
+                    if (atkdef != null)
                     {
                         mainChkIdx = GetTargetRandom(atkpd);
                         if (mainChkIdx > DataSetDef.NONINDEX) {
-                            tar = deff = atkpd.division[mainChkIdx];
+                            tar = atkdef = atkpd.division[mainChkIdx];
                             tardiv.Add(tar);
                             party.Add(atkpd);
                         }
@@ -424,11 +422,11 @@ namespace FunctionDataSets
                 }
                 else
                 {
-                    if (defd != null)
+                    if (def != null)
                     {
                         mainChkIdx = GetTargetRandom(defpd);
                         if (mainChkIdx > DataSetDef.NONINDEX) {
-                            tar = defd = defpd.division[mainChkIdx];
+                            tar = def = defpd.division[mainChkIdx];
                             tardiv.Add(tar);
                             party.Add(defpd);
                         }
@@ -447,15 +445,15 @@ namespace FunctionDataSets
                     party.Add(defpd);
                     // A missing target, or a dead one while dead units are excluded, is replaced
                     // by a main target chosen from that party.
-                    if (defd == null || (defd.DEATH && checkDeath))
+                    if (def == null || (def.DEATH && checkDeath))
                     {
-                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
-                                   GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
+                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(DataSetDef.NONINDEX, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
+                                   GetMainTargetDivisionEnemy(skillData.id, DataSetDef.NONINDEX, defpd, range, checkDeath);
                         tar = (mainTarA > DataSetDef.NONINDEX && mainTarA < defpd.division.Count) ? defpd.division[mainTarA] : null;
                     }
                     else
                     {
-                        tar = defd;
+                        tar = def;
                     }
                     tardiv.Add(tar);
                 }
@@ -470,7 +468,7 @@ namespace FunctionDataSets
                 {
                     Debug.Log("パーティは自軍（自軍単体）");
                     party.Add(atkpd);
-                    if (deff == null || (deff.DEATH && checkDeath))
+                    if (atkdef == null || (atkdef.DEATH && checkDeath))
                     {
                         mainTar = !atk.PLAYER ? GetMainTargetDivisionEnemy(skillData.id, atk.legion, atkpd, range, checkDeath) :
                                   GetMainTargetDivision(atk.legion, atkpd, startIdx, range, DataSetDef.NONINDEX, checkDeath);
@@ -478,7 +476,7 @@ namespace FunctionDataSets
                     }
                     else
                     {
-                        tar = deff;
+                        tar = atkdef;
                     }
                     tardiv.Add(tar);
                 }
@@ -486,15 +484,15 @@ namespace FunctionDataSets
                 {
                     Debug.Log("パーティは敵（敵目標中心３体、敵全体、敵陣営）");
                     party.Add(defpd);
-                    if (defd == null || (defd.DEATH && checkDeath))
+                    if (def == null || (def.DEATH && checkDeath))
                     {
-                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
-                                   GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
+                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(DataSetDef.NONINDEX, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
+                                   GetMainTargetDivisionEnemy(skillData.id, DataSetDef.NONINDEX, defpd, range, checkDeath);
                         tar = (mainTarA > DataSetDef.NONINDEX && mainTarA < defpd.division.Count) ? defpd.division[mainTarA] : null;
                     }
                     else
                     {
-                        tar = defd;
+                        tar = def;
                     }
                     tardiv.Add(tar);
                 }
@@ -502,7 +500,7 @@ namespace FunctionDataSets
                 {
                     Debug.Log("パーティは自軍（自目標中心３体、自全体、自陣営）");
                     party.Add(atkpd);
-                    if (deff == null || (deff.DEATH && checkDeath))
+                    if (atkdef == null || (atkdef.DEATH && checkDeath))
                     {
                         mainTar = !atk.PLAYER ? GetMainTargetDivisionEnemy(skillData.id, atk.legion, atkpd, range, checkDeath) :
                                   GetMainTargetDivision(atk.legion, atkpd, startIdx, range, DataSetDef.NONINDEX, checkDeath);
@@ -510,22 +508,22 @@ namespace FunctionDataSets
                     }
                     else
                     {
-                        tar = deff;
+                        tar = atkdef;
                     }
                     tardiv.Add(tar);
                 }
                 else     // 敵味方全体
                 {
                     Debug.Log("パーティは両軍（敵味方全体、両陣営、本人以外全て）");
-                    if (deff == null || (deff.DEATH && checkDeath))
+                    if (atkdef == null || (atkdef.DEATH && checkDeath))
                     {
                         mainTar = !atk.PLAYER ? GetMainTargetDivisionEnemy(skillData.id, atk.legion, atkpd, range, checkDeath) :
                                   GetMainTargetDivision(atk.legion, atkpd, startIdx, range, DataSetDef.NONINDEX, checkDeath);
                     }
-                    if (defd == null || (defd.DEATH && checkDeath))
+                    if (def == null || (def.DEATH && checkDeath))
                     {
-                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(-1, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
-                                   GetMainTargetDivisionEnemy(skillData.id, -1, defpd, range, checkDeath);
+                        mainTarA = !atk.PLAYER ? GetMainTargetDivision(DataSetDef.NONINDEX, defpd, startIdx, range, DataSetDef.NONINDEX, checkDeath) :
+                                   GetMainTargetDivisionEnemy(skillData.id, DataSetDef.NONINDEX, defpd, range, checkDeath);
                     }
                     party.Add(defpd);
                     party.Add(atkpd);
@@ -574,7 +572,7 @@ namespace FunctionDataSets
                     break;
                 case 100:   // 敵味方全体
                     Debug.Log("敵味方全体");
-                    // mainTarA stays NONINDEX while defd is alive, so the enemy side is then added
+                    // mainTarA stays NONINDEX while def is alive, so the enemy side is then added
                     // in legion order without a lead target. The attacker follows, then its side
                     // minus itself.
                     tar = (mainTarA <= DataSetDef.NONINDEX || mainTarA >= defpd.division.Count) ? null : defpd.division[mainTarA];
@@ -616,13 +614,13 @@ namespace FunctionDataSets
                         wkpd.Add(defpd);
                         // A result different from the current legion means taunt (SC023) or cover
                         // (SC024) redirected the single target.
-                        int ttj = this.CheckTargetChange(wkpd, tardiv[0].legion, DataSetDef.NONINDEX, out sc024Val, out sc023tmpidx);
-                        if (ttj != tardiv[0].legion)
+                        int changedLegion = this.CheckTargetChange(wkpd, tardiv[0].legion, DataSetDef.NONINDEX, out sc024Val, out sc023tmpidx);
+                        if (changedLegion != tardiv[0].legion)
                         {
                             Debug.Log("SC023（挑発）、SC024（かばう）によるターゲット変更あり");
                             // SC023、SC024でターゲット変更
                             tardiv.Clear();
-                            tardiv.Add(defpd.division[ttj]);
+                            tardiv.Add(defpd.division[changedLegion]);
                             sc023Target = true;
                         }
                     }
@@ -663,13 +661,13 @@ namespace FunctionDataSets
                     List<DivisionData> wkatkdef = FunctionDataSet.Instance.battleCalcF.ProcASDTarget(oplst, tardiv, asd.datas.count);
                     // For scope 102 the attacker's legion is passed so the attacker is left out of
                     // the taunt check.
-                    var tmpidx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
+                    var changedIdx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
                     // When a taunt applies, every random pick is replaced by the taunting unit.
                     if (sc023tmpidx > 0)
                     {
                         // Indices from PARTYDATA_BATTLEMEMBER upward refer to the second party in
                         // oplst.
-                        atk.work.com.def2 =  tmpidx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[tmpidx] : oplst[1].division[tmpidx-DataSetDef.PARTYDATA_BATTLEMEMBER];
+                        atk.work.com.def2 =  changedIdx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[changedIdx] : oplst[1].division[changedIdx-DataSetDef.PARTYDATA_BATTLEMEMBER];
                         for (int j=0; j < wkatkdef.Count; j++)
                         {
                             wkatkdef[j] = atk.work.com.def2;
@@ -714,10 +712,10 @@ namespace FunctionDataSets
                         oplst = pd;
                     }
                     List<DivisionData> wkatkdef = FunctionDataSet.Instance.battleCalcF.ProcASDTarget(oplst, tardiv, asd.datas.count);
-                    var tmpidx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
+                    var changedIdx =  FunctionDataSet.Instance.battleCalcF.CheckTargetChange(oplst, DataSetDef.NONINDEX, legion, out sc024Val, out sc023tmpidx);
                     if (sc023tmpidx > 0)
                     {
-                        atk.work.com.def2 =  tmpidx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[tmpidx] : oplst[1].division[tmpidx-DataSetDef.PARTYDATA_BATTLEMEMBER];
+                        atk.work.com.def2 =  changedIdx < DataSetDef.PARTYDATA_BATTLEMEMBER ? oplst[0].division[changedIdx] : oplst[1].division[changedIdx-DataSetDef.PARTYDATA_BATTLEMEMBER];
                         for (int j=0; j < wkatkdef.Count; j++)
                         {
                             wkatkdef[j] = atk.work.com.def2;
@@ -827,7 +825,7 @@ namespace FunctionDataSets
         /// <param name="pd">Pd.</param>
         public int GetMinHPDivision(PartyData pd, bool checkDeath = true)
         {
-            int rnd = DataSetDef.NONINDEX;
+            int minLegion = DataSetDef.NONINDEX;
             int minper  = int.MaxValue;
             List<DivisionData> wkdv = GetBattleMember(pd, checkDeath, false);  // PartyDataから有効なBattleMemberを取得
             for (int i = 0; i < wkdv.Count; i++)
@@ -837,14 +835,14 @@ namespace FunctionDataSets
                 if ((int)wkdv[i].hp.PER < minper)
                 {
                     minper = (int)wkdv[i].hp.PER;
-                    rnd = wkdv[i].legion;
+                    minLegion = wkdv[i].legion;
                 }
             }
-            return rnd;
+            return minLegion;
         }
         public int GetMinMPDivision(int myLegion, PartyData pd, bool checkDeath = true)
         {
-            int rnd = DataSetDef.NONINDEX;
+            int minLegion = DataSetDef.NONINDEX;
             int minper  = int.MaxValue;
             List<DivisionData> wkdv = GetBattleMember(pd, checkDeath, false);  // PartyDataから有効なBattleMemberを取得
             for (int i = 0; i < wkdv.Count; i++)
@@ -853,10 +851,10 @@ namespace FunctionDataSets
                 if ((int)wkdv[i].mp.PER < minper)
                 {
                     minper = (int)wkdv[i].mp.PER;
-                    rnd = wkdv[i].legion;
+                    minLegion = wkdv[i].legion;
                 }
             }
-            return rnd;
+            return minLegion;
         }
     	#endregion
     }

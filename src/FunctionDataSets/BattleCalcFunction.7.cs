@@ -12,17 +12,13 @@ namespace FunctionDataSets
 		/// or the damage bonus sums to zero, -2 when the attacker's SC025 skill absorbs it and -3
 		/// when its Muteki skill absorbs it.
 		/// </summary>
-		public int ProcCounter(DataSet.PartyData sourcePdatk, DataSet.PartyData sourcePddef, DataSet.DivisionData sourceAtk, DataSet.DivisionData sourceDef)
+		public int ProcCounter(DataSet.PartyData pdatk, DataSet.PartyData pddef, DataSet.DivisionData atk, DataSet.DivisionData def)
 		{
 			int result = -1;
-			DataSet.DivisionData def = sourceDef;
-			DataSet.DivisionData atk = sourceAtk;
-			DataSet.PartyData pddef = sourcePddef;
-			DataSet.PartyData pdatk = sourcePdatk;
 			if (this._funcDS.skillsControlF.CheckSC030(pddef, def))
 			{
-				DataSet.BattleSkillWork.BTLCommand com = def.units[0].work.com;
-				DataSet.BattleSkillWork.BTLCommand com2 = atk.units[0].work.com;
+				DataSet.BattleSkillWork.BTLCommand defCom = def.units[0].work.com;
+				DataSet.BattleSkillWork.BTLCommand atkCom = atk.units[0].work.com;
 				// The roles are swapped here: the defender becomes the attacker of a
 				// counter-damage command aimed at the original attacker.
 				def.units[0].work.com = new DataSet.BattleSkillWork.BTLCommand(def, null, atk, this._user.activeSkill.GetActiveSkill(ExtraConstants.SKILL_COUNTER_DAMAGE), 1);
@@ -31,47 +27,47 @@ namespace FunctionDataSets
 					atk
 				}, null);
 				def.units[0].work.com.attackType = 1;
-				SkillConfig.SkillBase skillBase = FunctionDataSet.Instance.skillsControlF.CheckSC025(pdatk, atk, 0);
-				bool flag = false;
-				bool flag2 = false;
-				bool flag3 = false;
-				SkillConfig.SkillBase skillBase2;
-				bool flag4 = this._funcDS.skillsControlF.CheckMuteki(pdatk, atk, out skillBase2);
+				SkillConfig.SkillBase sc025Skill = FunctionDataSet.Instance.skillsControlF.CheckSC025(pdatk, atk, 0);
+				bool counterLands = false;
+				bool sc025Absorbs = false;
+				bool mutekiAbsorbs = false;
+				SkillConfig.SkillBase mutekiSkill;
+				bool hasMuteki = this._funcDS.skillsControlF.CheckMuteki(pdatk, atk, out mutekiSkill);
 				if (def != null && FunctionDataSet.Instance.battleCalcF.CheckHit(def.work.com, 0, 0))
 				{
 					// SC025 is checked before Muteki. Muteki is only consulted when SC025 is
 					// absent or has no uses left, so only one absorbing skill is spent per
 					// counter.
-					if (skillBase == null && !flag4)
+					if (sc025Skill == null && !hasMuteki)
 					{
-						flag = true;
+						counterLands = true;
 					}
 					else
 					{
-						if (skillBase != null)
+						if (sc025Skill != null)
 						{
-							skillBase.SetCountUseCountIndex(atk);
-							if (skillBase.useCount <= 0)
+							sc025Skill.SetCountUseCountIndex(atk);
+							if (sc025Skill.useCount <= 0)
 							{
-								flag = true;
+								counterLands = true;
 							}
 							else
 							{
-								flag2 = true;
+								sc025Absorbs = true;
 							}
 						}
-						if (!flag2 && skillBase2 != null)
+						if (!sc025Absorbs && mutekiSkill != null)
 						{
-							skillBase2.SetCountUseCountIndex(atk);
-							if (skillBase2.useCount > 0)
+							mutekiSkill.SetCountUseCountIndex(atk);
+							if (mutekiSkill.useCount > 0)
 							{
-								flag = false;
-								flag3 = true;
+								counterLands = false;
+								mutekiAbsorbs = true;
 							}
 						}
 					}
 				}
-				if (flag)
+				if (counterLands)
 				{
 					FunctionDataSet.Instance.battleCalcF.CheckCR(def.work.com, 0, 0);
 					FunctionDataSet.Instance.battleCalcF.CheckBlock(def.work.com, 0, 0);
@@ -88,13 +84,13 @@ namespace FunctionDataSets
 						result = FunctionDataSet.Instance.battleCalcF.CalcDamage(def.work.com, 0, 0, true, addval, 0, false)[0];
 					}
 				}
-				else if (flag2)
+				else if (sc025Absorbs)
 				{
 					result = -2;
-					this._funcDS.skillsControlF.SubUseCount(skillBase, atk, 1);
+					this._funcDS.skillsControlF.SubUseCount(sc025Skill, atk, 1);
 					// Once the absorbing skill has no uses left, non-executed actives are cleared
 					// from the party and from every occupied unit of the attacking division.
-					if (skillBase.useCount <= 0)
+					if (sc025Skill.useCount <= 0)
 					{
 						if (pdatk != null)
 						{
@@ -112,11 +108,11 @@ namespace FunctionDataSets
 						}
 					}
 				}
-				else if (flag3)
+				else if (mutekiAbsorbs)
 				{
 					result = -3;
-					this._funcDS.skillsControlF.SubUseCount(skillBase2, atk, 1);
-					if (skillBase2.useCount <= 0)
+					this._funcDS.skillsControlF.SubUseCount(mutekiSkill, atk, 1);
+					if (mutekiSkill.useCount <= 0)
 					{
 						if (pdatk != null)
 						{
@@ -136,8 +132,8 @@ namespace FunctionDataSets
 				}
 				// Both units' commands were replaced with a temporary counter command above, so
 				// they are put back on every path through this method.
-				def.units[0].work.com = com;
-				atk.units[0].work.com = com2;
+				def.units[0].work.com = defCom;
+				atk.units[0].work.com = atkCom;
 			}
 			return result;
 		}

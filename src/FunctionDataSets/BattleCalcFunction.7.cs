@@ -173,18 +173,18 @@ namespace FunctionDataSets
 		/// </summary>
 		private void DelSkillProc(SkillConfig.SkillDataControl skills, int cnt, string st, params string[] undelId)
 		{
-			int num = 0;
-			List<int> list = new List<int>();
+			int delCount = 0;
+			List<int> delIndex = new List<int>();
 			for (int i = 0; i < skills.skills.skill.Count; i++)
 			{
 				if (skills.skills.skill[i].id.StartsWith(st, StringComparison.Ordinal))
 				{
 					if (undelId == null || !undelId.Contains(skills.skills.skill[i].id))
 					{
-						list.Add(i);
+						delIndex.Add(i);
 						if (cnt > -1)
 						{
-							if (++num >= cnt)
+							if (++delCount >= cnt)
 							{
 								break;
 							}
@@ -193,9 +193,9 @@ namespace FunctionDataSets
 				}
 			}
 			// Deletes from the highest index down, so the indices still to be deleted stay valid.
-			for (int j = list.Count - 1; j >= 0; j--)
+			for (int j = delIndex.Count - 1; j >= 0; j--)
 			{
-				skills.Del(list[j]);
+				skills.Del(delIndex[j]);
 			}
 		}
 
@@ -224,7 +224,7 @@ namespace FunctionDataSets
 		/// </summary>
 		public List<int> DecSE010(DataSet.PartyData pd)
 		{
-			List<int> list = new List<int>();
+			List<int> defeated = new List<int>();
 			List<DataSet.DivisionData> battleMember = this.GetBattleMember(pd, true, false);
 			for (int i = 0; i < battleMember.Count; i++)
 			{
@@ -242,8 +242,8 @@ namespace FunctionDataSets
 							// Pairs are appended as the skill's index and then the HP before
 							// death. The break means at most one defeat per division, and later
 							// instances have already been decremented.
-							list.Add(k);
-							list.Add(battleMember[i].hp.now);
+							defeated.Add(k);
+							defeated.Add(battleMember[i].hp.now);
 							battleMember[i].hp.now = 0;
 							this.DeathUnitProc(battleMember[i], null);
 							break;
@@ -251,7 +251,7 @@ namespace FunctionDataSets
 					}
 				}
 			}
-			return list;
+			return defeated;
 		}
 
 		public void AddSE020(DataSet.PartyData pd, DataSet.DivisionData dd, int addval, int addcnt)
@@ -306,46 +306,46 @@ namespace FunctionDataSets
 		private List<bool> CalcBoolList(List<bool> lst1, List<bool> lst2, BattleCalcFunction.CalcBoolListMode mod)
 		{
 			int count;
-			List<bool> list2;
-			List<bool> list3;
+			List<bool> longer;
+			List<bool> shorter;
 			if (lst1.Count >= lst2.Count)
 			{
 				count = lst1.Count;
-				list2 = lst1;
-				list3 = lst2;
+				longer = lst1;
+				shorter = lst2;
 			}
 			else
 			{
 				count = lst2.Count;
-				list2 = lst2;
-				list3 = lst1;
+				longer = lst2;
+				shorter = lst1;
 			}
-			List<bool> list4 = DataSetDef.SetInitialize(count, false);
-			for (int i = 0; i < list3.Count; i++)
+			List<bool> ret = DataSetDef.SetInitialize(count, false);
+			for (int i = 0; i < shorter.Count; i++)
 			{
-				list4[i] = this.CalcBoolList(list2[i], list3[i], mod);
+				ret[i] = this.CalcBoolList(longer[i], shorter[i], mod);
 			}
-			for (int j = list3.Count; j < count; j++)
+			for (int j = shorter.Count; j < count; j++)
 			{
-				list4[j] = list2[j];
+				ret[j] = longer[j];
 			}
-			return list4;
+			return ret;
 		}
 
-		private bool CalcBoolList(bool lst1, bool lst2, BattleCalcFunction.CalcBoolListMode mod)
+		private bool CalcBoolList(bool val1, bool val2, BattleCalcFunction.CalcBoolListMode mod)
 		{
 			// 論理積 gives AND, 排他的論理和 gives XOR, and any other mode gives OR.
 			if (mod != BattleCalcFunction.CalcBoolListMode.論理積)
 			{
 				if (mod == BattleCalcFunction.CalcBoolListMode.排他的論理和)
 				{
-					return lst1 ^ lst2;
+					return val1 ^ val2;
 				}
-				return lst1 | lst2;
+				return val1 | val2;
 			}
 			else
 			{
-				return lst1 & lst2;
+				return val1 & val2;
 			}
 		}
 
@@ -395,14 +395,14 @@ namespace FunctionDataSets
 			this.ClearBattlePost(pddef, 1);
 			List<SkillConfig.SkillBase> postSkillSC = this._funcDS.skillsControlF.GetPostSkillSC021(pdatk.skills.skills, null);
 			List<bool> prePostSkillCheck = this._funcDS.skillsControlF.GetPrePostSkillCheck(pdatk.skills.skills);
-			List<string> list = this.ExecCalcBattlePostSkillProc(pddef, null, postSkillSC, prePostSkillCheck, null);
+			List<string> partyIds = this.ExecCalcBattlePostSkillProc(pddef, null, postSkillSC, prePostSkillCheck, null);
 			List<DataSet.DivisionData> battleMember = this.GetBattleMember(pdatk, true, false);
 			for (int i = 0; i < battleMember.Count; i++)
 			{
 				if (!battleMember[i].DEATH)
 				{
 					postSkillSC = this._funcDS.skillsControlF.GetPostSkillSC021(battleMember[i].units[0].skills.skills, battleMember[i]);
-					List<bool> prePostSkillCheck2 = this._funcDS.skillsControlF.GetPrePostSkillCheck(battleMember[i].units[0].skills.skills);
+					List<bool> memberPrePostSkillCheck = this._funcDS.skillsControlF.GetPrePostSkillCheck(battleMember[i].units[0].skills.skills);
 					int j;
 					// Sub-units 1 and above add their skills to the lead unit's list, but the
 					// check flags come from the lead unit alone.
@@ -413,13 +413,13 @@ namespace FunctionDataSets
 							postSkillSC.AddRange(this._funcDS.skillsControlF.GetPostSkillSC021(battleMember[i].units[j].skills.skills, battleMember[i]));
 						}
 					}
-					List<string> list2 = this.ExecCalcBattlePostSkillProc(pddef, null, postSkillSC, prePostSkillCheck2, battleMember[i]);
-					List<string> list3 = DataSetDef.ListCopy(list);
-					for (j = 0; j < list2.Count; j++)
+					List<string> memberIds = this.ExecCalcBattlePostSkillProc(pddef, null, postSkillSC, memberPrePostSkillCheck, battleMember[i]);
+					List<string> mergedIds = DataSetDef.ListCopy(partyIds);
+					for (j = 0; j < memberIds.Count; j++)
 					{
-						if (!list.Contains(list2[j]))
+						if (!partyIds.Contains(memberIds[j]))
 						{
-							list3.Add(list2[j]);
+							mergedIds.Add(memberIds[j]);
 						}
 					}
 				}
@@ -431,14 +431,14 @@ namespace FunctionDataSets
 			this.ClearBattlePost(pd, 2);
 			List<SkillConfig.SkillBase> postSkill = this._funcDS.skillsControlF.GetPostSkill(pd.skills.skills);
 			List<bool> prePostSkillCheck = this._funcDS.skillsControlF.GetPrePostSkillCheck(pd.skills.skills);
-			List<string> list = this.ExecCalcBattlePostSkillProc(pd, null, postSkill, prePostSkillCheck, null);
+			List<string> partyIds = this.ExecCalcBattlePostSkillProc(pd, null, postSkill, prePostSkillCheck, null);
 			List<DataSet.DivisionData> battleMember = this.GetBattleMember(pd, true, false);
 			for (int i = 0; i < battleMember.Count; i++)
 			{
 				if (!battleMember[i].DEATH)
 				{
 					postSkill = this._funcDS.skillsControlF.GetPostSkill(battleMember[i].units[0].skills.skills);
-					List<bool> prePostSkillCheck2 = this._funcDS.skillsControlF.GetPrePostSkillCheck(battleMember[i].units[0].skills.skills);
+					List<bool> memberPrePostSkillCheck = this._funcDS.skillsControlF.GetPrePostSkillCheck(battleMember[i].units[0].skills.skills);
 					int j;
 					for (j = 1; j < DataSetDef.DIVISIONDATASET_UNITS; j++)
 					{
@@ -449,25 +449,25 @@ namespace FunctionDataSets
 					}
 					// Party and division check flags are ORed, so a block set at either level
 					// applies.
-					List<string> list2 = this.ExecCalcBattlePostSkillProc(null, battleMember[i], postSkill, this.CalcBoolList(prePostSkillCheck, prePostSkillCheck2, BattleCalcFunction.CalcBoolListMode.論理和), battleMember[i]);
+					List<string> memberIds = this.ExecCalcBattlePostSkillProc(null, battleMember[i], postSkill, this.CalcBoolList(prePostSkillCheck, memberPrePostSkillCheck, BattleCalcFunction.CalcBoolListMode.論理和), battleMember[i]);
 					// The party ids and division ids are merged without duplicates, so each effect
 					// is applied once per division.
-					List<string> list3 = new List<string>();
-					for (j = 0; j < list.Count; j++)
+					List<string> mergedIds = new List<string>();
+					for (j = 0; j < partyIds.Count; j++)
 					{
-						if (!list3.Contains(list[j]))
+						if (!mergedIds.Contains(partyIds[j]))
 						{
-							list3.Add(list[j]);
+							mergedIds.Add(partyIds[j]);
 						}
 					}
-					for (j = 0; j < list2.Count; j++)
+					for (j = 0; j < memberIds.Count; j++)
 					{
-						if (!list3.Contains(list2[j]))
+						if (!mergedIds.Contains(memberIds[j]))
 						{
-							list3.Add(list2[j]);
+							mergedIds.Add(memberIds[j]);
 						}
 					}
-					this.ExecCalcBattlePostProc(pd, battleMember[i], list3);
+					this.ExecCalcBattlePostProc(pd, battleMember[i], mergedIds);
 				}
 			}
 		}
@@ -498,66 +498,66 @@ namespace FunctionDataSets
 			Debug.Log("chkFlg = " + ((chkFlg == null || chkFlg.Count <= 0) ? "null" : string.Join(", ", chkFlg.Select((bool value, int index) => {
 				return string.Format("[{0}]{1}", index, value);
 			}).ToArray())));
-			List<string> source = new List<string>
+			List<string> deferredPrefixes = new List<string>
 			{
 				"AC",
 				"AD",
 				"AG"
 			};
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
-			list2.AddRange(this._funcDS.skillsControlF.idlist_PostSkill_1);
-			list2.AddRange(this._funcDS.skillsControlF.idlist_PostSkill_3);
-			List<string> other = new List<string>(this._funcDS.skillsControlF.idlist_PostSkill_2);
+			List<string> execIds = new List<string>();
+			List<string> postSkill1And3Ids = new List<string>();
+			postSkill1And3Ids.AddRange(this._funcDS.skillsControlF.idlist_PostSkill_1);
+			postSkill1And3Ids.AddRange(this._funcDS.skillsControlF.idlist_PostSkill_3);
+			List<string> postSkill2Ids = new List<string>(this._funcDS.skillsControlF.idlist_PostSkill_2);
 			// Turn-end work is cleared before any skill runs, so values from the previous turn
 			// never add up with this turn's values.
 			this.ClearTurnEndSkill(pd, dd);
 			for (int i = 0; i < sbl.Count; i++)
 			{
-				bool flag = true;
-				if (other.Contains(sbl[i].id))
+				bool canExec = true;
+				if (postSkill2Ids.Contains(sbl[i].id))
 				{
-					flag = !chkFlg[3];
+					canExec = !chkFlg[3];
 				}
 				else if (this._funcDS.skillsControlF.idlist_PostSkill_1.Contains(sbl[i].id))
 				{
-					flag = (!chkFlg[0] && !chkFlg[1] && !chkFlg[2] && !chkFlg[4] && !chkFlg[5]);
+					canExec = (!chkFlg[0] && !chkFlg[1] && !chkFlg[2] && !chkFlg[4] && !chkFlg[5]);
 				}
-				if (flag)
+				if (canExec)
 				{
 					if (!this._funcDS.skillsControlF.idlist_PostSkill_1.Contains(sbl[i].id))
 					{
 						// Ids must be at least two characters long. AC, AD and AG skills skip
 						// execCalac here, except AC050, but their ids are still returned so the
 						// post-processing step can apply them.
-						string item = sbl[i].id.Substring(0, 2);
-						if (!source.Contains(item) || sbl[i].id == "AC050")
+						string prefix = sbl[i].id.Substring(0, 2);
+						if (!deferredPrefixes.Contains(prefix) || sbl[i].id == "AC050")
 						{
 							sbl[i].execCalac();
 						}
-						list.Add(sbl[i].id);
+						execIds.Add(sbl[i].id);
 					}
 					else
 					{
 						// PostSkill_1 ids are not returned. They deal follow-up damage right away,
 						// to every battle member of pd or only to dd when pd is null.
-						List<DataSet.DivisionData> list3 = new List<DataSet.DivisionData>();
+						List<DataSet.DivisionData> targets = new List<DataSet.DivisionData>();
 						if (pd != null)
 						{
-							list3.AddRange(this.GetBattleMember(pd, true, false));
+							targets.AddRange(this.GetBattleMember(pd, true, false));
 						}
 						else
 						{
-							list3.Add(dd);
+							targets.Add(dd);
 						}
-						for (int j = 0; j < list3.Count; j++)
+						for (int j = 0; j < targets.Count; j++)
 						{
-							this.SkillProcPostDamage(pd, list3[j], sbl[i], ExtraConstants.SKILL_POST_DAMAGE, ddatk);
+							this.SkillProcPostDamage(pd, targets[j], sbl[i], ExtraConstants.SKILL_POST_DAMAGE, ddatk);
 						}
 					}
 				}
 			}
-			return list;
+			return execIds;
 		}
 
 		private Dictionary<string, int> ate;
@@ -566,16 +566,16 @@ namespace FunctionDataSets
 		{
 			int val;
 			int addval;
-			bool flag = false;
-			bool flag2 = false;
+			bool appliedAC050 = false;
+			bool appliedSE027 = false;
 			// Sums for AC020, AC021 and AC050 cover the main unit, the crest units and the unit in
 			// the equip slot. The SC and SE values use only the party and unit 0.
-			List<DataSet.UnitData> list = new List<DataSet.UnitData>();
-			list.Add(dd.units[0]);
-			list.AddRange(this._funcDS.divisionDataF.GetCrest(dd));
+			List<DataSet.UnitData> units = new List<DataSet.UnitData>();
+			units.Add(dd.units[0]);
+			units.AddRange(this._funcDS.divisionDataF.GetCrest(dd));
 			if (dd.units[DataSetDef.MAX_DIVISIONDATACONTROL_EQUIP] != null)
 			{
-				list.Add(dd.units[DataSetDef.MAX_DIVISIONDATACONTROL_EQUIP]);
+				units.Add(dd.units[DataSetDef.MAX_DIVISIONDATACONTROL_EQUIP]);
 			}
 			for (int i = 0; i < idlst.Count; i++)
 			{
@@ -607,7 +607,7 @@ namespace FunctionDataSets
 						case 0:
 						{
 							List<int> postRecovery = dd.units[0].work.postRecovery2;
-							postRecovery[0]=postRecovery[0] + (pd.work.CalcAC020[0] + list.Sum((DataSet.UnitData a) => a.work.CalcAC020[0]));
+							postRecovery[0]=postRecovery[0] + (pd.work.CalcAC020[0] + units.Sum((DataSet.UnitData a) => a.work.CalcAC020[0]));
 							break;
 						}
 						case 1:
@@ -619,7 +619,7 @@ namespace FunctionDataSets
 						case 2:
 						{
 							List<int> postRecovery3 = dd.units[0].work.postRecovery2;
-							postRecovery3[1]=postRecovery3[1] + (pd.work.CalcAC021[0] + list.Sum((DataSet.UnitData a) => a.work.CalcAC021[0]));
+							postRecovery3[1]=postRecovery3[1] + (pd.work.CalcAC021[0] + units.Sum((DataSet.UnitData a) => a.work.CalcAC021[0]));
 							break;
 						}
 						case 3:
@@ -652,40 +652,40 @@ namespace FunctionDataSets
 						}
 						case 7:
 							Debug.Log("AC050（継続被害）");
-							if (!flag)
+							if (!appliedAC050)
 							{
 								Debug.Log("dd.units[0].work.postDamage2[0] = " + dd.units[0].work.postDamage2[0]);
 								// Power is read per mille of max HP and then capped by the
 								// accuracy sum. Example: max 2000 with power 150 gives 300, and an
 								// accuracy of 250 leaves 250.
-								addval = list.Sum((DataSet.UnitData a) => a.work.CalcAC050[1]);
-								double num = (double)list.Sum((DataSet.UnitData a) => a.work.CalcAC050[0]);
-								Debug.Log("CalcAC050[0]（威力合計） = " + num);
+								addval = units.Sum((DataSet.UnitData a) => a.work.CalcAC050[1]);
+								double powerAC050 = (double)units.Sum((DataSet.UnitData a) => a.work.CalcAC050[0]);
+								Debug.Log("CalcAC050[0]（威力合計） = " + powerAC050);
 								Debug.Log("CalcAC050[1]（精度合計） = " + addval);
-								num /= 1000.0;
-								val = (int)((double)dd.hp.max * num);
+								powerAC050 /= 1000.0;
+								val = (int)((double)dd.hp.max * powerAC050);
 								List<int> postDamage3 = dd.units[0].work.postDamage2;
 								postDamage3[0]=postDamage3[0] + ((val >= addval) ? addval : val);
-								// The flag keeps AC050 from being applied twice when its id
-								// appears more than once. SE027 uses flag2 the same way.
-								flag = true;
+								// appliedAC050 keeps AC050 from being applied twice when its id
+								// appears more than once. SE027 uses appliedSE027 the same way.
+								appliedAC050 = true;
 								Debug.Log("dd.units[0].work.postDamage2[0] = " + dd.units[0].work.postDamage2[0]);
 							}
 							break;
 						case 8:
 							Debug.Log("SE027（継続被害）");
-							if (!flag2)
+							if (!appliedSE027)
 							{
 								Debug.Log("dd.units[0].work.postDamage2[0] = " + dd.units[0].work.postDamage2[0]);
 								addval = dd.units[0].work.CalcSE027[1];
-								double num2 = (double)dd.units[0].work.CalcSE027[0];
-								Debug.Log("CalcSE027[0]（威力合計） = " + num2);
+								double powerSE027 = (double)dd.units[0].work.CalcSE027[0];
+								Debug.Log("CalcSE027[0]（威力合計） = " + powerSE027);
 								Debug.Log("CalcSE027[1]（精度合計） = " + addval);
-								num2 /= 1000.0;
-								val = (int)((double)dd.hp.max * num2);
+								powerSE027 /= 1000.0;
+								val = (int)((double)dd.hp.max * powerSE027);
 								List<int> postDamage4 = dd.units[0].work.postDamage2;
 								postDamage4[0]=postDamage4[0] + ((val >= addval) ? addval : val);
-								flag2 = true;
+								appliedSE027 = true;
 								Debug.Log("dd.units[0].work.postDamage2[0] = " + dd.units[0].work.postDamage2[0]);
 							}
 							break;
@@ -740,23 +740,23 @@ namespace FunctionDataSets
 			// The attacker's parameters come from ddatk's lead unit when given, otherwise from the
 			// unit that provides the skill.
 			DataSet.UnitData unitData = (ddatk != null) ? ddatk.units[0] : sb.CheckFrom();
-			DataSet.PartyData pd2;
-			DataSet.DivisionData dd2;
+			DataSet.PartyData providerPd;
+			DataSet.DivisionData providerDd;
 			if (ddatk != null)
 			{
-				this.GetPartyDivision(ddatk.units[0], out pd2, out dd2);
+				this.GetPartyDivision(ddatk.units[0], out providerPd, out providerDd);
 			}
 			else
 			{
-				this.GetPartyDivision(unitData, out pd2, out dd2);
+				this.GetPartyDivision(unitData, out providerPd, out providerDd);
 			}
-			Debug.Log("追討打スキル提供者（スキル提供者のパラメータで攻撃）    " + dd2.unique);
+			Debug.Log("追討打スキル提供者（スキル提供者のパラメータで攻撃）    " + providerDd.unique);
 			Debug.Log("追討打スキルpower = " + sb.power);
 			// sid must exist in the saved active skills. A miss leaves the value null and the next
 			// line throws.
 			DataSet.ActiveSkillData activeSkillData = UserDataSet.Save.activeSkill.skills.Find((DataSet.ActiveSkillData a) => a.datas.id == sid);
 			DataSet.SkillData skillData = activeSkillData.datas.effect.Find((DataSet.SkillData a) => a.id == "SA001");
-			unitData.work.com = new DataSet.BattleSkillWork.BTLCommand(dd2, null, dd, activeSkillData, 1);
+			unitData.work.com = new DataSet.BattleSkillWork.BTLCommand(providerDd, null, dd, activeSkillData, 1);
 			unitData.work.com.SetDefData(0, new List<DataSet.DivisionData>
 			{
 				dd

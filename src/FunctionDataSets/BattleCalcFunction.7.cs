@@ -560,7 +560,7 @@ namespace FunctionDataSets
 			return execIds;
 		}
 
-		private Dictionary<string, int> ate;
+		private Dictionary<string, int> postProcCaseIndex;
 
 		private void ExecCalcBattlePostProc(DataSet.PartyData pd, DataSet.DivisionData dd, List<string> idlst)
 		{
@@ -585,7 +585,7 @@ namespace FunctionDataSets
 					continue;
 				}
 				// The id-to-case map is built once, on first use, and then reused.
-				if (ate == null)
+				if (postProcCaseIndex == null)
 				{
 					Dictionary<string, int> dictionary = new Dictionary<string, int>(9);
 					dictionary.Add("AC020", 0);
@@ -597,10 +597,10 @@ namespace FunctionDataSets
 					dictionary.Add("SE003", 6);
 					dictionary.Add("AC050", 7);
 					dictionary.Add("SE027", 8);
-					ate = dictionary;
+					postProcCaseIndex = dictionary;
 				}
 
-				if (ate.TryGetValue(key, out val))
+				if (postProcCaseIndex.TryGetValue(key, out val))
 				{
 					switch (val)
 					{

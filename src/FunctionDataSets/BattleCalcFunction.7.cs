@@ -606,26 +606,22 @@ namespace FunctionDataSets
 					{
 						case 0:
 						{
-							List<int> postRecovery = dd.units[0].work.postRecovery2;
-							postRecovery[0]=postRecovery[0] + (pd.work.CalcAC020[0] + units.Sum((DataSet.UnitData a) => a.work.CalcAC020[0]));
+							dd.units[0].work.postRecovery2[0] += (pd.work.CalcAC020[0] + units.Sum((DataSet.UnitData a) => a.work.CalcAC020[0]));
 							break;
 						}
 						case 1:
 						{
-							List<int> postRecovery2 = dd.units[0].work.postRecovery2;
-							postRecovery2[0]=postRecovery2[0] + (pd.work.CalcSC003[0] + dd.units[0].work.CalcSC003[0]);
+							dd.units[0].work.postRecovery2[0] += (pd.work.CalcSC003[0] + dd.units[0].work.CalcSC003[0]);
 							break;
 						}
 						case 2:
 						{
-							List<int> postRecovery3 = dd.units[0].work.postRecovery2;
-							postRecovery3[1]=postRecovery3[1] + (pd.work.CalcAC021[0] + units.Sum((DataSet.UnitData a) => a.work.CalcAC021[0]));
+							dd.units[0].work.postRecovery2[1] += (pd.work.CalcAC021[0] + units.Sum((DataSet.UnitData a) => a.work.CalcAC021[0]));
 							break;
 						}
 						case 3:
 						{
-							List<int> postRecovery4 = dd.units[0].work.postRecovery2;
-							postRecovery4[1]=postRecovery4[1] + (pd.work.CalcSC004[0] + dd.units[0].work.CalcSC004[0]);
+							dd.units[0].work.postRecovery2[1] += (pd.work.CalcSC004[0] + dd.units[0].work.CalcSC004[0]);
 							break;
 						}
 						// SC021 is mapped but adds nothing at this step.
@@ -637,8 +633,7 @@ namespace FunctionDataSets
 							// Example: hp.now 450 gives 45, so an addval of 60 adds 45.
 							addval = pd.work.CalcSE001[0] + dd.units[0].work.CalcSE001[0];
 							val = dd.hp.now / 10;
-							List<int> postDamage = dd.units[0].work.postDamage2;
-							postDamage[0]=postDamage[0] + ((val >= addval) ? addval : val);
+							dd.units[0].work.postDamage2[0] += ((val >= addval) ? addval : val);
 							break;
 						}
 						case 6:
@@ -646,8 +641,7 @@ namespace FunctionDataSets
 							// Capped at 5% of max HP. Example: max 2000 gives a cap of 100.
 							addval = pd.work.CalcSE003[0] + dd.units[0].work.CalcSE003[0];
 							val = dd.hp.max / 20;
-							List<int> postDamage2 = dd.units[0].work.postDamage2;
-							postDamage2[0]=postDamage2[0] + ((val >= addval) ? addval : val);
+							dd.units[0].work.postDamage2[0] += ((val >= addval) ? addval : val);
 							break;
 						}
 						case 7:
@@ -664,8 +658,7 @@ namespace FunctionDataSets
 								Debug.Log("CalcAC050[1]（精度合計） = " + addval);
 								powerAC050 /= 1000.0;
 								val = (int)((double)dd.hp.max * powerAC050);
-								List<int> postDamage3 = dd.units[0].work.postDamage2;
-								postDamage3[0]=postDamage3[0] + ((val >= addval) ? addval : val);
+								dd.units[0].work.postDamage2[0] += ((val >= addval) ? addval : val);
 								// appliedAC050 keeps AC050 from being applied twice when its id
 								// appears more than once. SE027 uses appliedSE027 the same way.
 								appliedAC050 = true;
@@ -683,8 +676,7 @@ namespace FunctionDataSets
 								Debug.Log("CalcSE027[1]（精度合計） = " + addval);
 								powerSE027 /= 1000.0;
 								val = (int)((double)dd.hp.max * powerSE027);
-								List<int> postDamage4 = dd.units[0].work.postDamage2;
-								postDamage4[0]=postDamage4[0] + ((val >= addval) ? addval : val);
+								dd.units[0].work.postDamage2[0] += ((val >= addval) ? addval : val);
 								appliedSE027 = true;
 								Debug.Log("dd.units[0].work.postDamage2[0] = " + dd.units[0].work.postDamage2[0]);
 							}

@@ -274,12 +274,12 @@ namespace FunctionDataSets
 		{
 			foreach (DataSet.DivisionData divisionData in pd.division)
 			{
-				// An index above -1 marks an occupied slot.
-				if (divisionData != null && divisionData.index > -1)
+				// An index above NONINDEX marks an occupied slot.
+				if (divisionData != null && divisionData.index > DataSetDef.NONINDEX)
 				{
 					foreach (DataSet.UnitData unitData in divisionData.units)
 					{
-						if (unitData != null && unitData.index > -1)
+						if (unitData != null && unitData.index > DataSetDef.NONINDEX)
 						{
 							FunctionDataSet.Instance.skillsControlF.ExecCalcBattleInitSkillCalc(unitData.skills.skills, unitData);
 						}

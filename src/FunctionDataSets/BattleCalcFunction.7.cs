@@ -205,7 +205,6 @@ namespace FunctionDataSets
 		/// </summary>
 		public void SubRecastAll(DataSet.DivisionData dd, int sub, int limit = 0)
 		{
-			List<int> list = new List<int>();
 			for (int i = 0; i < DataSetDef.DIVISIONDATASET_UNITS; i++)
 			{
 				if (dd.units[i] != null && dd.units[i].index != DataSetDef.NONINDEX)

@@ -124,9 +124,9 @@ namespace FunctionDataSets
 			// Each party gets PARTYDATA_BATTLEMEMBER slots in these lists, addressed as
 			// ofcnt * PARTYDATA_BATTLEMEMBER + mycnt, so the index returned from this method is a
 			// slot in that layout.
-			List<int> wk1 = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER * 2, 0);
-			List<int> wk2 = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER * 2, 0);
-			List<int> wk3 = DataSetDef.SetInitialize<int>(4, 0);
+			List<int> powerSC023 = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER * 2, 0);
+			List<int> powerSC024 = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER * 2, 0);
+			List<int> wk = DataSetDef.SetInitialize<int>(4, 0);
 			List<int> wkType = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER * 2, 0);
 			sc024Val = 0;
 			changeRet = 0;
@@ -151,60 +151,60 @@ namespace FunctionDataSets
 					if(pd[ofcnt].division[mycnt].DEATH) {
 						continue;
 					}
-					GetValueSC023(pd[ofcnt], pd[ofcnt].division[mycnt], wk3);
-					wk1[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC023PowerTotal = wk3.Sum();
-					// GetValueSC023 and GetValueSC024 write into wk3, so it is zeroed after each
+					GetValueSC023(pd[ofcnt], pd[ofcnt].division[mycnt], wk);
+					powerSC023[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC023PowerTotal = wk.Sum();
+					// GetValueSC023 and GetValueSC024 write into wk, so it is zeroed after each
 					// sum before it is reused.
-					DataSetDef.SetList2Val(wk3, 4, 0, DataSetDef.ENUM_SETPOWVAL.代入, 0);
+					DataSetDef.SetList2Val(wk, 4, 0, DataSetDef.ENUM_SETPOWVAL.代入, 0);
 					
-					wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = wk1[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] > 0 ? 1 : 0;
+					wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = powerSC023[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] > 0 ? 1 : 0;
 					
-					GetValueSC024(pd[ofcnt], pd[ofcnt].division[mycnt], wk3);
-					wk2[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC024PowerTotal = wk3.Sum();
+					GetValueSC024(pd[ofcnt], pd[ofcnt].division[mycnt], wk);
+					powerSC024[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = pd[ofcnt].division[mycnt].units[0].work.CalcSC024PowerTotal = wk.Sum();
 					// An SC024 value overrides the SC023 type, so a division with both counts only
 					// as a cover candidate.
-					wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = wk2[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] > 0 ? 2 : wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt];
-					DataSetDef.SetList2Val(wk3, 4, 0, DataSetDef.ENUM_SETPOWVAL.代入, 0);
+					wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] = powerSC024[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt] > 0 ? 2 : wkType[ofcnt * DataSetDef.PARTYDATA_BATTLEMEMBER + mycnt];
+					DataSetDef.SetList2Val(wk, 4, 0, DataSetDef.ENUM_SETPOWVAL.代入, 0);
 				}
 			}
 			
-			List<int> listSC024 = wkType.Select((v, i) => new { v, i }).Where(v => v.v == 2).Select(v => v.i).ToList();
+			List<int> candidates = wkType.Select((v, i) => new { v, i }).Where(v => v.v == 2).Select(v => v.i).ToList();
 			// Any SC024 candidate takes priority over every SC023 candidate, and in that case no
 			// SC023 roll is made.
-			if(listSC024.Count > 0) {
+			if(candidates.Count > 0) {
 				Debug.Log("******  かばう発生  ******");
 				
 				if(UserDataSet.Save.gameData.difficulty >= 1) {
-					int maxVal = wk2[listSC024[0]];
-					int changeVal = listSC024[0];
-					for(int i = 1; i < listSC024.Count; i++) {
+					int maxVal = powerSC024[candidates[0]];
+					int changeVal = candidates[0];
+					for(int i = 1; i < candidates.Count; i++) {
 						// A strict comparison keeps the earliest slot when values tie.
-						if(maxVal < wk2[listSC024[i]]) {
-							maxVal = wk2[listSC024[i]];
-							changeVal = listSC024[i];
+						if(maxVal < powerSC024[candidates[i]]) {
+							maxVal = powerSC024[candidates[i]];
+							changeVal = candidates[i];
 						}
 					}
 					
 					ret = changeVal;
-					sc024Val = wk2[changeVal];
+					sc024Val = powerSC024[changeVal];
 					Debug.Log("難易度ノーマル以上はスキル性能値の一番高いキャラ　ターゲット位置：" + targetLegion + "　→　" + ret);
 				} else {
-					ret = listSC024[UnityEngine.Random.Range(0, listSC024.Count)];
-					sc024Val = wk2[ret];
+					ret = candidates[UnityEngine.Random.Range(0, candidates.Count)];
+					sc024Val = powerSC024[ret];
 					Debug.Log("難易度ノーマルより下はランダム選択：" + targetLegion + "　→　" + ret);
 				}
 				
 				changeRet = 2;
 			} else {
-				listSC024 = wkType.Select((v, i) => new { v, i }).Where(v => v.v == 1).Select(v => v.i).ToList();
-				if(listSC024.Count > 0) {
-					for(int i = 0; i < listSC024.Count; i++) {
+				candidates = wkType.Select((v, i) => new { v, i }).Where(v => v.v == 1).Select(v => v.i).ToList();
+				if(candidates.Count > 0) {
+					for(int i = 0; i < candidates.Count; i++) {
 						int r = DataSetDef.Rand100();
 						// Candidates roll in slot order and the first success wins. Integer
 						// division drops the remainder: a value of 300 gives a threshold of 30 and
 						// 95 gives 9. sc024Val stays 0 on this path.
-						if(r < (wk1[listSC024[i]] / 10)) {		// 威圧ガード100:10　（1/10）
-							ret = listSC024[i];
+						if(r < (powerSC023[candidates[i]] / 10)) {		// 威圧ガード100:10　（1/10）
+							ret = candidates[i];
 							changeRet = 1;
 							break;
 						}
@@ -222,11 +222,11 @@ namespace FunctionDataSets
 		/// <param name="pd">対象PartyData</param>
 		private int GetTargetRandom(PartyData pd) {
 			int tgt = DataSetDef.NONINDEX;
-			List<DivisionData> diff = GetBattleMember(pd, true, false);
-			if(!diff.IsNull() && diff.Count > 0) {
+			List<DivisionData> members = GetBattleMember(pd, true, false);
+			if(!members.IsNull() && members.Count > 0) {
 				// 標的となる分隊位置の算出
-				int mpos = UnityEngine.Random.Range(0, diff.Count);
-				tgt = diff[mpos].legion;
+				int mpos = UnityEngine.Random.Range(0, members.Count);
+				tgt = members[mpos].legion;
 			}
 			return tgt;
 		}
@@ -239,13 +239,13 @@ namespace FunctionDataSets
 		/// <param name="effIndex">効果インデックス</param>
 		/// <param name="defIndex">防御側インデックス</param>
 		public bool CheckHit(BattleSkillWork.BTLCommand com, int effIndex, int defIndex) {
-			int mpos = CalcHit(com, effIndex, defIndex);
+			int rate = CalcHit(com, effIndex, defIndex);
 			
 			int rnd = DataSetDef.Rand1000();
 			BattleSkillWork.BTLDefData def = com.atk.units[0].work.com.defDataList[effIndex].defData[defIndex];
 			// A hit happens when the roll is below the rate; the result is also stored on the
 			// defData.
-			bool ret = (def.hit = rnd >= mpos ? false : true);
+			bool ret = (def.hit = rnd >= rate ? false : true);
 			return ret;
 		}
 		
@@ -270,11 +270,11 @@ namespace FunctionDataSets
 		/// <param name="effIndex">効果インデックス</param>
 		/// <param name="defIndex">防御側インデックス</param>
 		public bool CheckCR(BattleSkillWork.BTLCommand com, int effIndex, int defIndex) {
-			int mpos = CalcCritical(com, effIndex, defIndex);
+			int rate = CalcCritical(com, effIndex, defIndex);
 			
 			int rnd = DataSetDef.Rand1000();
 			BattleSkillWork.BTLDefData def = com.defDataList[effIndex].defData[defIndex];
-			bool ret = (def.critical = rnd >= mpos ? false : true);
+			bool ret = (def.critical = rnd >= rate ? false : true);
 			return ret;
 		}
 		
@@ -286,13 +286,13 @@ namespace FunctionDataSets
 		/// <param name="effIndex">効果インデックス</param>
 		/// <param name="defIndex">防御側インデックス</param>
 		public bool CheckBlock(BattleSkillWork.BTLCommand com, int effIndex, int defIndex) {
-			int mpos = CalcBlock(com, effIndex, defIndex);
+			int rate = CalcBlock(com, effIndex, defIndex);
 			
 			int rnd = DataSetDef.Rand1000();
 			BattleSkillWork.BTLDefData def = com.defDataList[effIndex].defData[defIndex];
 			// A critical always cancels a block, so CheckCR must run on the same defData before
 			// this.
-			bool ret = (def.block = com.defDataList[effIndex].defData[defIndex].critical ? false : rnd >= mpos ? false : true);
+			bool ret = (def.block = com.defDataList[effIndex].defData[defIndex].critical ? false : rnd >= rate ? false : true);
 			return ret;
 		}
 
@@ -304,11 +304,11 @@ namespace FunctionDataSets
 		/// <param name="effIndex">効果インデックス</param>
 		/// <param name="defIndex">防御側インデックス</param>
 		public bool CheckRegistry(BattleSkillWork.BTLCommand com, int effIndex, int defIndex) {
-			int mpos = CalcResist(com, effIndex, defIndex);
+			int rate = CalcResist(com, effIndex, defIndex);
 			
 			BattleSkillWork.BTLDefData def = com.defDataList[effIndex].defData[defIndex];
 			// As with block, a critical always cancels a resist.
-			bool ret = (def.resist = com.defDataList[effIndex].defData[defIndex].critical ? false : DataSetDef.Rand1000() >= mpos ? false : true);
+			bool ret = (def.resist = com.defDataList[effIndex].defData[defIndex].critical ? false : DataSetDef.Rand1000() >= rate ? false : true);
 			return ret;
 		}
 		
@@ -320,11 +320,11 @@ namespace FunctionDataSets
 		/// <param name="effIndex">効果インデックス</param>
 		/// <param name="defIndex">防御側インデックス</param>
 		public bool CheckAntiRegistry(BTLInitiative ini, int effIndex, int defIndex) {
-			int mpos = CalcAntiRegistry(ini, effIndex, defIndex);
+			int rate = CalcAntiRegistry(ini, effIndex, defIndex);
 			
 			int rnd = DataSetDef.Rand1000();
 			// Unlike the other checks, this result is not stored on any defData.
-			bool ret = rnd >= mpos ? false : true;
+			bool ret = rnd >= rate ? false : true;
 			return ret;
 		}
 
@@ -349,12 +349,12 @@ namespace FunctionDataSets
 			
 			for(int i = 0; i < rate.Count; i++) {
 				Debug.Log("dropRate[" + i + "] = " + rate[i]);
-				int mpos = DataSetDef.Rand1000();
-				Debug.Log("rnd = " + mpos);
+				int rnd = DataSetDef.Rand1000();
+				Debug.Log("rnd = " + rnd);
 				// Unlike the hit, critical and block rolls, this comparison includes equality.
 				// Entry i of dropRate maps to dds[i / 2] and frame idx[i % 2], so i = 3 gives
 				// dds[1] with idx[1].
-				if(mpos <= rate[i]) {
+				if(rnd <= rate[i]) {
 					int ddsIdx = i / 2;
 					int frmIdx = idx[i % 2];
 					Debug.Log("ドロップアイテムは " + dds[ddsIdx].drops[frmIdx].id + "(" + dds[ddsIdx].drops[frmIdx].name + ")");
@@ -381,20 +381,20 @@ namespace FunctionDataSets
 			bool ret = true;
 			// Substring(0, 1) requires a non-empty id; only ids starting with "g" are checked
 			// further.
-			string id = dropItem.id.Substring(0, 1);
-			if(id == "g") {
-				UnitData user = _user.unitData.GetSoushinDic(dropItem.id);
-				if(user != null && user.unitDatas.mother >= DataSetDef.VAL_UNITDATASET_MOTHER_KEY01) {
+			string prefix = dropItem.id.Substring(0, 1);
+			if(prefix == "g") {
+				UnitData soushin = _user.unitData.GetSoushinDic(dropItem.id);
+				if(soushin != null && soushin.unitDatas.mother >= DataSetDef.VAL_UNITDATASET_MOTHER_KEY01) {
 					// キーアイテムをもっている親元の親（大元）の判定
 					ret = false;
-					List<ExtraConstants.IdValue> dk = ExtraConstants.dropKeyItem.FindAll((ExtraConstants.IdValue a) => a.val == user.unitDatas.mother);
+					List<ExtraConstants.IdValue> dk = ExtraConstants.dropKeyItem.FindAll((ExtraConstants.IdValue a) => a.val == soushin.unitDatas.mother);
 					if(!dk.IsNull()) {
 						foreach(var item in dk) {
-							ItemData i = _user.itemData.GetItem(item.id);
-							if(!i.IsNull()) {
+							ItemData keyItem = _user.itemData.GetItem(item.id);
+							if(!keyItem.IsNull()) {
 								// Every matching key item must be open and held, unless weakening
 								// is set; the first one that fails rejects the drop.
-								if(UserDataSet.Save.gameData.weakening || (i.open && i.number > 0)) {
+								if(UserDataSet.Save.gameData.weakening || (keyItem.open && keyItem.number > 0)) {
 									ret = true;
 									continue;
 								}
@@ -579,7 +579,7 @@ namespace FunctionDataSets
 		private int CheckProcSC023024(BTLInitiative ini) {
 			List<string> checkValue = new List<string>(){"SA001"};
 			int skillIndex = ini.asd.datas.effect.FindIndex((SkillData a) => checkValue.Contains(a.id));
-			List<DivisionData> targetIndex = new List<DivisionData>();
+			List<DivisionData> targetDivisions = new List<DivisionData>();
 			List<PartyData> targetParty = new List<PartyData>();
 			int powerVal = 0;
 			
@@ -588,8 +588,8 @@ namespace FunctionDataSets
 			ini.atk.units[0].work.com.def2 = null;
 			
 			if(skillIndex > DataSetDef.NONINDEX && ini.asd.datas.effect[skillIndex].scope == 0) {
-				if(FunctionDataSet.Instance.battleCalcF.GetTarget(ini.atk, ini.atk.units[0].work.com.pdatk, ini.atkdef, ini.def, ini.atk.units[0].work.com.pddef, ini.asd, skillIndex, true, ref targetIndex, ref targetParty, ref powerVal)) {
-					ini.atk.units[0].work.com.def2 = targetIndex[0];
+				if(FunctionDataSet.Instance.battleCalcF.GetTarget(ini.atk, ini.atk.units[0].work.com.pdatk, ini.atkdef, ini.def, ini.atk.units[0].work.com.pddef, ini.asd, skillIndex, true, ref targetDivisions, ref targetParty, ref powerVal)) {
+					ini.atk.units[0].work.com.def2 = targetDivisions[0];
 				}
 			}
 			return powerVal;
@@ -602,7 +602,7 @@ namespace FunctionDataSets
 		private void CheckProcAC008(BTLInitiative ini) {
 			List<string> checkValue = new List<string>(){"SA001"};
 			int skillIndex = ini.asd.datas.effect.FindIndex((SkillData a) => checkValue.Contains(a.id));
-			List<DivisionData> targetIndex = new List<DivisionData>();
+			List<DivisionData> targetDivisions = new List<DivisionData>();
 			List<PartyData> targetParty = new List<PartyData>();
 			int powerVal = 0;
 			
@@ -611,7 +611,7 @@ namespace FunctionDataSets
 			int sum = wk.Sum();
 			// Runs only when the SA008 total is positive and the skill has an SA001 effect.
 			if(sum > 0 && skillIndex > DataSetDef.NONINDEX) {
-				FunctionDataSet.Instance.battleCalcF.GetTarget(ini.atk, ini.atk.units[0].work.com.pdatk, ini.atkdef, ini.atk.units[0].work.com.def2 == null ? ini.def : ini.atk.units[0].work.com.def2, ini.atk.units[0].work.com.pddef, ini.asd, skillIndex, true, ref targetIndex, ref targetParty, ref powerVal);
+				FunctionDataSet.Instance.battleCalcF.GetTarget(ini.atk, ini.atk.units[0].work.com.pdatk, ini.atkdef, ini.atk.units[0].work.com.def2 == null ? ini.def : ini.atk.units[0].work.com.def2, ini.atk.units[0].work.com.pddef, ini.asd, skillIndex, true, ref targetDivisions, ref targetParty, ref powerVal);
 				List<SkillsControl> lsc = new List<SkillsControl>();
 				// Party targets take precedence; division targets are used only when no party was
 				// returned.
@@ -619,9 +619,9 @@ namespace FunctionDataSets
 					for(int i = 0; i < targetParty.Count; i++) {
 						lsc.Add(targetParty[i].skills.skills);
 					}
-				} else if(targetIndex != null && targetIndex.Count > 0) {
-					for(int i = 0; i < targetIndex.Count; i++) {
-						lsc.Add(targetIndex[i].units[0].skills.skills);
+				} else if(targetDivisions != null && targetDivisions.Count > 0) {
+					for(int i = 0; i < targetDivisions.Count; i++) {
+						lsc.Add(targetDivisions[i].units[0].skills.skills);
 					}
 				}
 				

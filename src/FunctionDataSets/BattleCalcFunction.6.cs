@@ -362,7 +362,7 @@ namespace FunctionDataSets
 					if(CheckGetDropItem(dds[ddsIdx].drops[frmIdx])) {
 						DropItem item;
 						// The same item id dropped twice is merged by adding its number.
-						if((item = ret.Find((DropItem a) => a.id == dds[ddsIdx].drops[frmIdx].id)) != null) {
+						if((item = ret.Find(a => a.id == dds[ddsIdx].drops[frmIdx].id)) != null) {
 							item.number += dds[ddsIdx].drops[frmIdx].number;
 						} else {
 							ret.Add(new DropItem(dds[ddsIdx].drops[frmIdx]));
@@ -387,7 +387,7 @@ namespace FunctionDataSets
 				if(soushin != null && soushin.unitDatas.mother >= DataSetDef.VAL_UNITDATASET_MOTHER_KEY01) {
 					// キーアイテムをもっている親元の親（大元）の判定
 					ret = false;
-					List<ExtraConstants.IdValue> dk = ExtraConstants.dropKeyItem.FindAll((ExtraConstants.IdValue a) => a.val == soushin.unitDatas.mother);
+					List<ExtraConstants.IdValue> dk = ExtraConstants.dropKeyItem.FindAll(a => a.val == soushin.unitDatas.mother);
 					if(!dk.IsNull()) {
 						foreach(var item in dk) {
 							ItemData keyItem = _user.itemData.GetItem(item.id);
@@ -578,7 +578,7 @@ namespace FunctionDataSets
 		/// <returns>性能値</returns>
 		private int CheckProcSC023024(BTLInitiative ini) {
 			List<string> checkValue = new List<string>(){"SA001"};
-			int skillIndex = ini.asd.datas.effect.FindIndex((SkillData a) => checkValue.Contains(a.id));
+			int skillIndex = ini.asd.datas.effect.FindIndex(a => checkValue.Contains(a.id));
 			List<DivisionData> targetDivisions = new List<DivisionData>();
 			List<PartyData> targetParty = new List<PartyData>();
 			int powerVal = 0;
@@ -601,7 +601,7 @@ namespace FunctionDataSets
 		/// <param name="ini">BTLInitiative情報</param>
 		private void CheckProcAC008(BTLInitiative ini) {
 			List<string> checkValue = new List<string>(){"SA001"};
-			int skillIndex = ini.asd.datas.effect.FindIndex((SkillData a) => checkValue.Contains(a.id));
+			int skillIndex = ini.asd.datas.effect.FindIndex(a => checkValue.Contains(a.id));
 			List<DivisionData> targetDivisions = new List<DivisionData>();
 			List<PartyData> targetParty = new List<PartyData>();
 			int powerVal = 0;

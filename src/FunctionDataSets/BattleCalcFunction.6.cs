@@ -48,7 +48,7 @@ namespace FunctionDataSets
 				int nulcheck_ret = 0;
 				// Each slot may be drawn once. An invalid or dead pick spends the slot and
 				// redraws, and NONINDEX is returned once every slot is spent.
-				List<int> chk = DataSetDef.SetInitialize<int>(5, 1);
+				List<int> chk = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, 1);
 				do {
 					// 標的となる分隊位置の算出
 					int mpos = UnityEngine.Random.Range(0, te.Sum());

@@ -455,7 +455,7 @@ namespace FunctionDataSets
         /// 全ユニットのスキルのカウント減算フラグをクリアする
         /// </summary>
         /// <param name="pd"></param>
-        private void CleaClearFlgCountDecrFlg(DataSet.PartyData pd)
+        private void ClearFlgCountDecAll(DataSet.PartyData pd)
         {
             foreach (DataSet.DivisionData dd in pd.division)
             {
@@ -505,7 +505,7 @@ namespace FunctionDataSets
         {
 
             // Count検索スキルのターン消費とNext先を検索するためのフラグクリア
-            CleaClearFlgCountDecrFlg(pd);
+            ClearFlgCountDecAll(pd);
 
             // そのターンに残っているバリアがあるか調べクリアする
             CheckBarrierTurnEnd(pd);

@@ -515,10 +515,10 @@ namespace FunctionDataSets
 
 
             List<DataSet.DivisionData> ddlist = GetBattleMember(pd, true);
-            for (int plus = 0; plus < ddlist.Count; plus++)
+            for (int d = 0; d < ddlist.Count; d++)
             {
                 // SE010　ＨＰ回復、ゲージ補充　対応
-                List<SkillConfig.SkillBase> se010s = ddlist[plus].units[0].skills.skills.skill.FindAll(a2 => a2.id == "SE010");
+                List<SkillConfig.SkillBase> se010s = ddlist[d].units[0].skills.skills.skill.FindAll(a2 => a2.id == "SE010");
                 if (se010s != null && se010s.Count > 0)
                 {
                     // Triggers when any SE010 copy is on its last count (1 or less). HP and the
@@ -527,11 +527,11 @@ namespace FunctionDataSets
                         || se010s.Min(a => a.count) <= 1)
                     {
                         // ＨＰの記録
-                        ddlist[plus].units[0].work.postDamage2[0] = ddlist[plus].hp.now;
+                        ddlist[d].units[0].work.postDamage2[0] = ddlist[d].hp.now;
 
                         // フラグ更新
-                        ddlist[plus].units[0].work.flgSC026 = false;
-                        ddlist[plus].units[0].work.switchSE010011 = 1;
+                        ddlist[d].units[0].work.flgSC026 = false;
+                        ddlist[d].units[0].work.switchSE010011 = 1;
                     }
                 }
 
@@ -541,18 +541,18 @@ namespace FunctionDataSets
 
                 for (int i = 0; i < DataSetDef.DIVISIONDATASET_UNITS; i++)
                 {
-                    if (ddlist[plus].units[i] != null && ddlist[plus].units[i].index > DataSetDef.NONINDEX)
+                    if (ddlist[d].units[i] != null && ddlist[d].units[i].index > DataSetDef.NONINDEX)
                     {
                         // units[0] is passed as the division's lead unit to every member's
                         // decrement.
-                        ddlist[plus].units[i].skills.DecTurn(ddlist[plus].units[i].work, ddlist[plus].units[0]);
+                        ddlist[d].units[i].skills.DecTurn(ddlist[d].units[i].work, ddlist[d].units[0]);
                     }
                 }
 
                 DebugCountList(pd);
 
                 // 各ユニットステータス再計算
-                CalcStatusBattle(ddlist[plus]);
+                CalcStatusBattle(ddlist[d]);
 
             }
         }

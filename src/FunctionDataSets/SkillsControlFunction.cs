@@ -418,35 +418,35 @@ namespace FunctionDataSets
 			// chkstr2 (even when the lead matched), then the party. Returns null, not an empty
 			// list, when nothing matches.
 			List<SkillConfig.SkillBase>	ret	= null;
-			List<SkillConfig.SkillBase>	tmp	= null;
+			List<SkillConfig.SkillBase>	skl	= null;
 			if(dd != null && chkstr1 != null && chkstr1.Length > 0)
 			{
-				tmp	= CheckSkillId(dd.units[0].skills.skills, checkActive, checkCount, dd, chkstr1);
-				if(tmp != null && tmp.Count > 0)
+				skl	= CheckSkillId(dd.units[0].skills.skills, checkActive, checkCount, dd, chkstr1);
+				if(skl != null && skl.Count > 0)
 				{
 					ret	= ret == null ? new List<SkillConfig.SkillBase>() : ret;
-					ret.AddRange(tmp);
+					ret.AddRange(skl);
 				}
 				for(int u = 1; u < DataSetDef.DIVISIONDATASET_UNITS; u ++)
 				{
 					if(dd.units[u] != null && dd.units[u].index > DataSetDef.NONINDEX)
 					{
-						tmp	= CheckSkillId(dd.units[u].skills.skills, checkActive, checkCount, dd, chkstr2);
-						if(tmp != null && tmp.Count > 0)
+						skl	= CheckSkillId(dd.units[u].skills.skills, checkActive, checkCount, dd, chkstr2);
+						if(skl != null && skl.Count > 0)
 						{
 							ret	= ret == null ? new List<SkillConfig.SkillBase>() : ret;
-							ret.AddRange(tmp);
+							ret.AddRange(skl);
 						}
 					}
 				}
 			}
 			if(pd != null && chkstr0 != null && chkstr0.Length > 0)
 			{
-				tmp	= CheckSkillId(pd.skills.skills, checkActive, checkCount, chkstr0);
-				if(tmp != null && tmp.Count > 0)
+				skl	= CheckSkillId(pd.skills.skills, checkActive, checkCount, chkstr0);
+				if(skl != null && skl.Count > 0)
 				{
 					ret	= ret == null ? new List<SkillConfig.SkillBase>() : ret;
-					ret.AddRange(tmp);
+					ret.AddRange(skl);
 				}
 			}
 			return ret;
@@ -532,20 +532,20 @@ namespace FunctionDataSets
 		/// </summary>
 		public bool CheckAntiYobou(PartyData pd, DivisionData dd, SkillConfig.SkillsControl sc)
 		{
-			string[]	chkstr0	= new string[]{"AC007"};
+			string[]	chkstr2	= new string[]{"AC007"};
 			string[]	chkstr1	= new string[]{"AC007"};
-			string[]	chkstr2	= new string[]{"SA007"};
+			string[]	chkstr3	= new string[]{"SA007"};
 			PartyData		retpd;
 			DivisionData	retdd;
 			// sc is consulted first and wins outright. After that only the division is searched:
-			// the lead for chkstr1 and the other units for chkstr0. The party is not searched
+			// the lead for chkstr1 and the other units for chkstr2. The party is not searched
 			// because null is passed for its ids.
-			List<SkillConfig.SkillBase>	skl	= CheckSkillId(sc, true, true, chkstr2);
+			List<SkillConfig.SkillBase>	skl	= CheckSkillId(sc, true, true, chkstr3);
 			if(skl != null && skl.Count > 0)
 			{
 				return true;
 			}
-			SkillConfig.SkillBase		sb	= CheckSkillPartyDivisionRetSB(pd, dd, null, chkstr1, chkstr0, out retpd, out retdd);
+			SkillConfig.SkillBase		sb	= CheckSkillPartyDivisionRetSB(pd, dd, null, chkstr1, chkstr2, out retpd, out retdd);
 			if(retdd != null)
 			{
 				return true;
@@ -613,15 +613,15 @@ namespace FunctionDataSets
 			// Only SC062 can make this true. Finding AC049 alone returns false.
 			string[]	chkstr	= new string[]{"AC049", "SC062"};
 			bool		ret		= false;
-			List<SkillConfig.SkillBase>	sb	= CheckSkillId(sc, true, false, chkstr);
-			if(sb != null && sb.Count > 0)
+			List<SkillConfig.SkillBase>	skl	= CheckSkillId(sc, true, false, chkstr);
+			if(skl != null && skl.Count > 0)
 			{
-				SkillConfig.SkillBase	skl	= sb.Find(a => a.id == "SC062");
+				SkillConfig.SkillBase	sb	= skl.Find(a => a.id == "SC062");
 				// One-shot: zeroing value and power means the next call returns false until value
 				// is raised again.
-				if(skl != null && skl.value > 0)
+				if(sb != null && sb.value > 0)
 				{
-					skl.power	= skl.value	= 0;
+					sb.power	= sb.value	= 0;
 					ret		= true;
 				}
 			}
@@ -1377,18 +1377,18 @@ namespace FunctionDataSets
 			// idlist is a fresh copy, so the shared idlist_PostSkill_1 is not altered. With a null
 			// dd, count limits are skipped, but execActive and count above zero are still
 			// required.
-			List<SkillConfig.SkillBase>	tmp	= CheckSkillId(sc, true, true, dd, idlist.ToArray());
+			List<SkillConfig.SkillBase>	skl	= CheckSkillId(sc, true, true, dd, idlist.ToArray());
 			if(dd != null)
 			{
-				for(int i = tmp.Count - 1; i >= 0; i --)
+				for(int i = skl.Count - 1; i >= 0; i --)
 				{
-					if(!CheckCount(tmp[i], dd.units[0], dd.dominion == DOMINION.PLAYER ? true : false))
+					if(!CheckCount(skl[i], dd.units[0], dd.dominion == DOMINION.PLAYER ? true : false))
 					{
-						tmp.RemoveAt(i);
+						skl.RemoveAt(i);
 					}
 				}
 			}
-			return tmp;
+			return skl;
 		}
 
 		/// <summary>
@@ -1463,8 +1463,8 @@ namespace FunctionDataSets
 		{
 			// The roll is made once here for the whole side. The nested calls are given 1000 and
 			// -1 rather than rate and cnt, so the party and units do not roll separately.
-			bool	flg	= DataSetDef.Rand1000() < rate ? true : false;
-			if(flg && delId != null)
+			bool	flgDel	= DataSetDef.Rand1000() < rate ? true : false;
+			if(flgDel && delId != null)
 			{
 				if(pd != null)
 				{

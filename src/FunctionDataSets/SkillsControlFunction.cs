@@ -545,7 +545,7 @@ namespace FunctionDataSets
 			{
 				return true;
 			}
-			SkillConfig.SkillBase		sb	= CheckSkillPartyDivisionRetSB(pd, dd, null, chkstr1, chkstr2, out retpd, out retdd);
+			CheckSkillPartyDivisionRetSB(pd, dd, null, chkstr1, chkstr2, out retpd, out retdd);
 			if(retdd != null)
 			{
 				return true;
@@ -1664,8 +1664,7 @@ namespace FunctionDataSets
 
 		public List<string> InternalSkillExecCalc(SkillConfig.SkillsControl scSource, DivisionData fromDiv, UnitData fromUnit)
 		{
-			List<string>	res	= new List<string>();
-			return res;
+			return new List<string>();
 		}
 	}
 }

@@ -1033,7 +1033,7 @@ namespace FunctionDataSets
 					}
 					break;
 				default:
-					DelSkillsRate(pd, dd, 1000, -1, new string[] { "AB009", "SC025" });
+					DelSkillsRate(pd, dd, DataSetDef.RATE1000, -1, new string[] { "AB009", "SC025" });
 					break;
 				}
 			}
@@ -1267,11 +1267,11 @@ namespace FunctionDataSets
 		/// 戻値: バリアの計算結果
 		public int CalcBarrierSkillPower(int hpMax, int skillPower)
 		{
-			Debug.Log("CalcBarrierSkillPower()  skillPower(" + skillPower + ") * hpMax(" + hpMax + ") / 1000  = " + (skillPower * hpMax / 1000));
+			Debug.Log("CalcBarrierSkillPower()  skillPower(" + skillPower + ") * hpMax(" + hpMax + ") / 1000  = " + (skillPower * hpMax / DataSetDef.RATE1000));
 			// skillPower is per mille of max HP. For example, 250 with hpMax 4000 gives 1000, and
 			// 333 with hpMax 100 gives 33. The product is computed in int before the division, so
 			// skillPower times hpMax must stay below int.MaxValue.
-			return (skillPower * hpMax / 1000);//計算上端数は切り捨て
+			return (skillPower * hpMax / DataSetDef.RATE1000);//計算上端数は切り捨て
 		}
 
 		/// <summary>
@@ -1461,14 +1461,14 @@ namespace FunctionDataSets
 		/// </summary>
 		public void DelSkillsRate(PartyData pd, DivisionData dd, int rate, int cnt, params string[] delId)
 		{
-			// The roll is made once here for the whole side. The nested calls are given 1000 and
-			// -1 rather than rate and cnt, so the party and units do not roll separately.
+			// The roll is made once here for the whole side. The nested calls are given RATE1000
+			// and -1 rather than rate and cnt, so the party and units do not roll separately.
 			bool	flgDel	= DataSetDef.Rand1000() < rate ? true : false;
 			if(flgDel && delId != null)
 			{
 				if(pd != null)
 				{
-					DelSkillsRate(pd.skills.skills, 1000, -1, pd.work, delId);
+					DelSkillsRate(pd.skills.skills, DataSetDef.RATE1000, -1, pd.work, delId);
 				}
 				if(dd != null)
 				{
@@ -1476,7 +1476,7 @@ namespace FunctionDataSets
 					{
 						if(dd.units[u] != null && dd.units[u].index > DataSetDef.NONINDEX)
 						{
-							DelSkillsRate(dd.units[u].skills.skills, 1000, -1, dd.units[u].work, delId);
+							DelSkillsRate(dd.units[u].skills.skills, DataSetDef.RATE1000, -1, dd.units[u].work, delId);
 						}
 					}
 				}

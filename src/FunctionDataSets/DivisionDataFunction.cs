@@ -81,7 +81,7 @@ namespace FunctionDataSets
             {
                 //装備
 
-                SetUnit(dd, page, 5, udIndex);
+                SetUnit(dd, page, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, udIndex);
             }
             else if (pos > 0 && pos < 5)
             {
@@ -226,7 +226,7 @@ namespace FunctionDataSets
 
             // Runs on every path, including rejected ones, and dumps slots 0..5.
             UnityEngine.Debug.Log("【" + dd.unique + "】");
-            for (int u = 0; u < 6; u++)
+            for (int u = 0; u < DataSetDef.DIVISIONDATASET_UNITS; u++)
             {
                 if (dd.units[u] != null)
                 {
@@ -264,7 +264,7 @@ namespace FunctionDataSets
             {
                 //装備
 
-                RemoveUnit(dd, page, 5);
+                RemoveUnit(dd, page, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP);
             }
             else if (pos > 0 && pos < 5)
             {

@@ -42,16 +42,16 @@ namespace FunctionSets
 		{
 			StatusDataList  ret = new StatusDataList() ;
 				ijf = ijf ?? new ItemsJunctionFunction() ;
-			PartyData     p1 = _user.partys.player ;
+			PartyData     pd = _user.partys.player ;
 			for( int i=0;  i<DataSetDef.PARTYDATA_DIVISION;  i++ )
 			{
-				StatusData    a1 = null ;
+				StatusData    status = null ;
 				// Empty slots add null, so list positions match division slots.
-				if( p1.division[i] != null && p1.division[i].index != DataSetDef.NONINDEX )
+				if( pd.division[i] != null && pd.division[i].index != DataSetDef.NONINDEX )
 				{
-					a1 = GetCharaStatus( p1.division[i] ) ;
+					status = GetCharaStatus( pd.division[i] ) ;
 				}
-				ret.Add( a1 ) ;
+				ret.Add( status ) ;
 			}
 			return( ret ) ;
 		}
@@ -63,16 +63,16 @@ namespace FunctionSets
 		{
 			StatusDataList  ret = new StatusDataList() ;
 				ijf = ijf ?? new ItemsJunctionFunction() ;
-			PartyData     p1 = _user.partys.player ;
+			PartyData     pd = _user.partys.player ;
 			// Only the first five slots, the front row.
 			for( int i=0;  i<5;  i++ )
 			{
-				StatusData    a1 = null ;
-				if( p1.division[i] != null && p1.division[i].index != DataSetDef.NONINDEX )
+				StatusData    status = null ;
+				if( pd.division[i] != null && pd.division[i].index != DataSetDef.NONINDEX )
 				{
-					a1 = GetCharaStatus( p1.division[i] ) ;
+					status = GetCharaStatus( pd.division[i] ) ;
 				}
-				ret.Add( a1 ) ;
+				ret.Add( status ) ;
 			}
 			return( ret ) ;
 		}
@@ -84,17 +84,17 @@ namespace FunctionSets
 		{
 			StatusDataList  ret = new StatusDataList() ;
 				ijf = ijf ?? new ItemsJunctionFunction() ;
-			List<UnitData>  d = _user.unitData.soushin ;
-			for( int i=0;  i<d.Count;  i++ )
+			List<UnitData>  companions = _user.unitData.soushin ;
+			for( int i=0;  i<companions.Count;  i++ )
 			{
-				if( d[i] != null && d[i].index != DataSetDef.NONINDEX )
+				if( companions[i] != null && companions[i].index != DataSetDef.NONINDEX )
 				{
-					ItemData  e = _user.itemData.GetItemUDS( d[i].id ) ;
+					ItemData  item = _user.itemData.GetItemUDS( companions[i].id ) ;
 					// A companion is listed only when its item entry exists and is open.
-					if( e != null && e.open == true )
+					if( item != null && item.open == true )
 					{
-						StatusData  a1 = SetStatusDataUnit( null, d[i] ) ;
-						ret.Add( a1 ) ;
+						StatusData  status = SetStatusDataUnit( null, companions[i] ) ;
+						ret.Add( status ) ;
 					}
 				}
 			}
@@ -105,13 +105,13 @@ namespace FunctionSets
 		{
 			StatusDataList  ret = new StatusDataList() ;
 				ijf = ijf ?? new ItemsJunctionFunction() ;
-			List<UnitData>  d = _user.unitData.soushin ;
-			for( int i=0;  i<d.Count;  i++ )
+			List<UnitData>  companions = _user.unitData.soushin ;
+			for( int i=0;  i<companions.Count;  i++ )
 			{
-				if( d[i] != null && d[i].index != DataSetDef.NONINDEX )
+				if( companions[i] != null && companions[i].index != DataSetDef.NONINDEX )
 				{
-					StatusData  a1 = SetStatusDataUnit( null, d[i] ) ;
-					ret.Add( a1 ) ;
+					StatusData  status = SetStatusDataUnit( null, companions[i] ) ;
+					ret.Add( status ) ;
 				}
 			}
 			// Set in a second pass so listidx equals the position in the returned list.
@@ -282,10 +282,10 @@ namespace FunctionSets
 				ret.rank  = ud.levelData.rank ;
 				ret.crest = new StatusValueData() ;
 				// Used without a null check, so every companion needs an item whose id matches.
-				ItemData	id = _user.itemData.Find( a => a.datas.id == ud.unitDatas.id ) ;
-				ret.crest.now  = id.COUNTDE ;
-				ret.crest.max  = id.costDE ;
-				ret.crest.next = id.number ;
+				ItemData	item = _user.itemData.Find( a => a.datas.id == ud.unitDatas.id ) ;
+				ret.crest.now  = item.COUNTDE ;
+				ret.crest.max  = item.costDE ;
+				ret.crest.next = item.number ;
 				ret.attribute = new int[ 7 ] ;
 				ret.attribute[0] = ud.unitDatas.attribute[0] ;
 				ret.attribute[1] = ud.unitDatas.attribute[1] ;
@@ -298,10 +298,10 @@ namespace FunctionSets
 				// Only the text before the first ';' is shown.
 				ret.comment      = ud.unitDatas.comment.Split(';')[0] ;
 				ItemsJunctionFunction	ijf = new ItemsJunctionFunction() ;
-				List<DivisionData>	aCs = ijf.GetCharaSetItem( ud.unitDatas.id ) ;
-				for( int i=0;  i<aCs.Count;  i++ )
+				List<DivisionData>	setDivisions = ijf.GetCharaSetItem( ud.unitDatas.id ) ;
+				for( int i=0;  i<setDivisions.Count;  i++ )
 				{
-					string		str = string.Format( "icon_ch_face32:icon_ch_face32_{0}", aCs[i].index ) ;
+					string		str = string.Format( "icon_ch_face32:icon_ch_face32_{0}", setDivisions[i].index ) ;
 					ret.setcharas.Add( str ) ;
 				}
 			}
@@ -348,13 +348,13 @@ namespace FunctionSets
 		{
 			List<StatusSkillData>	ret = new List<StatusSkillData>() ;
 			string					path = "commonresource@card_chipset:" ;
-			List<int>				index ;
+			List<int>				levels ;
 			// Regular active skills come first, then the EX ones. Both lists hold indices into the
 			// saved skills array.
-			List<int>				dummys = FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndex  ( ud.DIVISION, out index, false ) ;
-			for( int i=0;  i<dummys.Count;  i++ )
+			List<int>				skillIndices = FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndex  ( ud.DIVISION, out levels, false ) ;
+			for( int i=0;  i<skillIndices.Count;  i++ )
 			{
-				ActiveSkillData		asd  = UserDataSet.Save.activeSkill.skills[ dummys[i] ] ;
+				ActiveSkillData		asd  = UserDataSet.Save.activeSkill.skills[ skillIndices[i] ] ;
 				StatusSkillData		sss  = new StatusSkillData() ;
 					sss.image   = path + "card_buff_" + asd.datas.card ;
 					sss.header  = path + asd.datas.header ;
@@ -362,11 +362,11 @@ namespace FunctionSets
 					sss.comment = SkillInformation( asd ) ;
 					ret.Add( sss ) ;
 			}
-			List<int>				indices ;
-			List<int>				dummnm = FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndexEX( ud.DIVISION, out indices ) ;
-			for( int i=0;  i<dummnm.Count;  i++ )
+			List<int>				exLevels ;
+			List<int>				exSkillIndices = FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndexEX( ud.DIVISION, out exLevels ) ;
+			for( int i=0;  i<exSkillIndices.Count;  i++ )
 			{
-				ActiveSkillData		asd  = UserDataSet.Save.activeSkill.skills[ dummnm[i] ] ;
+				ActiveSkillData		asd  = UserDataSet.Save.activeSkill.skills[ exSkillIndices[i] ] ;
 				StatusSkillData		sss  = new StatusSkillData() ;
 					sss.image   = path + "card_buff_" + asd.datas.card ;
 					sss.header  = path + asd.datas.header ;
@@ -453,53 +453,53 @@ namespace FunctionSets
 		{
 			FunctionDataSet.Instance.partyDataF.SubPerHPMP( subHP, subMP ) ;
 		}
-		public void Setfavorite( string id, bool b)
+		public void Setfavorite( string id, bool favorite)
 		{
 			UnitData	ud = _user.unitData.soushin.Find( a => ( a.id == id ) ) ;
 			if( ud != null )
 			{
-				ud.favorite = b ;
+				ud.favorite = favorite ;
 			}
 		}
 		/// <summary>
-		/// mod 1 sorts by name, 2 by rank, and anything else by index. bl true is ascending.
+		/// mod 1 sorts by name, 2 by rank, and anything else by index.
 		/// OrderBy keeps ties in input order.
 		/// </summary>
-		public StatusDataList GetSort( StatusDataList dat, int mod, bool bl )
+		public StatusDataList GetSort( StatusDataList dat, int mod, bool ascending )
 		{
 			switch( mod )
 			{
-			case 1  :	 return( new StatusDataList( ( bl == true ) ? dat.OrderBy        ( a => ( a.name ) ).ToList() : dat.OrderByDescending( a => ( a.name ) ).ToList() ) ) ;
-			case 2  :	 return( new StatusDataList( ( bl == true ) ? dat.OrderBy        ( a => ( a.rank ) ).ToList() : dat.OrderByDescending( a => ( a.rank ) ).ToList() ) ) ;
-			default :	 return( new StatusDataList( ( bl == true ) ? dat.OrderBy        ( a => ( a.index) ).ToList() : dat.OrderByDescending( a => ( a.index) ).ToList() ) ) ;
+			case 1  :	 return( new StatusDataList( ( ascending == true ) ? dat.OrderBy        ( a => ( a.name ) ).ToList() : dat.OrderByDescending( a => ( a.name ) ).ToList() ) ) ;
+			case 2  :	 return( new StatusDataList( ( ascending == true ) ? dat.OrderBy        ( a => ( a.rank ) ).ToList() : dat.OrderByDescending( a => ( a.rank ) ).ToList() ) ) ;
+			default :	 return( new StatusDataList( ( ascending == true ) ? dat.OrderBy        ( a => ( a.index) ).ToList() : dat.OrderByDescending( a => ( a.index) ).ToList() ) ) ;
 			}
 		}
 		/// <summary>
-		/// Keeps only entries whose bookmark equals b exactly. jo must have an entry for every
+		/// Keeps only entries whose bookmark equals the given one. jobs must have an entry for every
 		/// divine[0] value present.
 		/// </summary>
-		public StatusDataList GetUnitStatusListJobFavorite( StatusDataList dat, bool[] jo, bool b )
+		public StatusDataList GetUnitStatusListJobFavorite( StatusDataList dat, bool[] jobs, bool bookmark )
 		{
 			StatusDataList	ret = new StatusDataList() ;
 			for( int i=0;  i<dat.Count;  i++ )
 			{
-				if( dat[i].bookmark != b )             {                       continue ;  }
-				if( jo[ dat[i].divine[0] ] == false )  {                       continue ;  }
+				if( dat[i].bookmark != bookmark )        {                       continue ;  }
+				if( jobs[ dat[i].divine[0] ] == false )  {                       continue ;  }
 				ret.Add( dat[i] ) ;
 			}
 			return( ret ) ;
 		}
 		/// <summary>
-		/// b 0 ignores the bookmark, 2 keeps only bookmarked entries, and any other value keeps
-		/// only unbookmarked ones.
+		/// bookmark 0 ignores the bookmark, 2 keeps only bookmarked entries, and any other value
+		/// keeps only unbookmarked ones.
 		/// </summary>
-		public StatusDataList GetUnitStatusListJobFavorite( StatusDataList dat, bool[] jo, int b )
+		public StatusDataList GetUnitStatusListJobFavorite( StatusDataList dat, bool[] jobs, int bookmark )
 		{
 			StatusDataList	ret = new StatusDataList() ;
 			for( int i=0;  i<dat.Count;  i++ )
 			{
-				if( b != 0 && dat[i].bookmark != ( b == 2 ) )  {  continue ;  }
-				if( jo[ dat[i].divine[0] ] == false )          {  continue ;  }
+				if( bookmark != 0 && dat[i].bookmark != ( bookmark == 2 ) )  {  continue ;  }
+				if( jobs[ dat[i].divine[0] ] == false )                      {  continue ;  }
 				ret.Add( dat[i] ) ;
 			}
 			return( ret ) ;
@@ -586,21 +586,21 @@ namespace FunctionSets
 			if( n == 0 )  {  FunctionDataSet.Instance.partyDataF.InitHPMPGauge() ;  }
 		}
 		/// <summary>
-		/// Pairs each of the first 15 slots with the slot 5 * n01 further back. With rows 0 and 1
-		/// empty, n01 is 2: slot 0 pairs with slot 10 and slot 14 with slot 24. Nothing moves when
-		/// row 0 is occupied.
+		/// Pairs each of the first 15 slots with the slot 5 * emptyRows further back. With rows 0
+		/// and 1 empty, emptyRows is 2: slot 0 pairs with slot 10 and slot 14 with slot 24. Nothing
+		/// moves when row 0 is occupied.
 		/// </summary>
 		public void ZeroPartyToMoveChara()
 		{
 			StatusDataList		arr = new StatusDataList() ;
 			ItemsJunctionFunction	ijf = new ItemsJunctionFunction() ;
-			PartyData		p01 = _user.partys.player ;
-			int				n01 = ZeroPartyToMoveCharaCheck( a => ( p01.division[a] != null ) && ( p01.division[a].index != DataSetDef.NONINDEX ) ) ;
-			if( n01 > 0 )
+			PartyData		pd = _user.partys.player ;
+			int				emptyRows = ZeroPartyToMoveCharaCheck( a => ( pd.division[a] != null ) && ( pd.division[a].index != DataSetDef.NONINDEX ) ) ;
+			if( emptyRows > 0 )
 			{
 				for( int i=0; i<15; i++ )
 				{
-					FunctionDataSet.Instance.partyDataF.SetPartyData( i, i + ( 5 * n01 ) ) ;
+					FunctionDataSet.Instance.partyDataF.SetPartyData( i, i + ( 5 * emptyRows ) ) ;
 				}
 			}
 		}
@@ -613,32 +613,32 @@ namespace FunctionSets
 		{
 			StatusDataList		arr = new StatusDataList() ;
 			ItemsJunctionFunction	ijf = new ItemsJunctionFunction() ;
-			PartyData		p02 = _user.partys.player ;
-			int				n01 = ZeroPartyToMoveCharaCheck( a => ( p02.division[a]            != null )             &&
-																	( p02.division[a].index     != DataSetDef.NONINDEX ) &&
-																	( p02.division[a].hp.now    > 0 ) ) ;
-			if( n01 == 4 )
+			PartyData		pd = _user.partys.player ;
+			int				emptyRows = ZeroPartyToMoveCharaCheck( a => ( pd.division[a]            != null )             &&
+																	( pd.division[a].index     != DataSetDef.NONINDEX ) &&
+																	( pd.division[a].hp.now    > 0 ) ) ;
+			if( emptyRows == 4 )
 			{
-				n01 = ZeroPartyToMoveCharaCheck( a => ( p02.division[a] != null ) && ( p02.division[a].index != DataSetDef.NONINDEX ) ) ;
+				emptyRows = ZeroPartyToMoveCharaCheck( a => ( pd.division[a] != null ) && ( pd.division[a].index != DataSetDef.NONINDEX ) ) ;
 				for( int i=0; i<15; i++ )
 				{
-					FunctionDataSet.Instance.partyDataF.SetPartyData( i, i + ( 5 * n01 ) ) ;
+					FunctionDataSet.Instance.partyDataF.SetPartyData( i, i + ( 5 * emptyRows ) ) ;
 				}
 				for( int i=0; i<5; i++ )
 				{
-					if( ( p02.division[i] != null ) && ( p02.division[i].index != DataSetDef.NONINDEX ) )
+					if( ( pd.division[i] != null ) && ( pd.division[i].index != DataSetDef.NONINDEX ) )
 					{
 						// After the shift the front row would otherwise be all downed. Setting HP
 						// to 1 leaves each occupied front slot able to act.
-						p02.division[i].hp.now = 1 ;
+						pd.division[i].hp.now = 1 ;
 					}
 				}
 			}
-			else if( n01 > 0 )
+			else if( emptyRows > 0 )
 			{
 				for( int i=0; i<15; i++ )
 				{
-					FunctionDataSet.Instance.partyDataF.SetPartyData( i, i + ( 5 * n01 ) ) ;
+					FunctionDataSet.Instance.partyDataF.SetPartyData( i, i + ( 5 * emptyRows ) ) ;
 				}
 			}
 		}
@@ -647,23 +647,23 @@ namespace FunctionSets
 		/// have no slot matching the predicate (0 to 4). Counting stops at the first row with a
 		/// match, so empty rows behind an occupied one are not counted.
 		/// </summary>
-		private int ZeroPartyToMoveCharaCheck( Func<int, bool> a )
+		private int ZeroPartyToMoveCharaCheck( Func<int, bool> match )
 		{
 			StatusDataList		arr = new StatusDataList() ;
 			ItemsJunctionFunction	ijf = new ItemsJunctionFunction() ;
-			int				n01 = 0 ;
+			int				emptyRows = 0 ;
 			for( int i=0; i<4; i++ )
 			{
-				int		n02 = 0 ;
+				int		matches = 0 ;
 				for( int j=0; j<5; j++ )
 				{
-					int		n03 = ( i * 5 ) + j ;
-					if( a( n03 ) == true )  {  n02 ++ ;  }
+					int		slot = ( i * 5 ) + j ;
+					if( match( slot ) == true )  {  matches ++ ;  }
 				}
-				if( n02 == 0 )  {  n01 ++ ;  }
+				if( matches == 0 )  {  emptyRows ++ ;  }
 				else            {        break ;  }
 			}
-			return( n01 ) ;
+			return( emptyRows ) ;
 		}
 	}
 }

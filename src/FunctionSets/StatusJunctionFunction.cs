@@ -29,7 +29,7 @@ namespace FunctionSets
 				SkillTagEx = new Dictionary<string, string>() ;
 				// Column 0 is the skill id and column 1 the tag text, so each row needs at least
 				// two fields. Dictionary.Add throws on a duplicate id.
-				BinaryLoad.LoadCsv( "skill_tagex", ( string[] d)=>{ SkillTagEx.Add( d[0], d[1] ) ; } ) ;
+				BinaryLoad.LoadCsv( "skill_tagex", d => { SkillTagEx.Add( d[0], d[1] ) ; } ) ;
 			}
 		}
 
@@ -131,7 +131,6 @@ namespace FunctionSets
 		/// </summary>
 		public StatusData GetCharaStatus( DivisionData d )
 		{
-			UnitData  ud = d.units[0] ;
 			// Slot 0 is the character. unitlist always gets five entries, slots 1 to 5, with null
 			// for each empty slot.
 			StatusData    ret = SetStatusDataUnit( d, d.units[0] ) ;
@@ -178,7 +177,7 @@ namespace FunctionSets
 				// width. Example: thresholds 100 and 250 with exp 160 give next 60 of max 150.
 				ret.exp.next = ud.levelData.exp - basicexp ;
 				ret.exp.max  = justexp - basicexp ;
-				ret.exp.par  = (float) ud.EXPLEVE ;
+				ret.exp.par  = ud.EXPLEVE ;
 				ret.hp.now   = d.hp.now ;
 				ret.hp.max   = d.hp.max ;
 				// add is the gain of the current value over the unit's base entry statusList[0].
@@ -251,7 +250,7 @@ namespace FunctionSets
 				int		justexp  = FunctionDataSet.Instance.calcStatusF.GetExp( ud.levelData.level + 1 ) ;
 				ret.exp.next  = ud.levelData.exp - basicexp ;
 				ret.exp.max   = justexp - basicexp ;
-				ret.exp.par   = (float) ud.EXPLEVE ;
+				ret.exp.par   = ud.EXPLEVE ;
 				// Growth is counted from level 2 on, so at level 1 every add is 0.
 				AbilityBase ab = CalcAddStatus( ud.unitDatas.basic, ud.unitDatas.statusGrowth, ud.levelData.level ) ;
 				ret.hp.now  = ud.statusList[0].hp ;
@@ -592,8 +591,6 @@ namespace FunctionSets
 		/// </summary>
 		public void ZeroPartyToMoveChara()
 		{
-			StatusDataList		arr = new StatusDataList() ;
-			ItemsJunctionFunction	ijf = new ItemsJunctionFunction() ;
 			PartyData		pd = _user.partys.player ;
 			int				emptyRows = ZeroPartyToMoveCharaCheck( a => ( pd.division[a] != null ) && ( pd.division[a].index != DataSetDef.NONINDEX ) ) ;
 			if( emptyRows > 0 )
@@ -611,8 +608,6 @@ namespace FunctionSets
 		/// </summary>
 		public void ZeroPartyToMoveChara2()
 		{
-			StatusDataList		arr = new StatusDataList() ;
-			ItemsJunctionFunction	ijf = new ItemsJunctionFunction() ;
 			PartyData		pd = _user.partys.player ;
 			int				emptyRows = ZeroPartyToMoveCharaCheck( a => ( pd.division[a]            != null )             &&
 																	( pd.division[a].index     != DataSetDef.NONINDEX ) &&
@@ -649,8 +644,6 @@ namespace FunctionSets
 		/// </summary>
 		private int ZeroPartyToMoveCharaCheck( Func<int, bool> match )
 		{
-			StatusDataList		arr = new StatusDataList() ;
-			ItemsJunctionFunction	ijf = new ItemsJunctionFunction() ;
 			int				emptyRows = 0 ;
 			for( int i=0; i<4; i++ )
 			{

@@ -65,7 +65,7 @@ namespace FunctionSets
 				ijf = ijf ?? new ItemsJunctionFunction() ;
 			PartyData     pd = _user.partys.player ;
 			// Only the first five slots, the front row.
-			for( int i=0;  i<5;  i++ )
+			for( int i=0;  i<DataSetDef.PARTYDATA_BATTLEMEMBER;  i++ )
 			{
 				StatusData    status = null ;
 				if( pd.division[i] != null && pd.division[i].index != DataSetDef.NONINDEX )
@@ -135,7 +135,7 @@ namespace FunctionSets
 			// for each empty slot.
 			StatusData    ret = SetStatusDataUnit( d, d.units[0] ) ;
 				ret.unitlist = new List<StatusData>() ;
-			for( int i=1;  i<6;  i++ )
+			for( int i=DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;  i<DataSetDef.DIVISIONDATASET_UNITS;  i++ )
 			{
 				ret.unitlist.Add( d.units[i] == null ? null : SetStatusDataUnit( null, d.units[i] ) )  ;
 			}
@@ -202,7 +202,7 @@ namespace FunctionSets
 			}
 				ijf = ijf ?? new ItemsJunctionFunction() ;
 				// Slot 5 is the slot SetCharaToEquip and RemoveCharaToEquip write.
-				ret.equip = ijf.GetData(  FunctionDataSet.Instance.divisionDataF.GetEquip( d, 5 ), 0, null ) ;
+				ret.equip = ijf.GetData(  FunctionDataSet.Instance.divisionDataF.GetEquip( d, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP ), 0, null ) ;
 				ret.rank  = ud.levelData.rank ;
 				ret.proficiency = ud.proficiency ;
 				// A fresh seven-entry copy, so the source must hold at least seven values.
@@ -423,8 +423,8 @@ namespace FunctionSets
 			// forms, which divide the value. Example: power 30, level 2 and growth[0] 5 give 40,
 			// shown as 4 for {i:P%10}. pot and sgr have five entries, so the effect list must not
 			// exceed five. float ToString uses the current culture's decimal separator.
-			List<int>			pot = DataSetDef.SetInitialize( 5, 0 ) ;
-			List<int>			sgr = DataSetDef.SetInitialize( 5, 0 ) ;
+			List<int>			pot = DataSetDef.SetInitialize( DataSetDef.ACTIVESKILLDATASET_EFFECT, 0 ) ;
+			List<int>			sgr = DataSetDef.SetInitialize( DataSetDef.ACTIVESKILLDATASET_EFFECT, 0 ) ;
 			string				res = data.datas.comment ;
 			for( int i=0;  i<data.datas.effect.Count;  i++ )
 			{
@@ -556,9 +556,9 @@ namespace FunctionSets
 				UnitData	uit = ( it.IsEmpty() == false ) ? _user.unitData.GetEquipDic  ( it ) : null ;
 				if( uch != null && uit != null )
 				{
-					FunctionDataSet.Instance.divisionDataF.SetUnit( uch.DIVISION, 0, 5, uit.index, true ) ;
+					FunctionDataSet.Instance.divisionDataF.SetUnit( uch.DIVISION, 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, uit.index, true ) ;
 				}
-				Debug.LogFormat( "SetCharaToEquip = {0}, {1}, {2}", uch, uit, ( uch != null ) ? uch.DIVISION.units[ 5 ] : null ) ;
+				Debug.LogFormat( "SetCharaToEquip = {0}, {1}, {2}", uch, uit, ( uch != null ) ? uch.DIVISION.units[ DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP ] : null ) ;
 			}
 		}
 		public void RemoveCharaToEquip( string ch )
@@ -572,7 +572,7 @@ namespace FunctionSets
 			UnitData	uit = ( im.IsEmpty() == false ) ? _user.unitData.GetEquipDic  ( im ) : null ;
 			if( uch != null )
 			{
-				FunctionDataSet.Instance.divisionDataF.RemoveUnit( uch.DIVISION, 0, 5, ( ( uit == null ) ? -1 : uit.index ), true ) ;
+				FunctionDataSet.Instance.divisionDataF.RemoveUnit( uch.DIVISION, 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, ( ( uit == null ) ? DataSetDef.NONINDEX : uit.index ), true ) ;
 			}
 		}
 		public void OnChangeCharaToUnit( int n )
@@ -619,7 +619,7 @@ namespace FunctionSets
 				{
 					FunctionDataSet.Instance.partyDataF.SetPartyData( i, i + ( 5 * emptyRows ) ) ;
 				}
-				for( int i=0; i<5; i++ )
+				for( int i=0; i<DataSetDef.PARTYDATA_BATTLEMEMBER; i++ )
 				{
 					if( ( pd.division[i] != null ) && ( pd.division[i].index != DataSetDef.NONINDEX ) )
 					{

@@ -101,7 +101,7 @@ namespace SkillConfig
         /// <summary>Points count and useCount at the counters of dd (the skill's own with null).</summary>
         public void SetCountUseCountIndex(DivisionData dd)
         {
-            countIndex = dd == null ? DataSetDef.NONINDEX : dd.dominion == 0 ? dd.index : 10000 + dd.partyIndex * 100 + dd.index;
+            countIndex = dd == null ? DataSetDef.NONINDEX : dd.dominion == DOMINION.PLAYER ? dd.index : 10000 + dd.partyIndex * 100 + dd.index;
         }
 
         public bool CheckUseCount()

@@ -184,11 +184,11 @@ namespace SkillConfig
         /// <summary>Adds power and the second value into this id's modifier list of work.</summary>
         protected virtual void Apply(DivisionData dd, BattleSkillWork work)
         {
-            List<int> l = work.GetCalc(id);
-            if (l != null)
+            List<int> calc = work.GetCalc(id);
+            if (calc != null)
             {
-                l[0] += power;
-                l[1] += value;
+                calc[0] += power;
+                calc[1] += value;
             }
         }
     }

@@ -101,7 +101,7 @@ namespace SkillConfig
         /// <summary>Points count and useCount at the counters of dd (the skill's own with null).</summary>
         public void SetCountUseCountIndex(DivisionData dd)
         {
-            countIndex = dd == null ? DataSetDef.NONINDEX : dd.dominion == 0 ? dd.index : 10000 + dd.partyIndex * 100 + dd.index;
+            countIndex = dd == null ? DataSetDef.NONINDEX : dd.dominion == DOMINION.PLAYER ? dd.index : 10000 + dd.partyIndex * 100 + dd.index;
         }
 
         public bool CheckUseCount()
@@ -184,11 +184,11 @@ namespace SkillConfig
         /// <summary>Adds power and the second value into this id's modifier list of work.</summary>
         protected virtual void Apply(DivisionData dd, BattleSkillWork work)
         {
-            List<int> l = work.GetCalc(id);
-            if (l != null)
+            List<int> calc = work.GetCalc(id);
+            if (calc != null)
             {
-                l[0] += power;
-                l[1] += value;
+                calc[0] += power;
+                calc[1] += value;
             }
         }
     }

@@ -400,13 +400,13 @@ namespace DataSet
             private static PartyData PartyOf(DivisionData dd)
             {
                 if (dd == null) { return null; }
-                return dd.dominion == 0 ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
+                return dd.dominion == DOMINION.PLAYER ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
             }
 
             private static PartyData OppositeParty(DivisionData dd)
             {
                 if (dd == null) { return null; }
-                return dd.dominion != 0 ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
+                return dd.dominion != DOMINION.PLAYER ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
             }
 
             /// <summary>Sets the targets of one effect slot, one entry per division, then per party, in order.</summary>
@@ -430,7 +430,7 @@ namespace DataSet
                     {
                         BTLDefData bd = new BTLDefData();
                         bd.tarParty = pd;
-                        bd.friendlyAttack = atk != null && pd != null && (pd.EnemyPartyData == null) == (atk.dominion == 0);
+                        bd.friendlyAttack = atk != null && pd != null && (pd.EnemyPartyData == null) == (atk.dominion == DOMINION.PLAYER);
                         lst.Add(bd);
                     }
                 }

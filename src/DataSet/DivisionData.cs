@@ -55,7 +55,7 @@ namespace DataSet
         [JsonIgnore]
         public bool PLAYER
         {
-            get { return dominion == 0; }
+            get { return dominion == DOMINION.PLAYER; }
         }
 
         [JsonIgnore]

@@ -207,8 +207,8 @@ namespace DataSet
         public List<int> addExp = new List<int>();
         public List<int> addResource = DataSetDef.SetInitialize<int>(2, 0);
         public List<int> addResourceBase = DataSetDef.SetInitialize<int>(2, 0);
-        public List<int> attribute1 = DataSetDef.SetInitialize<int>(7, 0);
-        public List<int> attribute2 = DataSetDef.SetInitialize<int>(7, 0);
+        public List<int> attribute1 = DataSetDef.SetInitialize<int>(DataSetDef.STR_ATTRIBUTE.Count, 0);
+        public List<int> attribute2 = DataSetDef.SetInitialize<int>(DataSetDef.STR_ATTRIBUTE.Count, 0);
 
         // [0] HP, [1] MP of the round-end steps.
         public List<int> preDamage = DataSetDef.SetInitialize<int>(2, 0);

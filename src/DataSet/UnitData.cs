@@ -110,7 +110,7 @@ namespace DataSet
                 return;
             }
             int page = UserDataSet.Save.divisions.GetCurrent(DIVISION.dominion);
-            for (int pos = 1; pos < DataSetDef.DIVISIONDATASET_UNITS; pos++)
+            for (int pos = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN; pos < DataSetDef.DIVISIONDATASET_UNITS; pos++)
             {
                 FunctionDataSet.Instance.divisionDataF.RemoveUnit(DIVISION, page, pos);
             }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DataSetDefine;
 
 namespace DataSet
 {
@@ -533,8 +532,8 @@ namespace DataSet
             public List<bool> condFlg = DataSetDef.SetInitialize<bool>(20, false);
             public int attri = 6;
             public int attriVal;
-            public DOUBLE attriAtkVal;
-            public DOUBLE attriDefVal;
+            public double attriAtkVal;
+            public double attriDefVal;
             public int deadlyVal;
             public int sc024Val;
             public int damageYM;

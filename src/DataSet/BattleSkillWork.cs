@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DataSetDefine;
 
 namespace DataSet
 {
@@ -207,8 +206,8 @@ namespace DataSet
         public List<int> addExp = new List<int>();
         public List<int> addResource = DataSetDef.SetInitialize<int>(2, 0);
         public List<int> addResourceBase = DataSetDef.SetInitialize<int>(2, 0);
-        public List<int> attribute1 = DataSetDef.SetInitialize<int>(7, 0);
-        public List<int> attribute2 = DataSetDef.SetInitialize<int>(7, 0);
+        public List<int> attribute1 = DataSetDef.SetInitialize<int>(DataSetDef.STR_ATTRIBUTE.Count, 0);
+        public List<int> attribute2 = DataSetDef.SetInitialize<int>(DataSetDef.STR_ATTRIBUTE.Count, 0);
 
         // [0] HP, [1] MP of the round-end steps.
         public List<int> preDamage = DataSetDef.SetInitialize<int>(2, 0);
@@ -400,13 +399,13 @@ namespace DataSet
             private static PartyData PartyOf(DivisionData dd)
             {
                 if (dd == null) { return null; }
-                return dd.dominion == 0 ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
+                return dd.dominion == DOMINION.PLAYER ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
             }
 
             private static PartyData OppositeParty(DivisionData dd)
             {
                 if (dd == null) { return null; }
-                return dd.dominion != 0 ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
+                return dd.dominion != DOMINION.PLAYER ? UserDataSet.Save.partys.player : UserDataSet.Save.partys.enemy[dd.partyIndex];
             }
 
             /// <summary>Sets the targets of one effect slot, one entry per division, then per party, in order.</summary>
@@ -430,7 +429,7 @@ namespace DataSet
                     {
                         BTLDefData bd = new BTLDefData();
                         bd.tarParty = pd;
-                        bd.friendlyAttack = atk != null && pd != null && (pd.EnemyPartyData == null) == (atk.dominion == 0);
+                        bd.friendlyAttack = atk != null && pd != null && (pd.EnemyPartyData == null) == (atk.dominion == DOMINION.PLAYER);
                         lst.Add(bd);
                     }
                 }
@@ -533,8 +532,8 @@ namespace DataSet
             public List<bool> condFlg = DataSetDef.SetInitialize<bool>(20, false);
             public int attri = 6;
             public int attriVal;
-            public DOUBLE attriAtkVal;
-            public DOUBLE attriDefVal;
+            public double attriAtkVal;
+            public double attriDefVal;
             public int deadlyVal;
             public int sc024Val;
             public int damageYM;

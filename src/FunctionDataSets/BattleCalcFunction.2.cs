@@ -431,7 +431,7 @@ namespace FunctionDataSets
 				// The square-root bonus applies only when the attacker's tec is strictly higher.
 				// The root is truncated before the multiply, so tec 50 gives 7.07, then 7, then
 				// +35.
-				int baseCritical = !tecHigher ? ExtraConstants.VAL_CRITICAL_BASE : ExtraConstants.VAL_CRITICAL_BASE + ((int)((float)atk.status.tec).Sqrt() * 5);
+				int baseCritical = !tecHigher ? ExtraConstants.VAL_CRITICAL_BASE : ExtraConstants.VAL_CRITICAL_BASE + ((int)Mathf.Sqrt(atk.status.tec) * 5);
 				// Each slot is attacker minus defender. Slot 2 enters with the opposite sign,
 				// matching the subtraction of valAtkDeadly[2] in the finishing-blow total.
 				ret +=  baseCritical				// 基礎値

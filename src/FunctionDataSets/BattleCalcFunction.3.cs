@@ -54,10 +54,10 @@ namespace FunctionDataSets {
             
             {
                 // 防御側の精神を取得
-                DOUBLE defMnd = (DOUBLE)(float)((com.attackType == 1 || com.attackType == 2 || asd.datas.category == 0)?def.status.def:def.status.mnd);
+                double defMnd = (double)(float)((com.attackType == 1 || com.attackType == 2 || asd.datas.category == 0)?def.status.def:def.status.mnd);
 
 				// ブロック計算の基本式
-				int baseAdd = ExtraConstants.VAL_BLOCK_BASE + (int)defMnd.Sqrt*5;
+				int baseAdd = ExtraConstants.VAL_BLOCK_BASE + (int)Math.Sqrt(defMnd)*5;
 
                 // baseAdd truncates the square root before multiplying by 5, so a stat of 50 gives
                 // 7 * 5 = 35 over VAL_BLOCK_BASE. The stat is def for attackType 1 or 2 or
@@ -180,8 +180,8 @@ namespace FunctionDataSets {
         //-------------------------------------------------------------------------------
         private int CheckResistAtrribute(BattleSkillWork.BTLCommand com, int effIndex, int defIndex)
         {
-			DOUBLE ActiveSkillAttributeVal;	// アクティブスキル属性値
-			DOUBLE UnitAttributeVal;			// 対応属性値（ユニット）
+			double ActiveSkillAttributeVal;	// アクティブスキル属性値
+			double UnitAttributeVal;			// 対応属性値（ユニット）
 
             DivisionData        atk = com.atk;
             DivisionData        def = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].def;
@@ -198,7 +198,7 @@ namespace FunctionDataSets {
 					com.atk.units[0].work.com.defDataList[effIndex].defData[defIndex].attri = DataSetDef.GetListIndex(asd.datas.attribute, true);
 					int attriNo = com.atk.units[0].work.com.defDataList[effIndex].defData[defIndex].attri;
 					Debug.Log(asd.datas.name + "スキル　　attri = " + attriNo + " は " + DataSetDef.STR_ATTRIBUTE[attriNo] + " 属性");
-					ActiveSkillAttributeVal = (DOUBLE)(float)(asd.datas.attribute[attriNo] + atk.units[0].work.attribute1[attriNo]);
+					ActiveSkillAttributeVal = (double)(float)(asd.datas.attribute[attriNo] + atk.units[0].work.attribute1[attriNo]);
 					Debug.Log("アクティブスキル属性値  asd.datas.attribute[" + attriNo + "](" + asd.datas.attribute[attriNo] + ") + atk.units[0].work.attribute1[" + attriNo + "](" +atk.units[0].work.attribute1[attriNo] + ")    =  " + ActiveSkillAttributeVal);
 				}else{
 					// 全て未設定の場合は、+属性の値を使用
@@ -206,7 +206,7 @@ namespace FunctionDataSets {
 					int attriNo = com.atk.units[0].work.com.defDataList[effIndex].defData[defIndex].attri;
 					// When the skill has no attribute set, only the unit's attribute2 value at
 					// index 6 is used, and the skill adds nothing.
-					ActiveSkillAttributeVal = (DOUBLE)(float)atk.units[0].work.attribute2[attriNo];
+					ActiveSkillAttributeVal = (double)(float)atk.units[0].work.attribute2[attriNo];
 					Debug.Log("アクティブスキル属性値  各属性値が0なので　atk.units[0].work.attribute1[" + attriNo + "](" + atk.units[0].work.attribute1[attriNo] + ")のみ    =  " + ActiveSkillAttributeVal);
 				}
 			}else{
@@ -215,7 +215,7 @@ namespace FunctionDataSets {
 				int attriNo = com.atk.units[0].work.com.defDataList[effIndex].defData[defIndex].attri;
 				// A non-zero attackType always uses index 6, taking the skill's value there plus
 				// attribute1.
-				ActiveSkillAttributeVal = (DOUBLE)(float)(asd.datas.attribute[attriNo] + atk.units[0].work.attribute1[attriNo]);
+				ActiveSkillAttributeVal = (double)(float)(asd.datas.attribute[attriNo] + atk.units[0].work.attribute1[attriNo]);
 				Debug.Log("アクティブスキル属性値  asd.datas.attribute[" + attriNo + "](" + asd.datas.attribute[attriNo] + ") + atk.units[0].work.attribute1[" + attriNo + "](" +atk.units[0].work.attribute1[attriNo] + ")    =  " + ActiveSkillAttributeVal);
 			}
 
@@ -224,7 +224,7 @@ namespace FunctionDataSets {
 			com.asdAttri = attri;
 
 			// 防御側 対応属性値（ユニット）
-			UnitAttributeVal = (DOUBLE)(float)def.attribute[attri];
+			UnitAttributeVal = (double)(float)def.attribute[attri];
 			Debug.Log("防御側アクティブスキル対応属性値(def.attribute[" + attri + "]) = " + def.attribute[attri] + "    =  " + UnitAttributeVal);
 			int attriValTemp;
 			// Attribute ratio in per-mille: (attacker value + 10) / (defender value + 10) * 1000.
@@ -257,25 +257,25 @@ namespace FunctionDataSets {
             DivisionData        def      = atk.units[0].work.com.defDataList[effIndex].defData[defIndex].def;
 
             // 防御側ユニットの精神
-            DOUBLE              defMnd = (DOUBLE)(float)def.status.mnd;
+            double              defMnd = (double)(float)def.status.mnd;
 
             // 攻撃側精神が防御側精神より大きい数値の場合、マイナスになる
             if(def.status.mnd < atk.status.mnd)
             {
-                DOUBLE          statusMnd;                                              // 数値差 　C式・D式で使用
-                statusMnd = (DOUBLE)(float)(atk.status.mnd - def.status.mnd);
+                double          statusMnd;                                              // 数値差 　C式・D式で使用
+                statusMnd = (double)(float)(atk.status.mnd - def.status.mnd);
 
                 // 数値差によるレジスト修正値  Sq(防御側精神基本値) - Sq(攻防間精神差)
-                statusDiffTotal = (int)(ExtraConstants.VAL_RESIST_BASE + defMnd.Sqrt - statusMnd.Sqrt);
+                statusDiffTotal = (int)(ExtraConstants.VAL_RESIST_BASE + Math.Sqrt(defMnd) - Math.Sqrt(statusMnd));
             }
             // 攻撃側精神が防御側精神以下の場合、プラスになる
             else
             {
-                DOUBLE          statusMnd;                                              // 数値差 　C式・D式で使用
-                statusMnd = (DOUBLE)(float)(def.status.mnd - atk.status.mnd);
+                double          statusMnd;                                              // 数値差 　C式・D式で使用
+                statusMnd = (double)(float)(def.status.mnd - atk.status.mnd);
 
                 // 数値差によるレジスト修正値  Sq(防御側精神基本値) + Sq(攻防間精神差)
-                statusDiffTotal = (int)(ExtraConstants.VAL_RESIST_BASE + defMnd.Sqrt + statusMnd.Sqrt);
+                statusDiffTotal = (int)(ExtraConstants.VAL_RESIST_BASE + Math.Sqrt(defMnd) + Math.Sqrt(statusMnd));
             }
 
             statusDiffTotal *= 1000;

@@ -254,7 +254,7 @@ namespace FunctionDataSets
 						Debug.Log("属性相性値反映後  corr2 = " + corr2);
 
 						//クリティカルと高揚の整合性はクラスで判断
-						DOUBLE criRateD = 0;
+						double criRateD = 0;
 						if (com.defDataList[effIndex].defData[defIndex].critical)
 						{
 							//威力増加
@@ -270,8 +270,8 @@ namespace FunctionDataSets
 						}
 						// Block and resist are fixed rates that reduce the multiplier, while a
 						// critical raises it.
-						DOUBLE bloRateD = com.defDataList[effIndex].defData[defIndex].block ? ExtraConstants.DOUBLE_DAMAGE_BLOCK : 0;
-						DOUBLE regRateD = com.defDataList[effIndex].defData[defIndex].resist ? ExtraConstants.DOUBLE_DAMAGE_RESIST : 0;
+						double bloRateD = com.defDataList[effIndex].defData[defIndex].block ? ExtraConstants.DOUBLE_DAMAGE_BLOCK : 0;
+						double regRateD = com.defDataList[effIndex].defData[defIndex].resist ? ExtraConstants.DOUBLE_DAMAGE_RESIST : 0;
 
 						Debug.Log("ＣＲ威力倍率  criRateD = " + criRateD);
 
@@ -280,7 +280,7 @@ namespace FunctionDataSets
 						// A nonzero overridePower replaces both the power and the proficiency
 						// factor. Otherwise, baseDam 166 at power 150 gives 249 (integer
 						// division), and a proficiency lead of 500 scales that by 1.05 to 261.45.
-						DOUBLE dam = overridePower != 0 ? (DOUBLE)(float)overridePower : (DOUBLE)(float)(baseDam * asd.datas.effect[effIndex].GetPower(com.asdLevel)[0] / 100) * ((DOUBLE)(float)(atk.units[0].proficiency - def.units[0].proficiency) / 10000d + 1);
+						double dam = overridePower != 0 ? (double)(float)overridePower : (double)(float)(baseDam * asd.datas.effect[effIndex].GetPower(com.asdLevel)[0] / 100) * ((double)(float)(atk.units[0].proficiency - def.units[0].proficiency) / 10000d + 1);
 
 						//攻撃側パーティスキル　パワー変動値適応
 
@@ -443,7 +443,7 @@ namespace FunctionDataSets
 				// apply.
 				Debug.Log("ダメージ固定値用(Skill_SF001あり)");
 				//固定ダメージ（main power値表示のもの）
-				DOUBLE dam = (float)(overridePower != 0 ? overridePower : asd.datas.effect[effIndex].GetPower(com.asdLevel)[0]);
+				double dam = (float)(overridePower != 0 ? overridePower : asd.datas.effect[effIndex].GetPower(com.asdLevel)[0]);
 
 				//かばう SC024
 				if (com.defDataList[effIndex].defData[defIndex].sc024Val > 0)

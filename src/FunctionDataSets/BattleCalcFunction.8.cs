@@ -479,7 +479,7 @@ namespace FunctionDataSets
         /// 各スキルのカウント・使用回数のIndexを設定する
         /// </summary>
         /// <param name="pd"></param>
-        private void DebugCountList(DataSet.PartyData pd)
+        private void SetCountUseCountIndexAll(DataSet.PartyData pd)
         {
             List<DataSet.DivisionData> ddlist = GetBattleMember(pd, true);
             for (int i = 0; i < ddlist.Count; i++)
@@ -537,7 +537,7 @@ namespace FunctionDataSets
 
                 // Indexes are rebuilt for the whole party before and after each division's
                 // decrement, since DecTurn can change the skill lists.
-                DebugCountList(pd);
+                SetCountUseCountIndexAll(pd);
 
                 for (int i = 0; i < DataSetDef.DIVISIONDATASET_UNITS; i++)
                 {
@@ -549,7 +549,7 @@ namespace FunctionDataSets
                     }
                 }
 
-                DebugCountList(pd);
+                SetCountUseCountIndexAll(pd);
 
                 // 各ユニットステータス再計算
                 CalcStatusBattle(ddlist[d]);

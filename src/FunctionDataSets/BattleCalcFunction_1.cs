@@ -323,10 +323,10 @@ namespace FunctionDataSets
                 atk.work.com.defGaugeScale = atk.work.com.pddef.CalcGauge(addGauge[1]);
                 //攻撃バフ・防御デバフ更新
                 CheckRefreshStatus(ini);
-                DebugCountList(_user.partys.player);
+                SetCountUseCountIndexAll(_user.partys.player);
                 return true;
             }
-            DebugCountList(_user.partys.player);
+            SetCountUseCountIndexAll(_user.partys.player);
             return false;
         }
         //スキル発動での攻撃バフ・防御デバフ更新

@@ -42,8 +42,8 @@ namespace BattleSystem.Selnevex
         /// </summary>
         public class CommandList
         {
-            public List<int> player = DataSetDef.SetInitialize<int>(5, -1);
-            public List<int> enemy = DataSetDef.SetInitialize<int>(5, -1);
+            public List<int> player = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, DataSetDef.NONINDEX);
+            public List<int> enemy = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, DataSetDef.NONINDEX);
         }
 
         public CommandList InputCommandList = new CommandList();
@@ -153,7 +153,7 @@ namespace BattleSystem.Selnevex
                 // Random.Range with ints excludes the upper bound, so slots 0 to 4 are picked. The
                 // loop only ends once a living unit yields a non-empty line, so at least one must
                 // exist.
-                int R = UnityEngine.Random.Range(0, 5);
+                int R = UnityEngine.Random.Range(0, DataSetDef.PARTYDATA_BATTLEMEMBER);
                 if (calc.BTL_Player.division[R] == null || calc.BTL_Player.division[R].DEATH)
                 {
                     continue;
@@ -226,7 +226,7 @@ namespace BattleSystem.Selnevex
             List<string> tl = new List<string>();
 
             // Always five tags, one per slot in slot order. Empty slots are sent disabled.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < DataSetDef.PARTYDATA_BATTLEMEMBER; i++)
             {
                 StatusCode sc = new StatusCode();
                 sc.pattern = pattern;
@@ -289,7 +289,7 @@ namespace BattleSystem.Selnevex
             // spawn counts only occupied enemy slots, so enemies in slots 0, 2 and 4 spawn as 0, 1
             // and 2.
             int spawn = 0;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < DataSetDef.PARTYDATA_BATTLEMEMBER; i++)
             {
                 SpriteCode spc = new SpriteCode();
                 StatusCode sc = new StatusCode();
@@ -576,7 +576,7 @@ namespace BattleSystem.Selnevex
             int countCutin = 0;
 
             // Panel counters are indexed by legion alone, so they assume legions 0 to 4.
-            List<int> cmdpanel = DataSetDef.SetInitialize<int>(5, 0);
+            List<int> cmdpanel = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, 0);
 
             for (int i = 0; i < data.atk.units[0].work.com.defDataList.Count; i++)
             {
@@ -1293,7 +1293,7 @@ namespace BattleSystem.Selnevex
                             // With both sides targeted (atkMode 2), enemy legions are shifted by 5
                             // so both sides share one 10-slot table. Player legion 2 stays slot 2;
                             // enemy legion 2 becomes slot 7.
-                            int lgn = ((atkMode == 2 && Fat.side == 1)? cmdDef.legion + 5 : cmdDef.legion);
+                            int lgn = ((atkMode == 2 && Fat.side == 1)? cmdDef.legion + DataSetDef.PARTYDATA_BATTLEMEMBER : cmdDef.legion);
 
                             if (flgF)
                             {
@@ -1743,7 +1743,7 @@ UnityEngine.Debug.Log("RUNNegateSkill=" + bd.RUNNegateSkill);
                                     UnityEngine.Debug.Log("攻撃側ターゲット(overall)：" + Fat.side + "." + Fat.local);
                                     // Uses the same +5 shift as lgn, so in overall mode enemy
                                     // targets are numbered 5 to 9.
-                                    Aat.target.Add((Fat.side != 1)? Fat.local : Fat.local + 5);
+                                    Aat.target.Add((Fat.side != 1)? Fat.local : Fat.local + DataSetDef.PARTYDATA_BATTLEMEMBER);
                                     Aat.overall = true;
                                 }
                                 else
@@ -1776,7 +1776,7 @@ UnityEngine.Debug.Log("RUNNegateSkill=" + bd.RUNNegateSkill);
                         if (atkMode == 2)
                         {
                             UnityEngine.Debug.Log("攻撃側ターゲット(overall)：" + Fat.side + "." + Fat.local);
-                            Aat.target.Add((Fat.side != 1)? Fat.local : Fat.local + 5);
+                            Aat.target.Add((Fat.side != 1)? Fat.local : Fat.local + DataSetDef.PARTYDATA_BATTLEMEMBER);
                             Aat.overall = true;
                         }
                         else
@@ -2226,10 +2226,10 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
             {
                 // HP減算分ダメージ表示用変数	tmpHP
 
-                List<int> tmpHP = DataSetDef.SetInitialize<int>(5, 0);
-                List<int> tmpMP = DataSetDef.SetInitialize<int>(5, 0);
+                List<int> tmpHP = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, 0);
+                List<int> tmpMP = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, 0);
 
-                for (int j = 0; j < 5; j++)
+                for (int j = 0; j < DataSetDef.PARTYDATA_BATTLEMEMBER; j++)
                 {
                     if (calc.battleParty[p].division[j] == null)
                     {
@@ -2245,8 +2245,8 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
                     int dmgMP = 0;
                 
                     // Slot index is side * 5 + slot, so enemy slot 3 reads index 8.
-                    dmgHP = dmHP[p * 5 + j];
-                    dmgMP = dmMP[p * 5 + j];
+                    dmgHP = dmHP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j];
+                    dmgMP = dmMP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j];
 
                     UnityEngine.Debug.Log("DMHP=" + dmgHP + " DMMP=" + dmgMP);
 
@@ -2316,14 +2316,14 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
             
                 // HP減算分ダメージ表示用変数	tmpHP
 
-                List<int> tmpHP = DataSetDef.SetInitialize<int>(5, 0);
-                List<int> tmpMP = DataSetDef.SetInitialize<int>(5, 0);
+                List<int> tmpHP = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, 0);
+                List<int> tmpMP = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_BATTLEMEMBER, 0);
 
 
                 // アクションタグ側は”;hit”がリンクタグでＨＩＴ数
 
                 int a = 0;
-    	        for (int j = 0; j < 5; j++)
+    	        for (int j = 0; j < DataSetDef.PARTYDATA_BATTLEMEMBER; j++)
 	            {
                     if (calc.battleParty[p].division[j] == null)
                     {
@@ -2344,26 +2344,26 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
                     if (mode == "Preemptive")
                     {
                         dmgHP = dd.units[0].work.preDamage[0];
-                        dmHP[p * 5 + j] = dmgHP;
+                        dmHP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j] = dmgHP;
 
                         dmgMP = dd.units[0].work.preDamage[1];
-                        dmMP[p * 5 + j] = dmgMP;
+                        dmMP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j] = dmgMP;
                     }
                     else if (mode == "Pursuit")
                     {
                         dmgHP = dd.units[0].work.postDamage1[0];
-                        dmHP[p * 5 + j] = dmgHP;
+                        dmHP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j] = dmgHP;
 
                         dmgMP = dd.units[0].work.postDamage1[1];
-                        dmMP[p * 5 + j] = dmgMP;
+                        dmMP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j] = dmgMP;
                     }
                     else        // Continued or  ~"end"
                     {
                         dmgHP = dd.units[0].work.postDamage2[0] - dd.units[0].work.postRecovery2[0];
-                        dmHP[p * 5 + j] = dmgHP;
+                        dmHP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j] = dmgHP;
 
                         dmgMP = dd.units[0].work.postDamage2[1] - dd.units[0].work.postRecovery2[1];
-                        dmMP[p * 5 + j] = dmgMP;
+                        dmMP[p * DataSetDef.PARTYDATA_BATTLEMEMBER + j] = dmgMP;
                     }
                     
                     UnityEngine.Debug.Log("DMHP=" + dmgHP + " DMMP=" + dmgMP);
@@ -2735,7 +2735,7 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
             {
                 // Picks random slots until a living division with a valid first unit is found, so
                 // one must exist.
-                dd = calc.BTL_Player.division[UnityEngine.Random.Range(0, 5)];
+                dd = calc.BTL_Player.division[UnityEngine.Random.Range(0, DataSetDef.PARTYDATA_BATTLEMEMBER)];
                 if (dd == null || dd.DEATH)
                 {
                     continue;
@@ -2744,7 +2744,7 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
                 {
                     ud = dd.units[0];
 
-                    if (ud.index == -1)
+                    if (ud.index == DataSetDef.NONINDEX)
                     {
                         ud = null;
                     }
@@ -2798,7 +2798,7 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
 
             // 習熟度はゼロからキャラ毎の％にするので、処理前に習熟度を保存しておいて、加算後＋加算前の値で計算する
 
-            List<int> _proficiencyB = DataSetDef.SetInitialize<int>(20, 0);
+            List<int> _proficiencyB = DataSetDef.SetInitialize<int>(DataSetDef.PARTYDATA_DIVISION, 0);
             // Proficiency is saved before it is added, so each unit reports [before, after]. This
             // assumes no more than 20 divisions.
             for (int i = 0; i < calc.BTL_Player.division.Count; i++)

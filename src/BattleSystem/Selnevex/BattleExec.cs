@@ -153,24 +153,24 @@ namespace BattleSystem.Selnevex
                 // Random.Range with ints excludes the upper bound, so slots 0 to 4 are picked. The
                 // loop only ends once a living unit yields a non-empty line, so at least one must
                 // exist.
-                int R = UnityEngine.Random.Range(0, DataSetDef.PARTYDATA_BATTLEMEMBER);
-                if (calc.BTL_Player.division[R] == null || calc.BTL_Player.division[R].DEATH)
+                int slot = UnityEngine.Random.Range(0, DataSetDef.PARTYDATA_BATTLEMEMBER);
+                if (calc.BTL_Player.division[slot] == null || calc.BTL_Player.division[slot].DEATH)
                 {
                     continue;
                 }
 
                 // Every player unit name must have a script entry, because the index is used
                 // directly.
-                int iv = view.LDunitScriptDataSet.FindIndex(a => a.name == calc.BTL_Player.division[R].units[0].unitDatas.name);
+                int scriptIdx = view.LDunitScriptDataSet.FindIndex(a => a.name == calc.BTL_Player.division[slot].units[0].unitDatas.name);
                 // Route 2 always uses the fourth battle line; other routes pick one of the first
                 // three.
                 if (gamedata.route == 2)
                 {
-                    voice = view.LDunitScriptDataSet[iv].inBattle[3];
+                    voice = view.LDunitScriptDataSet[scriptIdx].inBattle[3];
                 }
                 else
                 {
-                    voice = view.LDunitScriptDataSet[iv].inBattle[UnityEngine.Random.Range(0, 3)];
+                    voice = view.LDunitScriptDataSet[scriptIdx].inBattle[UnityEngine.Random.Range(0, 3)];
                 }
             }
             while (string.IsNullOrEmpty(voice));
@@ -433,14 +433,14 @@ namespace BattleSystem.Selnevex
             {
                 acc.image.Add("bu_" + calc.BTL_Player.division[loc[i]].units[0].unitDatas.image);
 
-                int iv = view.LDunitScriptDataSet.FindIndex(a => a.name == calc.BTL_Player.division[loc[i]].units[0].unitDatas.name);
+                int scriptIdx = view.LDunitScriptDataSet.FindIndex(a => a.name == calc.BTL_Player.division[loc[i]].units[0].unitDatas.name);
                 if (i == 0)
                 {
-                    acc.voice.Add(view.LDunitScriptDataSet[iv].speciality[0]);
+                    acc.voice.Add(view.LDunitScriptDataSet[scriptIdx].speciality[0]);
                 }
                 else
                 {
-                    acc.voice.Add(view.LDunitScriptDataSet[iv].speciality[1]);
+                    acc.voice.Add(view.LDunitScriptDataSet[scriptIdx].speciality[1]);
                 }
             }
 
@@ -994,12 +994,12 @@ namespace BattleSystem.Selnevex
 	                    // 効果、回復、支援ユニットにもダメージタグをアクションタグリストに加える
                         // 支援の場合はtarget設定も続けて行う
 
-                        string strd = data.atk.units[0].work.com.asd.datas.effect[i].id;
+                        string effectId = data.atk.units[0].work.com.asd.datas.effect[i].id;
                         
                         
                         // The target tags use the same order of checks as the attacker above, so
                         // the last match wins here too.
-                        if (strd.IndexOf("SA") != -1)     // モードエフェクトがＳＡ
+                        if (effectId.IndexOf("SA") != -1)     // モードエフェクトがＳＡ
                         {
                             UnityEngine.Debug.Log("SA 攻撃グループ");
 
@@ -1021,9 +1021,9 @@ namespace BattleSystem.Selnevex
                                 if (cmdDef.PLAYER && UnityEngine.Random.Range(0, 99) < 25 && !playVoice[0] == true)
                                 {
                                     playVoice[0] = true;
-                                    int iv = UnityEngine.Random.Range(0, 3);
-                                    int iw = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
-                                    Fat.voice = view.LDunitScriptDataSet[iw].hit[iv];
+                                    int lineIdx = UnityEngine.Random.Range(0, 3);
+                                    int scriptIdx = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
+                                    Fat.voice = view.LDunitScriptDataSet[scriptIdx].hit[lineIdx];
                                 }
                             }
                             else
@@ -1031,15 +1031,15 @@ namespace BattleSystem.Selnevex
                                 // Only these four effects set the invincible flag. It lasts for
                                 // every remaining hit on this target and hides later miss
                                 // displays.
-                                if (strd == "SA009" || strd == "SA010" || strd == "SA011" || strd == "SA012")
+                                if (effectId == "SA009" || effectId == "SA010" || effectId == "SA011" || effectId == "SA012")
                                 {
                                     flgInvincible = true;
-                                    UnityEngine.Debug.Log("[" + k + "]無敵中(HP吸収||MP吸収||MP攻撃||HM攻撃)[" + strd + "]");
+                                    UnityEngine.Debug.Log("[" + k + "]無敵中(HP吸収||MP吸収||MP攻撃||HM攻撃)[" + effectId + "]");
                                 }
                             }
 
                         }
-                        if (strd.IndexOf("SE") != -1)     // モードエフェクトがＳＥ
+                        if (effectId.IndexOf("SE") != -1)     // モードエフェクトがＳＥ
                         {
                             Fat.category = "異常";
                             if (data.asd.datas.displayTarget != 2 || j == 0)
@@ -1065,13 +1065,13 @@ namespace BattleSystem.Selnevex
                                 if (cmdDef.PLAYER && string.IsNullOrEmpty(Fat.voice) && UnityEngine.Random.Range(0, 99) < 25 && !playVoice[0])
                                 {
                                     playVoice[0] = false;
-                                    int iy = UnityEngine.Random.Range(0, 3);
-                                    int iz = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
-                                    Fat.voice = view.LDunitScriptDataSet[iz].hit[iy];
+                                    int lineIdx = UnityEngine.Random.Range(0, 3);
+                                    int scriptIdx = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
+                                    Fat.voice = view.LDunitScriptDataSet[scriptIdx].hit[lineIdx];
                                 }
                             }
                         }
-                        if (Healskill.Contains(strd))     // モードエフェクトがSB
+                        if (Healskill.Contains(effectId))     // モードエフェクトがSB
                         {
                             Fat.category = "回復";
                             if (data.asd.datas.displayTarget != 2 || j == 0)
@@ -1086,13 +1086,13 @@ namespace BattleSystem.Selnevex
                                 cmdDef.PLAYER && UnityEngine.Random.Range(0, 99) < 25 && !playVoice[1] == true)
                             {
                                 playVoice[1] = true;
-                                int ix = UnityEngine.Random.Range(0, 2);
-                                int iy = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
-                                Fat.voice = view.LDunitScriptDataSet[iy].cure[ix];
+                                int lineIdx = UnityEngine.Random.Range(0, 2);
+                                int scriptIdx = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
+                                Fat.voice = view.LDunitScriptDataSet[scriptIdx].cure[lineIdx];
                             }
                         }
-                        if (Supportskill.Contains(strd) ||
-                            strd.IndexOf("SC") != -1)     // モードエフェクトがSC
+                        if (Supportskill.Contains(effectId) ||
+                            effectId.IndexOf("SC") != -1)     // モードエフェクトがSC
                         {
                             Fat.category = "支援";
                             if (data.asd.datas.displayTarget != 2 || j == 0)
@@ -1127,7 +1127,7 @@ namespace BattleSystem.Selnevex
                         bool flgF = false;                                              // ダメージ表示するかどうか
 
                         List<int> DAMAGE = new List<int>();
-                        List<int> ADDMAGE = new List<int>();
+                        List<int> attributes = new List<int>();
 
                         if (bd.execId.IndexOf("SA001") != -1)        // 必ず攻撃なのは変わらない
                         {
@@ -1168,7 +1168,7 @@ namespace BattleSystem.Selnevex
                                 {
                                     UnityEngine.Debug.Log("＋＋炎撃＋＋");
                                     DAMAGE.Add(bd.damageSub[k].val[0]);
-                                    ADDMAGE.Add((int)DataSetDef.ATTRIBUTE.AT0);
+                                    attributes.Add((int)DataSetDef.ATTRIBUTE.AT0);
 
                                     fldef = flgF = true;
                                 }
@@ -1176,7 +1176,7 @@ namespace BattleSystem.Selnevex
                                 {
                                     UnityEngine.Debug.Log("＋＋水撃＋＋");
                                     DAMAGE.Add(bd.damageSub[k].val[1]);
-                                    ADDMAGE.Add((int)DataSetDef.ATTRIBUTE.AT1);
+                                    attributes.Add((int)DataSetDef.ATTRIBUTE.AT1);
 
                                     fldef = flgF = true;
                                 }
@@ -1184,7 +1184,7 @@ namespace BattleSystem.Selnevex
                                 {
                                     UnityEngine.Debug.Log("＋＋風撃＋＋");
                                     DAMAGE.Add(bd.damageSub[k].val[2]);
-                                    ADDMAGE.Add((int)DataSetDef.ATTRIBUTE.AT2);
+                                    attributes.Add((int)DataSetDef.ATTRIBUTE.AT2);
 
                                     fldef = flgF = true;
                                 }
@@ -1192,7 +1192,7 @@ namespace BattleSystem.Selnevex
                                 {
                                     UnityEngine.Debug.Log("＋＋土撃＋＋");
                                     DAMAGE.Add(bd.damageSub[k].val[3]);
-                                    ADDMAGE.Add((int)DataSetDef.ATTRIBUTE.AT3);
+                                    attributes.Add((int)DataSetDef.ATTRIBUTE.AT3);
 
                                     fldef = flgF = true;
                                 }
@@ -1200,7 +1200,7 @@ namespace BattleSystem.Selnevex
                                 {
                                     UnityEngine.Debug.Log("＋＋光撃＋＋");
                                     DAMAGE.Add(bd.damageSub[k].val[4]);
-                                    ADDMAGE.Add((int)DataSetDef.ATTRIBUTE.AT4);
+                                    attributes.Add((int)DataSetDef.ATTRIBUTE.AT4);
 
                                     fldef = flgF = true;
                                 }
@@ -1208,7 +1208,7 @@ namespace BattleSystem.Selnevex
                                 {
                                     UnityEngine.Debug.Log("＋＋闇撃＋＋");
                                     DAMAGE.Add(bd.damageSub[k].val[5]);
-                                    ADDMAGE.Add((int)DataSetDef.ATTRIBUTE.AT5);
+                                    attributes.Add((int)DataSetDef.ATTRIBUTE.AT5);
 
                                     fldef = flgF = true;
                                 }
@@ -1387,7 +1387,7 @@ UnityEngine.Debug.Log("RUNNegateSkill=" + bd.RUNNegateSkill);
                                 // combo is 1 for the first hit on a target, 2 for the second, and
                                 // so on.
                                 Fat.combo = checkCont[lgn];
-                                Fat.attribute = ADDMAGE;
+                                Fat.attribute = attributes;
                                                             
                                 if (viewMode > -1)
                                 {
@@ -1552,9 +1552,9 @@ UnityEngine.Debug.Log("RUNNegateSkill=" + bd.RUNNegateSkill);
                                 // Voiceを設定
                                 if (cmdDef.PLAYER)
                                 {
-                                    int ix = UnityEngine.Random.Range(0, 2);
-                                    int iy = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
-                                    Fat.voice = view.LDunitScriptDataSet[iy].dead[ix];
+                                    int lineIdx = UnityEngine.Random.Range(0, 2);
+                                    int scriptIdx = view.LDunitScriptDataSet.FindIndex(a => a.name == cmdDef.units[0].unitDatas.name);
+                                    Fat.voice = view.LDunitScriptDataSet[scriptIdx].dead[lineIdx];
                                 }
                             }
 
@@ -2093,13 +2093,13 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
         private int CheckPanelViewEffectIDDel(string id, bool flgRun)
         {
             UnityEngine.Debug.Log("CheckPanelViewEffectIDDel()    id = " + id + "    flgRun = " + flgRun);
-            bool t = (delIDList.Contains(id));
+            bool inDelList = (delIDList.Contains(id));
 
-            UnityEngine.Debug.Log("return = " + ((t == false)? 2 : ((flgRun == false)? 0 : 1)));
+            UnityEngine.Debug.Log("return = " + ((inDelList == false)? 2 : ((flgRun == false)? 0 : 1)));
             
             // Returns 2 when the id is not in delIDList, 0 when it is and flgRun is false, and 1
             // when it is and flgRun is true.
-            return t == false ? 2 : flgRun == false ? 0 : 1;
+            return inDelList == false ? 2 : flgRun == false ? 0 : 1;
         }
 
         
@@ -2157,9 +2157,9 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
         /// 指定ユニットのステータスタグを作成して返す（ＭＨＰ、ＭＭＰ～１、残は２５～１００）
         /// </summary>
         /// <param name="ac"></param>
-        /// <param name="p"></param>
+        /// <param name="pattern"></param>
         /// <returns></returns>
-        public StatusCode UpdateTagUnits(ActionCode ac, string p)
+        public StatusCode UpdateTagUnits(ActionCode ac, string pattern)
         {
             // ステータスは（level * 5）+25~100で％変化
 
@@ -2188,7 +2188,7 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
                 sc.status.Add(UnityEngine.Random.Range(9, 100));
             }
 
-            sc.pattern = p;
+            sc.pattern = pattern;
 
             // 死亡確認
 
@@ -2322,7 +2322,7 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
 
                 // アクションタグ側は”;hit”がリンクタグでＨＩＴ数
 
-                int a = 0;
+                int hitCount = 0;
     	        for (int j = 0; j < DataSetDef.PARTYDATA_BATTLEMEMBER; j++)
 	            {
                     if (calc.battleParty[p].division[j] == null)
@@ -2433,7 +2433,7 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
                     aa.damageMode = "継続";
                     // hit counts only the units on this side that actually get a tag, starting at
                     // 0.
-                    aa.hit = a++;
+                    aa.hit = hitCount++;
                     aa.combo = 0;
                     aa.target.Add(0);
                     // Zero or positive HP change shows as damage (0) and a negative one as healing
@@ -2676,14 +2676,14 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
         public List<string> TagUpdate(int battledivisionNumber, DataSet.UnitData unit, bool cutin)
         {
             // Always returns a single default status tag; the arguments are not used.
-            List<string> xmlFile = new List<string>();
+            List<string> tl = new List<string>();
 
             // ステータスタグ
             StatusCode sc = new StatusCode();
 
-            xmlFile.Add(sc.Encode());
+            tl.Add(sc.Encode());
 
-            return xmlFile;
+            return tl;
         }
 
 
@@ -2755,31 +2755,31 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
             UnityEngine.Debug.Log("キャラ選択：" + ud.unitDatas.name);
 
     rc.image = "resultch_" + ud.unitDatas.image;
-    bool dd2 = false;
+    bool anyFallen = false;
 
     // Any fallen player unit switches the win line to winner[2], except on route 2.
-    foreach (DataSet.DivisionData _ in calc.BTL_Player.division)
+    foreach (DataSet.DivisionData member in calc.BTL_Player.division)
     {
-        if (!(_ == null) && _.DEATH)
+        if (!(member == null) && member.DEATH)
         {
-            dd2 = true;
+            anyFallen = true;
         }
     }
 
-    int iv = this.view.LDunitScriptDataSet.FindIndex((DataSet.UnitScriptDataSet a) => a.name == ud.unitDatas.name);
+    int scriptIdx = this.view.LDunitScriptDataSet.FindIndex((DataSet.UnitScriptDataSet a) => a.name == ud.unitDatas.name);
     if (this.gamedata.route == 2)
     {
-        rc.voice = this.view.LDunitScriptDataSet[iv].winner[3];
+        rc.voice = this.view.LDunitScriptDataSet[scriptIdx].winner[3];
     }
     else
     {
-        if (dd2)
+        if (anyFallen)
         {
-            rc.voice = this.view.LDunitScriptDataSet[iv].winner[2];
+            rc.voice = this.view.LDunitScriptDataSet[scriptIdx].winner[2];
         }
         else
         {
-            rc.voice = this.view.LDunitScriptDataSet[iv].winner[UnityEngine.Random.Range(0, 2)];
+            rc.voice = this.view.LDunitScriptDataSet[scriptIdx].winner[UnityEngine.Random.Range(0, 2)];
         }
     }
     UnityEngine.Debug.Log("ボイスファイル：" + rc.voice);

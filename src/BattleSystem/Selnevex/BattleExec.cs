@@ -180,8 +180,7 @@ namespace BattleSystem.Selnevex
 
         private string GetSound()
         {
-            string sound = DataSetDef.STR_BATTLE_SOUNDS[0];
-            return sound;
+            return DataSetDef.STR_BATTLE_SOUNDS[0];
         }
 
         /// <summary>
@@ -388,8 +387,7 @@ namespace BattleSystem.Selnevex
         /// </summary>
         public List<string> CreateTagField()
         {
-            List<string> tl = new List<string>();
-            return tl;
+            return new List<string>();
         }
 
         public List<string> TagDefend(bool se, DataSet.UnitData ud, bool cutin, bool friendlyFire, bool damagedPhase)
@@ -2766,7 +2764,7 @@ UnityEngine.Debug.Log("[" + Aat.index + "]【タグ作成中[" + i + "]】active
         }
     }
 
-    int scriptIdx = this.view.LDunitScriptDataSet.FindIndex((DataSet.UnitScriptDataSet a) => a.name == ud.unitDatas.name);
+    int scriptIdx = this.view.LDunitScriptDataSet.FindIndex(a => a.name == ud.unitDatas.name);
     if (this.gamedata.route == 2)
     {
         rc.voice = this.view.LDunitScriptDataSet[scriptIdx].winner[3];

@@ -654,8 +654,8 @@ namespace BattleSystem.Selnevex
                 if (!StringExtensions.IsEmpty(ac.voice) && _optoinData.battleOption.waitTime > 0)
                 {
                     yield return AssetLoad.AssetBundleMount("voiceaudio/" + ac.voice);
-                    var clips = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
-                    SoundManager5.Instance.PlayVoice(clips, "voiceaudio/" + ac.voice, true, 0);
+                    var voiceClip = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
+                    SoundManager5.Instance.PlayVoice(voiceClip, "voiceaudio/" + ac.voice, true, 0);
                     AssetLoad.AssetBundleUnMount("voiceaudio/" + ac.voice);
                 }
             }
@@ -896,8 +896,8 @@ namespace BattleSystem.Selnevex
                             if (!StringExtensions.IsEmpty(ac.voice) && _optoinData.battleOption.waitTime > 0)
                             {
                                 yield return AssetLoad.AssetBundleMount("voiceaudio/" + ac.voice);
-                                var clips = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
-                                SoundManager5.Instance.PlayVoice(clips, "voiceaudio/" + ac.voice, true, 0);
+                                var voiceClip = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
+                                SoundManager5.Instance.PlayVoice(voiceClip, "voiceaudio/" + ac.voice, true, 0);
                                 AssetLoad.AssetBundleUnMount("voiceaudio/" + ac.voice);
                             }
                             StartCoroutine(particlePlayer.Hit(ac, particle));
@@ -946,8 +946,8 @@ namespace BattleSystem.Selnevex
                     if (!StringExtensions.IsEmpty(ac.voice) && _optoinData.battleOption.waitTime > 0)
                     {
                         yield return AssetLoad.AssetBundleMount("voiceaudio/" + ac.voice);
-                        var clips = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
-                        SoundManager5.Instance.PlayVoice(clips, "voiceaudio/" + ac.voice, true, 0);
+                        var voiceClip = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
+                        SoundManager5.Instance.PlayVoice(voiceClip, "voiceaudio/" + ac.voice, true, 0);
                         AssetLoad.AssetBundleUnMount("voiceaudio/" + ac.voice);
                     }
                     Debug.Log("再生遅延[" + ac.active + "]：" + ac.delay);

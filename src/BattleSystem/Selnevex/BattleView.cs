@@ -325,8 +325,8 @@ namespace BattleSystem.Selnevex
         {
             isMove++;
             // Pitch in degrees per camera setting; setting 3 looks straight ahead.
-            float[] CamPos = { 10, 10, 8f, 0f };
-            mainCamera.transform.DOLocalRotate(new Vector3(CamPos[t], 0, 0), 0)
+            float[] camPitch = { 10, 10, 8f, 0f };
+            mainCamera.transform.DOLocalRotate(new Vector3(camPitch[t], 0, 0), 0)
                 .SetEase(Ease.OutSine).OnComplete(() => isMove--);
         }
         public void DefaultCameraControlX(int t)
@@ -334,8 +334,8 @@ namespace BattleSystem.Selnevex
             isMove++;
             // Opening pitch per camera setting, steeper than CameraControlX. Setting 0 starts at
             // 14° and CameraControlX later brings it to 10°.
-            float[] CamPos = { 14f, 12f, 10f, 5f };
-            mainCamera.transform.DOLocalRotate(new Vector3(CamPos[t], 0, 0), 0)
+            float[] camPitch = { 14f, 12f, 10f, 5f };
+            mainCamera.transform.DOLocalRotate(new Vector3(camPitch[t], 0, 0), 0)
                 .SetEase(Ease.OutSine).OnComplete(() => isMove--);
         }
 

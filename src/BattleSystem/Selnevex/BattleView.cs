@@ -294,14 +294,14 @@ namespace BattleSystem.Selnevex
         public void ShowSpriteEnemyTarget(int num)
         {
             targetMark.GetComponent<TargetMarkControl>().Switch(true);
-            UnitMotionControl call = unitSpriteEnemy[num].GetComponent<UnitMotionControl>();
+            UnitMotionControl unitMotion = unitSpriteEnemy[num].GetComponent<UnitMotionControl>();
             // Vertical cursor offset per camera setting: 0 gives -40, 1 gives -20, 2 gives 0, 3
             // gives 58. registerCode must already be decoded from a "register" tag, and its camera
             // value must be 0 to 3.
             List<int> offset = new List<int>() { -40, -20, 0, 58 };
             Debug.Log("カーソルオフセット[" + registerCode.camera + "]：" + offset[registerCode.camera]);
             EffectData.CoordinateTransformation(targetMark, targetMarkCanvas,
-                                                call.guideBeacons[2].transform,
+                                                unitMotion.guideBeacons[2].transform,
                                                 new Vector2(0, offset[registerCode.camera]),
                                                 mainCamera.GetComponent<Camera>());
             targetMark.GetComponent<TargetMarkControl>().MoveStart();

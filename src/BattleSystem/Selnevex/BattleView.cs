@@ -294,14 +294,14 @@ namespace BattleSystem.Selnevex
         public void ShowSpriteEnemyTarget(int num)
         {
             targetMark.GetComponent<TargetMarkControl>().Switch(true);
-            UnitMotionControl call = unitSpriteEnemy[num].GetComponent<UnitMotionControl>();
+            UnitMotionControl unitMotion = unitSpriteEnemy[num].GetComponent<UnitMotionControl>();
             // Vertical cursor offset per camera setting: 0 gives -40, 1 gives -20, 2 gives 0, 3
             // gives 58. registerCode must already be decoded from a "register" tag, and its camera
             // value must be 0 to 3.
             List<int> offset = new List<int>() { -40, -20, 0, 58 };
             Debug.Log("カーソルオフセット[" + registerCode.camera + "]：" + offset[registerCode.camera]);
             EffectData.CoordinateTransformation(targetMark, targetMarkCanvas,
-                                                call.guideBeacons[2].transform,
+                                                unitMotion.guideBeacons[2].transform,
                                                 new Vector2(0, offset[registerCode.camera]),
                                                 mainCamera.GetComponent<Camera>());
             targetMark.GetComponent<TargetMarkControl>().MoveStart();
@@ -325,8 +325,8 @@ namespace BattleSystem.Selnevex
         {
             isMove++;
             // Pitch in degrees per camera setting; setting 3 looks straight ahead.
-            float[] CamPos = { 10, 10, 8f, 0f };
-            mainCamera.transform.DOLocalRotate(new Vector3(CamPos[t], 0, 0), 0)
+            float[] camPitch = { 10, 10, 8f, 0f };
+            mainCamera.transform.DOLocalRotate(new Vector3(camPitch[t], 0, 0), 0)
                 .SetEase(Ease.OutSine).OnComplete(() => isMove--);
         }
         public void DefaultCameraControlX(int t)
@@ -334,8 +334,8 @@ namespace BattleSystem.Selnevex
             isMove++;
             // Opening pitch per camera setting, steeper than CameraControlX. Setting 0 starts at
             // 14° and CameraControlX later brings it to 10°.
-            float[] CamPos = { 14f, 12f, 10f, 5f };
-            mainCamera.transform.DOLocalRotate(new Vector3(CamPos[t], 0, 0), 0)
+            float[] camPitch = { 14f, 12f, 10f, 5f };
+            mainCamera.transform.DOLocalRotate(new Vector3(camPitch[t], 0, 0), 0)
                 .SetEase(Ease.OutSine).OnComplete(() => isMove--);
         }
 
@@ -654,8 +654,8 @@ namespace BattleSystem.Selnevex
                 if (!StringExtensions.IsEmpty(ac.voice) && _optoinData.battleOption.waitTime > 0)
                 {
                     yield return AssetLoad.AssetBundleMount("voiceaudio/" + ac.voice);
-                    var clips = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
-                    SoundManager5.Instance.PlayVoice(clips, "voiceaudio/" + ac.voice, true, 0);
+                    var voiceClip = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
+                    SoundManager5.Instance.PlayVoice(voiceClip, "voiceaudio/" + ac.voice, true, 0);
                     AssetLoad.AssetBundleUnMount("voiceaudio/" + ac.voice);
                 }
             }
@@ -896,8 +896,8 @@ namespace BattleSystem.Selnevex
                             if (!StringExtensions.IsEmpty(ac.voice) && _optoinData.battleOption.waitTime > 0)
                             {
                                 yield return AssetLoad.AssetBundleMount("voiceaudio/" + ac.voice);
-                                var clips = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
-                                SoundManager5.Instance.PlayVoice(clips, "voiceaudio/" + ac.voice, true, 0);
+                                var voiceClip = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
+                                SoundManager5.Instance.PlayVoice(voiceClip, "voiceaudio/" + ac.voice, true, 0);
                                 AssetLoad.AssetBundleUnMount("voiceaudio/" + ac.voice);
                             }
                             StartCoroutine(particlePlayer.Hit(ac, particle));
@@ -946,8 +946,8 @@ namespace BattleSystem.Selnevex
                     if (!StringExtensions.IsEmpty(ac.voice) && _optoinData.battleOption.waitTime > 0)
                     {
                         yield return AssetLoad.AssetBundleMount("voiceaudio/" + ac.voice);
-                        var clips = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
-                        SoundManager5.Instance.PlayVoice(clips, "voiceaudio/" + ac.voice, true, 0);
+                        var voiceClip = AssetLoad.Load<AudioClip>("voiceaudio/" + ac.voice);
+                        SoundManager5.Instance.PlayVoice(voiceClip, "voiceaudio/" + ac.voice, true, 0);
                         AssetLoad.AssetBundleUnMount("voiceaudio/" + ac.voice);
                     }
                     Debug.Log("再生遅延[" + ac.active + "]：" + ac.delay);

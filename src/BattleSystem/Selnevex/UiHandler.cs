@@ -11,8 +11,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using EventTriggerExtension;
 
-using FLOAT = System.Single;
-
 namespace BattleSystem.Selnevex
 {
     /// <summary>

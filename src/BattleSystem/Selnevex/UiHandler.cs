@@ -205,16 +205,16 @@ namespace BattleSystem.Selnevex
             DivisionData dd = ctrl.calc.battleParty[0].division[current];
             Debug.Log(($"カレント番号：" + current + $" dd={dd.IsNull()}"));
             CurrentMemberImages[imagePosition].GetComponent<Image>().sprite = AssetLoad.Load<Sprite>("commands/com_" + dd.units[0].unitDatas.image);
-            List<int> list = FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndex(dd, out List<int> skillIndexLog);
-            // Regular and EX indices, and their logs, are appended in the same order, so list[i]
-            // and skillIndexLog[i] stay paired.
-            list.AddRange(FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndexEX(dd, out List<int> skillIndexLogEx));
-            skillIndexLog.AddRange(skillIndexLogEx);
-            _maxCard = list.Count;
+            List<int> skillIndices = FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndex(dd, out List<int> skillLevels);
+            // Regular and EX indices, and their levels, are appended in the same order, so
+            // skillIndices[i] and skillLevels[i] stay paired.
+            skillIndices.AddRange(FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndexEX(dd, out List<int> skillLevelsEx));
+            skillLevels.AddRange(skillLevelsEx);
+            _maxCard = skillIndices.Count;
             Debug.Log(dd.unique + $"のスキルカード数：" + _maxCard);
             for (int i = 0; i < _maxCard; i++)
             {
-                Debug.Log($" 作成開始[" + list[i] + "]：" + i + "/" + _maxCard);
+                Debug.Log($" 作成開始[" + skillIndices[i] + "]：" + i + "/" + _maxCard);
                 GameObject cardStencil = Instantiate(skillCardPrefab, skillCardArea.transform);
                 // Every card starts just right of slot 7: (112 + 4) * 7 + 56 = 868.
                 cardStencil.GetComponent<RectTransform>().localPosition = new Vector3((cardsize.x + 4) * 7 + (cardsize.x / 2), 0, 0);
@@ -223,7 +223,7 @@ namespace BattleSystem.Selnevex
                 cardStencil.GetComponent<UnityEngine.UI.Button>().interactable = false;
                 cardStencil.SetActive(true);
                 cardStencil.GetComponentInChildren<CardCommandControl>().SetInitialize(explanation, ctrl, i);
-                StartCoroutine(cardStencil.GetComponentInChildren<CardCommandControl>().CreateCard(ctrl.calc.battleParty[0], dd, UserDataSet.Save.activeSkill.skills[list[i]], skillIndexLog[i]));
+                StartCoroutine(cardStencil.GetComponentInChildren<CardCommandControl>().CreateCard(ctrl.calc.battleParty[0], dd, UserDataSet.Save.activeSkill.skills[skillIndices[i]], skillLevels[i]));
                 cardCtrls.Add(cardStencil.GetComponentInChildren<CardCommandControl>());
                 _cardCounter++;
             }

@@ -143,37 +143,37 @@ namespace BattleSystem.Selnevex
             bossText.GetComponent<RectTransform>().anchoredPosition = new Vector2(1280, 0);
             bossBattlePlate.SetActive(true);
             bossBattlePlate.GetComponent<UVScroll>().Play(0);
-            bool isFlags = false;
+            bool stepDone = false;
             bossBattlePlate.GetComponent<RectTransform>()
                 .DOScaleY(1f, 0f)
                 .SetEase(Ease.Linear)
                 .OnComplete(() =>
                 {
-                    isFlags = true;
+                    stepDone = true;
                 });
-            yield return new WaitForSecondsSkipFunc(-1, () => !isFlags);
-            // Each step resets isFlags, and its tween's OnComplete sets it again. The following
+            yield return new WaitForSecondsSkipFunc(-1, () => !stepDone);
+            // Each step resets stepDone, and its tween's OnComplete sets it again. The following
             // wait reads it to keep the steps in order.
-            isFlags = false;
+            stepDone = false;
             bossText.GetComponent<RectTransform>()
                 .DOAnchorPosX(0, 0f)
                 .SetEase(Ease.OutExpo)
                 .OnComplete(() =>
                 {
-                    isFlags = true;
+                    stepDone = true;
                 });
-            yield return new WaitForSecondsSkipFunc(-1, () => !isFlags);
+            yield return new WaitForSecondsSkipFunc(-1, () => !stepDone);
 
             yield return new WaitForSeconds(1f);
-            isFlags = false;
+            stepDone = false;
             bossText.GetComponent<RectTransform>()
                 .DOAnchorPosX(-1280, 0f)
                 .SetEase(Ease.InCirc)
                 .OnComplete(() =>
                 {
-                    isFlags = true;
+                    stepDone = true;
                 });
-            yield return new WaitForSecondsSkipFunc(-1, () => !isFlags);
+            yield return new WaitForSecondsSkipFunc(-1, () => !stepDone);
             bossBattlePlate.GetComponent<RectTransform>()
                 .DOScaleY(0f, 0f)
                 .SetEase(Ease.Linear)

@@ -112,8 +112,8 @@ namespace BattleSystem.Selnevex
             // HP is printed as state[6] / state[4], and the first number turns red when state[4] >
             // state[6]. For example, 120 and 100 show "100 / 120" with 100 red. MP uses indices 7
             // and 5 the same way.
-            string n = state[4] <= state[6] ? "AEA2F8FF" : "FF0000";
-            string l = state[5] <= state[7] ? "F1F8A2FF" : "FF0000";
+            string hpColor = state[4] <= state[6] ? "AEA2F8FF" : "FF0000";
+            string mpColor = state[5] <= state[7] ? "F1F8A2FF" : "FF0000";
 
             levelTitle.gameObject.SetActive(true);
             levelText.text = dd.units[0].LEVEL.ToString();
@@ -127,8 +127,8 @@ namespace BattleSystem.Selnevex
                                              , state[6]
                                              , state[5]
                                              , state[7],
-                                             n,
-                                             l,
+                                             hpColor,
+                                             mpColor,
                                              rateSigns[0],
                                              rateSigns[1],
                                              rateSigns[2],
@@ -213,24 +213,24 @@ namespace BattleSystem.Selnevex
         }
 
 
-        void CreateSkillEffectField(int n)
+        void CreateSkillEffectField(int side)
         {
-            Debug.Log("【" + calc.battleParty[n].unique + "の付与スキル効果】");
+            Debug.Log("【" + calc.battleParty[side].unique + "の付与スキル効果】");
 
-            for (int a = 0; a < calc.battleParty[n].skills.skills.skill.Count; a++)
+            for (int a = 0; a < calc.battleParty[side].skills.skills.skill.Count; a++)
             {
-                SkillConfig.SkillBase sk = calc.battleParty[n].skills.skills.skill[a];
+                SkillConfig.SkillBase sk = calc.battleParty[side].skills.skills.skill[a];
 
                 Debug.Log("[" + sk.id + "]" + sk.name + "　Pow:" + sk.power + " /count:" + sk.count);
 
                 // IDs in hideIconID0 are hidden only at power 0. IDs in hideIconID1 are always
                 // hidden.
-                if (EffectData.hideIconID0.Contains(calc.battleParty[n].skills.skills.skill[a].id) && calc.battleParty[n].skills.skills.skill[a].power == 0)
+                if (EffectData.hideIconID0.Contains(calc.battleParty[side].skills.skills.skill[a].id) && calc.battleParty[side].skills.skills.skill[a].power == 0)
                 {
                     continue;
                 }
 
-                if (EffectData.hideIconID1.Contains(calc.battleParty[n].skills.skills.skill[a].id))
+                if (EffectData.hideIconID1.Contains(calc.battleParty[side].skills.skills.skill[a].id))
                 {
                     continue;
                 }

@@ -54,7 +54,7 @@ namespace BattleSystem.Selnevex
 
             skillObjects = new List<GameObject>();
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < DataSetDef.PARTYDATA_BATTLEMEMBER; i++)
             {
                 if (calc.battleParty[1].division[i].IsNull())
                 {
@@ -99,10 +99,10 @@ namespace BattleSystem.Selnevex
             List<string> rateSigns = DataSetDef.SetInitialize<string>(4, string.Empty);
             // 1000 is the neutral rate. Above it shows ↑, below it ↓, and exactly 1000 a space.
             // For example, 1200 gives ↑.
-            rateSigns[0] = dd.units[0].work.statusRate.pow > 1000 ? "↑" : dd.units[0].work.statusRate.pow < 1000 ? "↓" : " ";
-            rateSigns[1] = dd.units[0].work.statusRate.def > 1000 ? "↑" : dd.units[0].work.statusRate.def < 1000 ? "↓" : " ";
-            rateSigns[2] = dd.units[0].work.statusRate.tec > 1000 ? "↑" : dd.units[0].work.statusRate.tec < 1000 ? "↓" : " ";
-            rateSigns[3] = dd.units[0].work.statusRate.mnd > 1000 ? "↑" : dd.units[0].work.statusRate.mnd < 1000 ? "↓" : " ";
+            rateSigns[0] = dd.units[0].work.statusRate.pow > DataSetDef.RATE1000 ? "↑" : dd.units[0].work.statusRate.pow < DataSetDef.RATE1000 ? "↓" : " ";
+            rateSigns[1] = dd.units[0].work.statusRate.def > DataSetDef.RATE1000 ? "↑" : dd.units[0].work.statusRate.def < DataSetDef.RATE1000 ? "↓" : " ";
+            rateSigns[2] = dd.units[0].work.statusRate.tec > DataSetDef.RATE1000 ? "↑" : dd.units[0].work.statusRate.tec < DataSetDef.RATE1000 ? "↓" : " ";
+            rateSigns[3] = dd.units[0].work.statusRate.mnd > DataSetDef.RATE1000 ? "↑" : dd.units[0].work.statusRate.mnd < DataSetDef.RATE1000 ? "↓" : " ";
 
             Debug.Log("POW=" + dd.units[0].work.statusRate.pow);
             Debug.Log("DEF=" + dd.units[0].work.statusRate.def);

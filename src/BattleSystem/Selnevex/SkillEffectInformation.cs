@@ -159,8 +159,8 @@ namespace BattleSystem.Selnevex
         }
 
         /// <summary>
-        /// The field views clear and hide every unit-only element. The argument is 0 for the player
-        /// side and 1 for the enemy side.
+        /// The field views clear and hide every unit-only element. They pass CreateSkillEffectField
+        /// side 0 for the player and 1 for the enemy.
         /// </summary>
         public void ViewEnvPlayer()
         {

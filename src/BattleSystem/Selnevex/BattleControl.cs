@@ -188,8 +188,8 @@ namespace BattleSystem.Selnevex
 
         private int Hand(DivisionData dd)
         {
-            return FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndex(dd, out List<int> a).Count
-                 + FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndexEX(dd, out List<int> b).Count;
+            return FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndex(dd, out List<int> level).Count
+                 + FunctionDataSet.Instance.divisionDataF.GetActiveSkillIndexEX(dd, out List<int> exLevel).Count;
         }
 
         public void NextMember()
@@ -358,10 +358,10 @@ namespace BattleSystem.Selnevex
             for (int i = 0; i < 5 && !pass; i++)
             {
                 DivisionData dd = player.division[i];
-                int skill = exec.InputCommandList.player[i];
-                if (dd == null || dd.DEATH || skill <= DataSetDef.NONINDEX) { continue; }
+                int skillIndex = exec.InputCommandList.player[i];
+                if (dd == null || dd.DEATH || skillIndex <= DataSetDef.NONINDEX) { continue; }
                 int target = exec.inputUnitList.player[i];
-                ActiveSkillData asd = UserDataSet.Save.activeSkill.skills[skill];
+                ActiveSkillData asd = UserDataSet.Save.activeSkill.skills[skillIndex];
                 bool ally = AtAlly(asd);
                 DivisionData atkdef = ally && target > DataSetDef.NONINDEX ? player.division[target] : dd;
                 DivisionData def = enemy.division[!ally && target > DataSetDef.NONINDEX ? target : view.statusGroupCtrlEnemy.target];

@@ -40,7 +40,7 @@ namespace BattleSystem.Selnevex
         // True while cards are dealt for the members' commands; current is the member choosing.
         private bool isCommand;
         private int current = DataSetDef.NONINDEX;
-        private List<int> commandLevel = DataSetDef.SetInitialize(5, 0);
+        private List<int> commandLevel = DataSetDef.SetInitialize(DataSetDef.PARTYDATA_BATTLEMEMBER, 0);
 
         private FunctionDataSets.BattleCalcFunction bcf { get { return FunctionDataSet.Instance.battleCalcF; } }
         private GameData gamedata { get { return UserDataSet.Save.gameData; } }
@@ -126,7 +126,7 @@ namespace BattleSystem.Selnevex
         {
             isInput = false;
             ui.commandMode = 0;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < DataSetDef.PARTYDATA_BATTLEMEMBER; i++)
             {
                 exec.InputCommandList.player[i] = DataSetDef.NONINDEX;
                 exec.inputUnitList.player[i] = DataSetDef.NONINDEX;
@@ -172,7 +172,7 @@ namespace BattleSystem.Selnevex
         /// </summary>
         private int NextSlot(int from, int step)
         {
-            for (int i = from + step; i >= 0 && i < 5; i += step)
+            for (int i = from + step; i >= 0 && i < DataSetDef.PARTYDATA_BATTLEMEMBER; i += step)
             {
                 DivisionData dd = player.division[i];
                 if (dd == null || dd.index <= DataSetDef.NONINDEX || dd.DEATH) { continue; }
@@ -304,7 +304,7 @@ namespace BattleSystem.Selnevex
                 Debug.Log("対象選択不可");
                 return;
             }
-            DivisionData dd = num >= 0 && num < 5 ? calc.battleParty[side].division[num] : null;
+            DivisionData dd = num >= 0 && num < DataSetDef.PARTYDATA_BATTLEMEMBER ? calc.battleParty[side].division[num] : null;
             if (side != (isAllySelect ? 0 : 1) || dd == null || dd.index <= DataSetDef.NONINDEX || (!isAllySelect && dd.DEATH))
             {
                 Debug.Log("対象選択不可[" + side + "." + num + "]");
@@ -328,7 +328,7 @@ namespace BattleSystem.Selnevex
         /// </summary>
         private void AutoInput()
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < DataSetDef.PARTYDATA_BATTLEMEMBER; i++)
             {
                 DivisionData dd = player.division[i];
                 if (dd == null || dd.index <= DataSetDef.NONINDEX || dd.DEATH || exec.InputCommandList.player[i] > DataSetDef.NONINDEX) { continue; }
@@ -355,7 +355,7 @@ namespace BattleSystem.Selnevex
                 yield return PlayRoundEnd(exec.CreatePreemptiveTagList());
             }
 
-            for (int i = 0; i < 5 && !pass; i++)
+            for (int i = 0; i < DataSetDef.PARTYDATA_BATTLEMEMBER && !pass; i++)
             {
                 DivisionData dd = player.division[i];
                 int skillIndex = exec.InputCommandList.player[i];

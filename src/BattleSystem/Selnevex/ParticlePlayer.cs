@@ -56,7 +56,7 @@ namespace BattleSystem.Selnevex
             targets = new List<Transform>();
             foreach (int t in target)
             {
-                if (overall) { targets.Add(Unit(t < 5 ? 0 : 1, t % 5)); }
+                if (overall) { targets.Add(Unit(t < DataSetDef.PARTYDATA_BATTLEMEMBER ? 0 : 1, t % DataSetDef.PARTYDATA_BATTLEMEMBER)); }
                 else { targets.Add(Unit(relative, t)); }
             }
         }

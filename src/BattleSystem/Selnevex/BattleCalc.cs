@@ -28,7 +28,7 @@ namespace BattleSystem.Selnevex
 
         private BattleCalcFunction calcF { get { return FunctionDataSet.Instance.battleCalcF; } }
 
-        /// <summary>Takes the saved player party and enemy party k into the battle.</summary>
+        /// <summary>Takes the saved player party and enemy party enemyIndex into the battle.</summary>
         public void SetBattleParty(int enemyIndex)
         {
             battleParty = new List<PartyData>() { UserDataSet.Save.partys.player, UserDataSet.Save.partys.enemy[enemyIndex] };

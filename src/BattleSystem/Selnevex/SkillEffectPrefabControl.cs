@@ -18,7 +18,7 @@ namespace BattleSystem.Selnevex
 
             icon.sprite = sp;
             // Counts above 99 show blank, so 150 shows nothing while 99 shows "99".
-            count.text = c <= 99 ? c.ToString() : string.Empty;
+            count.text = c <= SkillConfig.SkillBase.MAXCOUNT ? c.ToString() : string.Empty;
             comment.text = comm;
         }
 

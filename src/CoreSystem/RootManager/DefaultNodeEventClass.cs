@@ -328,7 +328,7 @@ namespace CoreSystem.RootManager
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
                             // The third argument selects the slot. Starting equipment goes to slot
                             // 5, and a crest (see GetSoushinDic in s0103) goes to slot 1.
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                         // CalcStatusBase follows the level and equipment changes so the
                         // recalculation includes them. InitHPMP comes after it.
@@ -356,7 +356,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                         FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[2].DIVISION, true);
                         FunctionDataSet.Instance.partyDataF.InitHPMP();
@@ -376,13 +376,13 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
 
                             // The crest grant is nested in the equipment check, so g2002 only
                             // comes with the first opening of e4063. upeqId is reused to hold the
                             // crest id.
                             upeqId = "g2002";
-                            upheroineId = 1;
+                            upheroineId = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
                             FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, upheroineId, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
                         }
@@ -400,10 +400,10 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
 
                             upeqId = "g2002";
-                            upheroineId = 1;
+                            upheroineId = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
                             FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, upheroineId, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
                         }
@@ -422,7 +422,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                         FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[11].DIVISION, true);
                         FunctionDataSet.Instance.partyDataF.InitHPMP();
@@ -458,7 +458,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                         if (UserDataSet.Save.gameData.gameMode == 0)
                         {
@@ -598,7 +598,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                         FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[6].DIVISION, true);
                         FunctionDataSet.Instance.partyDataF.InitHPMP();
@@ -632,10 +632,10 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
 
                             upeqId = "g2034";
-                            upheroineId = 1;
+                            upheroineId = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
                             FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, upheroineId, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
                         }
@@ -652,7 +652,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                     }
                     FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[7].DIVISION, true);
@@ -679,7 +679,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                         FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[9].DIVISION, true);
                         FunctionDataSet.Instance.partyDataF.InitHPMP();
@@ -777,7 +777,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                     }
                     FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[1].DIVISION, true);
@@ -824,7 +824,7 @@ namespace CoreSystem.RootManager
                         if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                         {
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                         }
                         FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[9].DIVISION, true);
                         FunctionDataSet.Instance.partyDataF.InitHPMP();
@@ -1900,7 +1900,7 @@ namespace CoreSystem.RootManager
                 if (!FunctionDataSet.Instance.itemDataF.CheckOpen(upeqId))
                 {
                     FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                    FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, 5, UserDataSet.Save.unitData.GetEquipDic(upeqId));
+                    FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
                 }
                 // This path uses GetStatusRefresh, while EndAdv uses CalcStatusBase for the same
                 // unit.

@@ -252,7 +252,7 @@ namespace CoreSystem.RootManager
             int levShin = FunctionDataSet.Instance.unitDataF.GetLevelPlayer("c1000");
             int levHiro = FunctionDataSet.Instance.unitDataF.GetLevelPlayer("c1001");
             int upplayerId = 0;
-            int upheroineId = 0;
+            int crestPos = 0;
             string upeqId = string.Empty;
             switch (nodeName)
             {
@@ -382,9 +382,9 @@ namespace CoreSystem.RootManager
                             // comes with the first opening of e4063. upeqId is reused to hold the
                             // crest id.
                             upeqId = "g2002";
-                            upheroineId = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
+                            crestPos = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, upheroineId, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, crestPos, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
                         }
                     }
                     // This check runs separately from the release check above. It also covers a
@@ -403,9 +403,9 @@ namespace CoreSystem.RootManager
                             FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
 
                             upeqId = "g2002";
-                            upheroineId = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
+                            crestPos = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, upheroineId, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, crestPos, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
                         }
                     }
                     FunctionDataSet.Instance.calcStatusF.CalcStatusBase(UserDataSet.Save.unitData.player[5].DIVISION, true);
@@ -635,9 +635,9 @@ namespace CoreSystem.RootManager
                             FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, DataSetDef.MIN_DIVISIONDATACONTROL_EQUIP, UserDataSet.Save.unitData.GetEquipDic(upeqId));
 
                             upeqId = "g2034";
-                            upheroineId = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
+                            crestPos = DataSetDef.MIN_DIVISIONDATACONTROL_SOUSHIN;
                             FunctionDataSet.Instance.itemDataF.AddNumberDE(upeqId);
-                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, upheroineId, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
+                            FunctionDataSet.Instance.divisionDataF.SetUnit(UserDataSet.Save.divisions.player[upplayerId], 0, crestPos, UserDataSet.Save.unitData.GetSoushinDic(upeqId));
                         }
                     }
                     // Units 7 and 8 are checked separately. The status recalculation below runs

@@ -1274,8 +1274,8 @@ namespace CoreSystem.RootManager
             // Help cut-ins show only when the DispHowto flag exists and is true. The value is cast
             // to bool, so anything else stored under that key throws InvalidCastException.
             if (!_Flg.ContainsKey("DispHowto")) return;
-            var data = (bool)_Flg["DispHowto"];
-            if (!data) return;
+            var dispHowto = (bool)_Flg["DispHowto"];
+            if (!dispHowto) return;
 
             if (id != 0)
             {
@@ -1669,7 +1669,7 @@ namespace CoreSystem.RootManager
             // other autosaves use fixed slots: 108 for game clear, 109 for mission clear and 110
             // for event battle.
             int saveSlot = 100 + _userData.gameData.chapter;
-            string year = saveSlot.ToString();
+            string imageSuffix = saveSlot.ToString();
             // Chapter 6 splits by route. Route 1 keeps slot 106 with the image suffix "106l".
             // Every other route moves to slot 107 with the suffix "106c", which is also the slot a
             // chapter 7 autosave writes. The slot number changes but the image name keeps 106.
@@ -1677,15 +1677,15 @@ namespace CoreSystem.RootManager
             {
               if(UserDataSet.Save.gameData.route == 1)
               {
-                year += 'l';
+                imageSuffix += 'l';
               }
               else
               {
                 saveSlot = 107;
-                year += 'c';
+                imageSuffix += 'c';
               }
             }
-            string imagePath = "thumsave/autosaveimage_"+year+".jpg" ;
+            string imagePath = "thumsave/autosaveimage_"+imageSuffix+".jpg" ;
             GameDatas.Instance.SaveUserDatasCall(saveSlot, imagePath);
             return 0;
         }
@@ -1916,14 +1916,14 @@ namespace CoreSystem.RootManager
             return 0;
         }
         #endregion
-        public static bool checkSceneLog(string t)
+        public static bool checkSceneLog(string sceneName)
         {
             var ad = GameDataSaveSet.Instance.advDataControlUser;
             // Tries the "S_" key first and the "H_" key second. Each key is the name between the
             // prefix and ";saveTagControl;". Example: "s0001" checks "S_s0001;saveTagControl;" and
             // then "H_s0001;saveTagControl;".
-            bool result = ad.CheckSceneLog("S_" + t + ";saveTagControl;");
-            if (!result) { result = ad.CheckSceneLog("H_" + t + ";saveTagControl;"); }
+            bool result = ad.CheckSceneLog("S_" + sceneName + ";saveTagControl;");
+            if (!result) { result = ad.CheckSceneLog("H_" + sceneName + ";saveTagControl;"); }
             return result;
         }
         public void MissionClear()

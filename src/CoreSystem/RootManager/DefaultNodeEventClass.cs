@@ -1338,23 +1338,22 @@ namespace CoreSystem.RootManager
             // becomes lastMainScenario, and "ya0104" sets heroine "a". Other first letters, or an
             // advId with no heroine, change nothing.
             if (nodeName.Length < 2) return;
-            var commonScenario = nodeName.Substring(0, 1);
-            if (commonScenario == "s" || commonScenario == "t")
+            var scenarioPrefix = nodeName.Substring(0, 1);
+            if (scenarioPrefix == "s" || scenarioPrefix == "t")
             {
                 _Flg["lastMainScenario"] = nodeName;
             }
-            else if (commonScenario == "y" || commonScenario == "z" || commonScenario == "v")
+            else if (scenarioPrefix == "y" || scenarioPrefix == "z" || scenarioPrefix == "v")
             {
-                var arrival = nodeName.Substring(0, 1);
-                var unitId = nodeName.Substring(1, 1);
-                var ud = _userData.heroineData.Find(a => a.SetStatusData(0).advId == unitId);
+                var advId = nodeName.Substring(1, 1);
+                var ud = _userData.heroineData.Find(a => a.SetStatusData(0).advId == advId);
                 if (ud != null)
                 {
-                    if (arrival == "y" || arrival == "z")
+                    if (scenarioPrefix == "y" || scenarioPrefix == "z")
                     {
                         ud.lastScenario = nodeName;
                     }
-                    else if (arrival == "v")
+                    else if (scenarioPrefix == "v")
                     {
                         ud.lastSpawnScenario = nodeName;
                     }

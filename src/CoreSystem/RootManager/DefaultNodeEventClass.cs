@@ -1516,12 +1516,12 @@ namespace CoreSystem.RootManager
             {
                 return;
             }
-            HeroineData csud = _userData.heroineData.Find(a => a.advId == unitAdvId);
-            if (csud != null)
+            HeroineData heroine = _userData.heroineData.Find(a => a.advId == unitAdvId);
+            if (heroine != null)
             {
                 // joinedAdv is set before the unitUnchanging check. The story flag is therefore
                 // recorded even when the party change below is blocked.
-                csud.joinedAdv = true;
+                heroine.joinedAdv = true;
             }
             // While unitUnchanging is true, only master entries of type 4 may still join. A
             // missing key or false lets everyone through.
@@ -1543,13 +1543,12 @@ namespace CoreSystem.RootManager
             {
                 if (addUnitUd.release == -1)
                 {//固定加入じゃない場合
-                    int shinlv = 0;
-                    int scylv = 0;
-                    // Experience is raised only for release -1, which the existing comment calls
-                    // not a fixed join. The target is the highest levelData.exp among all master
-                    // entries that share the origin of the entry with advId "x". That entry must
-                    // exist in the master data, because its origin is read directly. Despite the
-                    // names, shinlv and scylv hold exp values. Example: group exps 1200 and 1500
+                    int maxExp = 0;
+                    int unitExp = 0;
+                    // Experience is raised only for release -1, that is not a fixed join. The
+                    // target is the highest levelData.exp among all master entries that share the
+                    // origin of the entry with advId "x". That entry must exist in the master
+                    // data, because its origin is read directly. Example: group exps 1200 and 1500
                     // with a joining unit at 900 give 1500. A unit already above the maximum is
                     // left as is.
                     HeroineDataSet assignedHero = hds.Find(a => a.advId == "x");
@@ -1562,18 +1561,18 @@ namespace CoreSystem.RootManager
                             shinUdInfo = _userData.unitData.player.Find(x => x.unitDatas.id == shinhds.unitId);
                             if (shinUdInfo != null)
                             {
-                                scylv = shinUdInfo.levelData.exp;
-                                if (shinlv < scylv)
+                                unitExp = shinUdInfo.levelData.exp;
+                                if (maxExp < unitExp)
                                 {
-                                    shinlv = scylv;
+                                    maxExp = unitExp;
                                 }
                             }
 
                         }
                     }
-                    if (addUnitUd.levelData.exp < shinlv)
+                    if (addUnitUd.levelData.exp < maxExp)
                     {
-                        addUnitUd.levelData.exp = shinlv;
+                        addUnitUd.levelData.exp = maxExp;
                     }
                 }
                 addUnitUd.standby = 0;

@@ -2147,10 +2147,9 @@ namespace CoreSystem.RootManager
         }
 
 
-        public void DebugGodGet(int n)
+        public void DebugGodGet(int val)
         {
-            int val = n;
-            // Adds val of each crest id from g2000 to g2311. A negative n removes that many
+            // Adds val of each crest id from g2000 to g2311. A negative val removes that many
             // instead.
             FunctionDataSet.Instance.itemDataF.AddNumberDE("g2000", val);
             FunctionDataSet.Instance.itemDataF.AddNumberDE("g2001", val);
@@ -2497,10 +2496,9 @@ namespace CoreSystem.RootManager
 
         }
 
-        public void DebugItemGet(int n)
+        public void DebugItemGet(int val)
         {
             //最終周用-デバッグ（ドロップ最大）
-            int val = n;
             // The thresholds stack, so a value grants every tier at or below it. 9 gets
             // everything, 2 gets the two 999/555 tiers plus the base, and any negative value gets
             // nothing.
@@ -2700,7 +2698,6 @@ namespace CoreSystem.RootManager
         }
         public void DebugCharacterGet(int n)
         {
-            int val = n;
             //最終周用-デバッグ（仲間増 ルート関係なく最初から追加）
             int upI = 0;
             // Places divisions 0 to 18, each at the slot with the same number. divisions.player

@@ -26,7 +26,7 @@ namespace CoreSystem.Conditions
 			// than DataSet.MissionDataSet makes this cast throw InvalidCastException.
 			var post = (DataSet.MissionDataSet)id;
 
-			var cc = post.ident;
+			var ident = post.ident;
 
 			// This only logs; it never changes the result. It runs before the validity check, so a
 			// debug entry is logged even when it is rejected below.
@@ -40,7 +40,7 @@ namespace CoreSystem.Conditions
 			}
 			// ident needs at least two characters, and display must not be empty because
 			// display[0] is read below.
-			if (string.IsNullOrEmpty(cc) || cc.Length < 2 || string.IsNullOrEmpty(post.display))
+			if (string.IsNullOrEmpty(ident) || ident.Length < 2 || string.IsNullOrEmpty(post.display))
 			{
 				return false;
 			}
@@ -92,7 +92,7 @@ namespace CoreSystem.Conditions
 							return false;
 						}
 
-						int num = 0;
+						int storyCase = 0;
 
 						// The table is built once, on the first "s" or "t" entry, and is shared by
 						// every instance through the static field. Dictionary.Add throws on a
@@ -144,9 +144,9 @@ namespace CoreSystem.Conditions
 						// The lookup uses the trimmed display. An "s" or "t" entry that is not in
 						// the table, or whose number has no case below, is offered once the
 						// preScenario check passes.
-						if (Dict_stroy.TryGetValue(post.display.Trim(), out num))
+						if (Dict_stroy.TryGetValue(post.display.Trim(), out storyCase))
 						{
-							switch (num)
+							switch (storyCase)
 							{
 								case 0: //物資調達部隊の情報収集
 									return checkSceneLog("s0101")
@@ -773,9 +773,9 @@ namespace CoreSystem.Conditions
 		/// <summary>
 		/// This forwards to the shared scene log held by RootManager.DefaultNodeEventClass.
 		/// </summary>
-		public bool checkSceneLog(string t)
+		public bool checkSceneLog(string sceneName)
 		{
-			return RootManager.DefaultNodeEventClass.checkSceneLog(t);
+			return RootManager.DefaultNodeEventClass.checkSceneLog(sceneName);
 		}
 
 

@@ -529,9 +529,7 @@ namespace CoreSystem.Conditions
 								return false;
 							}
 
-							string preOpenScenario = post.openScenario;
-
-							if (0 < post.openScenario.Length && !checkSceneLog(preOpenScenario))
+							if (0 < post.openScenario.Length && !checkSceneLog(post.openScenario))
 							{
 								return false;
 							}

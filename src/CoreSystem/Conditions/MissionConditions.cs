@@ -536,7 +536,6 @@ namespace CoreSystem.Conditions
 
 
 
-							var dummyHero = new DataSet.HeroineData();
 							var nushi = _userData.unitData.player[18];
 							int nushiLv = FunctionDataSet.Instance.unitDataF.GetLevelPlayer("c1018");
 

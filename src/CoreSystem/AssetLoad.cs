@@ -35,8 +35,8 @@ namespace CoreSystem
         /// </summary>
         public static T ReadDataSet<T>(string name)
         {
-            string text = File.ReadAllText(Path.Combine(AssetsPath, name + ".json"));
-            return JsonConvert.DeserializeObject<T>(text, settings);
+            string json = File.ReadAllText(Path.Combine(AssetsPath, name + ".json"));
+            return JsonConvert.DeserializeObject<T>(json, settings);
         }
 
         /// <summary>
